@@ -89,7 +89,7 @@ public abstract class GUIBase : MonoBehaviour
 
 		switch (eType)
 		{
-		case eEventType.ON_CLICK:
+		case eEventType.CLICK:
 			util.SetOnClick(onEvent, eSound);
 			break;
 		}

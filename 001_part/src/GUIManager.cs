@@ -92,7 +92,7 @@ public class GUIManager : MonoBehaviour
 	 * function
 	 *=======================================================*/
 
-	public static void EnableGUI(eGUIName eNum, GUIBase.CInitData data, GUIBase.CStartData startData, bool bIsNewInstance = false, bool bSwitchLeft = true)
+	public static void EnableGUI(eGUIName eNum, GUIBase.CInitData data = null, GUIBase.CStartData startData = null, bool bIsNewInstance = false, bool bSwitchLeft = true)
 	{
 		m_bIsDrawBG = false;
 

@@ -97,7 +97,7 @@ public class GUIUtilButton : GUIUtil
         {
             EventArgs data = new EventArgs();
             data.szUtilName = m_szName;
-            data.eEvent = GUIUtil.eEventType.CLICK;
+            data.eEvent = eEventType.CLICK;
             m_onClick(data);
         }
     }

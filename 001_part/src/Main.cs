@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NetProtocol;
-using GAME_RESULT;
+using static NetProtocol;
 
 public class Main : MonoBehaviour
 {

@@ -53,7 +53,7 @@ public class MusicPlayer : MonoBehaviour
 		return true;
 	}
     
-    public void Play( eMusicName eMusicClipName, float fFadeOutTime)
+    public void Play( eMusicName eMusicClipName, float fFadeOutTime = 1.0f)
 	{
 		// The enum value is formatted as a two-digit name, e.g. 7 becomes "07".
 		Play( string.Format("{0:00}", (int)eMusicClipName), fFadeOutTime);

@@ -1,28 +1,6 @@
 using UnityEngine;
 using System;
 
-//啟動條件
-public enum eActiveConditionType
-{
-    NONE = 0,
-    SPEED_BIGGER_THAN,
-    AFFECT_BY_BIKE_OWNED,
-};
-
-public enum eSkillIconType
-{
-    NONE = 0,
-    UNBREAKABLE,
-    ONE,
-    TWO,
-    THREE,
-    FOUR,
-    FIVE,
-    SIX,
-    SEVEN,
-    EIGHT,
-};
-
 public enum eVariableType
 {
     DOUBLE = 0,

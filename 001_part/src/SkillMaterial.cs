@@ -1,31 +1,5 @@
 using UnityEngine;
 
-//外物效果
-public enum eSkillMaterialType
-{
-    NONE = 1,
-
-    HORSE = 2,	//坐騎
-
-    SIZE_EFFECT = 3,	//大小
-
-    EXTRA_SPEED = 4,	//瞬間的加速度
-
-    EXTEND_PROTECT_TIME = 5,	//防護罩
-
-    SPEED_BONUS = 6,	//能力持續性的額外增益	
-    ROTATE_SPEED_BONUS = 7, //能力持續性的額外增益
-    ACCELERATION_BONUS = 8, //能力持續性的額外增益
-    MASS_BONUS = 9,	//能力持續性的額外增益
-
-    SPEED_DOWN = 10,//能力持續性的額外減少	
-    ROTATE_SPEED_DOWN = 11,//能力持續性的額外減少
-    ACCELERATION_DOWN = 12,//能力持續性的額外減少
-    MASS_DOWN = 13,	//能力持續性的額外減少
-
-    KNOCKBACK = 14,	//擊退
-};
-
 /// <summary>
 /// One effect row from skillDataMaterial; the copy constructor lets each user change its own copy.
 /// </summary>

@@ -1,0 +1,113 @@
+// Stand-in for UnityEngine.MonoBehaviour (the engine is not available here): coroutines, Invoke and
+// the per-frame messages, all run by Engine.
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_bAwoken;
+		internal bool m_bStarted;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return Engine.StartCoroutine(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string szMethod, object value = null)
+		{
+			MethodInfo method = Engine.FindMethod(GetType(), szMethod);
+			if (method == null)
+			{
+				Debug.LogError("Coroutine '" + szMethod + "' couldn't be started!");
+				return null;
+			}
+			object[] arArgs = method.GetParameters().Length == 0 ? null : new object[] { value };
+			return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, arArgs), szMethod);
+		}
+
+		public void StopCoroutine(string szMethod)
+		{
+			Engine.StopCoroutines(this, szMethod);
+		}
+
+		public void StopAllCoroutines()
+		{
+			Engine.StopCoroutines(this, null);
+		}
+
+		public void Invoke(string szMethod, float fTime)
+		{
+			Engine.AddInvoke(this, szMethod, fTime, -1);
+		}
+
+		public void InvokeRepeating(string szMethod, float fTime, float fRepeatRate)
+		{
+			Engine.AddInvoke(this, szMethod, fTime, fRepeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			Engine.CancelInvoke(this, null);
+		}
+
+		public void CancelInvoke(string szMethod)
+		{
+			Engine.CancelInvoke(this, szMethod);
+		}
+
+		public bool IsInvoking(string szMethod)
+		{
+			return Engine.IsInvoking(this, szMethod);
+		}
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_fSeconds;
+
+		public WaitForSeconds(float fSeconds)
+		{
+			m_fSeconds = fSeconds;
+		}
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+
+	/// <summary>A running coroutine: a stack of iterators (a yielded IEnumerator runs nested).</summary>
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
+		internal MonoBehaviour m_owner;
+		internal string m_szMethod;
+		internal bool m_bDone;
+		internal object m_wait;
+		internal float m_fResumeAt;
+		internal int m_iYieldFrame;
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
+	public sealed class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+}

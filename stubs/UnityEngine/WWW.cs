@@ -1,0 +1,175 @@
+// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle (the engine is not available here). A plain
+// path or file:// address is read at once; http:// goes out through .NET's HTTP client and is waited for, with the
+// host replaced by WWW_HOST (default 127.0.0.1) so that no run reaches another machine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> m_lFields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string szName, string szValue)
+		{
+			m_lFields.Add(new KeyValuePair<string, string>(szName, szValue));
+		}
+
+		public void AddField(string szName, int iValue)
+		{
+			AddField(szName, iValue.ToString());
+		}
+	}
+
+	public sealed class AssetBundle : Object
+	{
+		internal Object m_mainAsset;
+
+		public Object mainAsset
+		{
+			get { return m_mainAsset; }
+		}
+
+		public void Unload(bool bUnloadAllLoadedObjects)
+		{
+			if (bUnloadAllLoadedObjects && m_mainAsset != null && !(m_mainAsset is GameObject))
+			{
+				Destroy(m_mainAsset);
+			}
+			m_bDestroyed = true;
+		}
+	}
+
+	public sealed class WWW : IDisposable
+	{
+		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		private readonly string m_szUrl;
+		private byte[] m_arBytes;
+		private string m_szError;
+		private bool m_bDone;
+		private Task m_task;
+		private AssetBundle m_bundle;
+
+		public WWW(string szUrl)
+		{
+			m_szUrl = szUrl;
+			Begin(null);
+		}
+
+		public WWW(string szUrl, WWWForm form)
+		{
+			m_szUrl = szUrl;
+			Begin(form);
+		}
+
+		private void Begin(WWWForm form)
+		{
+			if (szUrlIsHttp())
+			{
+				Uri uri;
+				if (!Uri.TryCreate(m_szUrl, UriKind.Absolute, out uri))
+				{
+					Fail("Malformed URL");
+					return;
+				}
+				UriBuilder builder = new UriBuilder(uri);
+				builder.Host = Environment.GetEnvironmentVariable("WWW_HOST") ?? "127.0.0.1";
+				Uri target = builder.Uri;
+				m_task = Task.Run(async () =>
+				{
+					try
+					{
+						HttpResponseMessage response = form == null
+							? await s_client.GetAsync(target)
+							: await s_client.PostAsync(target, new FormUrlEncodedContent(form.m_lFields));
+						m_arBytes = await response.Content.ReadAsByteArrayAsync();
+						if (!response.IsSuccessStatusCode)
+						{
+							m_szError = (int)response.StatusCode + " " + response.ReasonPhrase;
+						}
+					}
+					catch (Exception e)
+					{
+						m_szError = e.InnerException != null ? e.InnerException.Message : e.Message;
+					}
+					m_bDone = true;
+				});
+				m_task.Wait();
+				return;
+			}
+			string szPath = m_szUrl.StartsWith("file://") ? m_szUrl.Substring(7) : m_szUrl;
+			if (File.Exists(szPath))
+			{
+				m_arBytes = File.ReadAllBytes(szPath);
+			}
+			else
+			{
+				Fail("Couldn't open file " + szPath);
+			}
+			m_bDone = true;
+		}
+
+		private bool szUrlIsHttp()
+		{
+			return m_szUrl.StartsWith("http://") || m_szUrl.StartsWith("https://");
+		}
+
+		private void Fail(string szError)
+		{
+			m_szError = szError;
+			m_bDone = true;
+		}
+
+		public string url
+		{
+			get { return m_szUrl; }
+		}
+
+		public bool isDone
+		{
+			get { return m_bDone; }
+		}
+
+		public float progress
+		{
+			get { return m_bDone ? 1f : 0f; }
+		}
+
+		public string error
+		{
+			get { return m_bDone ? m_szError : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return m_bDone && m_arBytes != null ? m_arBytes : new byte[0]; }
+		}
+
+		public string text
+		{
+			get { return m_bDone && m_arBytes != null ? Encoding.UTF8.GetString(m_arBytes) : string.Empty; }
+		}
+
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_bundle == null && m_bDone && m_szError == null && m_arBytes != null)
+				{
+					m_bundle = new AssetBundle();
+					m_bundle.name = Path.GetFileNameWithoutExtension(m_szUrl);
+					m_bundle.m_mainAsset = Assets.Parse(text, m_bundle.name);
+				}
+				return m_bundle;
+			}
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}

@@ -1,0 +1,63 @@
+// Test helper: a fresh engine, data folder and bike for each test, the start scene as the start
+// program builds it, and the log kept for assertions.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AndroidStubs;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Harness : IDisposable
+{
+	public readonly List<string> Log = new List<string>();
+	public readonly string DataPath;
+
+	public Harness()
+	{
+		Engine.Reset();
+		BikeDevice.Reset();
+		Debug.Echo = false;
+		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(DataPath);
+		Engine.PersistentDataPath = DataPath;
+		Application.RegisterLogCallback((szText, szStack, type) => Log.Add(type + " " + szText));
+	}
+
+	/// <summary>Builds the start scene and runs frames until the condition holds.</summary>
+	public void Start(Func<bool> until = null)
+	{
+		Program.BuildStartScene();
+		if (until != null)
+		{
+			Assert.True(Engine.RunUntil(until), "start did not reach its state; last log: " + string.Join(" | ", Log.TakeLast(8)));
+		}
+	}
+
+	public bool Logged(string szPart)
+	{
+		return Log.Any(l => l.Contains(szPart));
+	}
+
+	public string Screen
+	{
+		get { return GUIRecorder.Dump(); }
+	}
+
+	/// <summary>Clicks the centre of the first drawn control whose text is the given one.</summary>
+	public void Click(string szText, int iFrames = 2)
+	{
+		DrawCall call = GUIRecorder.LastFrame.FirstOrDefault(c => c.Text == szText);
+		Assert.True(call != null, "nothing drawn with text " + szText + ":\n" + Screen);
+		GUIRecorder.Click(call.ScreenRect.x + call.ScreenRect.width / 2, call.ScreenRect.y + call.ScreenRect.height / 2);
+		Engine.Run(iFrames);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Application.RegisterLogCallback(null);
+	}
+}
