@@ -254,18 +254,19 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Sends a message to every enabled behaviour of the object; true when one has it.</summary>
+		/// <summary>Sends a message to every behaviour of an active object, enabled or not, as Unity
+		/// does; true when one has it.</summary>
 		public static bool Send(GameObject go, string szMethod, object arg)
 		{
 			bool bAny = false;
-			if (go == null || go.m_bIsPrefab)
+			if (go == null || go.m_bIsPrefab || !go.activeInHierarchy)
 			{
 				return false;
 			}
 			foreach (Component c in go.Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && !mb.m_bDestroyed && mb.enabled && mb.m_bAwoken)
+				if (mb != null && !mb.m_bDestroyed && mb.m_bAwoken)
 				{
 					bAny |= Call(mb, szMethod, arg, true);
 				}
