@@ -181,7 +181,8 @@ public class BikeSensorSystem2 : MonoBehaviour
 		int iValue = 0;
 		if(!m_bHasService)
 		{
-			return (int)0;
+			// BikeInput's default centre, so the stem lean reads 0.
+			return (int)300;
 		}
 		iValue = AndroidJNI.CallIntMethod(m_pBikeAPI, m_pFuncGetTurnValue, m_arkEmptyArg);
 		return iValue;
