@@ -832,16 +832,14 @@ public class BikeInput : MonoBehaviour
 				{
 					m_fMinStemValue = fRawValue;
 					m_fCenterStemValue = (m_fMinStemValue + m_fMaxStemValue) * 0.5f;
-					// Here the range is the full span, not half, so lean reaches ±1 only at twice
-					// the distance from center. Min 200, max 400: range 200, and raw 400 gives
-					// 0.5.
-					m_fStemRange = m_fMaxStemValue - m_fMinStemValue;
+					// Half the span, as in calibration, so the new limit reads ±1.
+					m_fStemRange = (m_fMaxStemValue - m_fMinStemValue) * 0.5f;
 				}
 				else if (fRawValue > m_fMaxStemValue)
 				{
 					m_fMaxStemValue = fRawValue;
 					m_fCenterStemValue = (m_fMinStemValue + m_fMaxStemValue) * 0.5f;
-					m_fStemRange = m_fMaxStemValue - m_fMinStemValue;
+					m_fStemRange = (m_fMaxStemValue - m_fMinStemValue) * 0.5f;
 				}
 			}
 
