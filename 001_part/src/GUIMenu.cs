@@ -143,6 +143,7 @@ public class GUIMenu : GUIBase
 	{
         GUI.BeginGroup(m_rWindow);
         GUI.depth = 3;
+        CheckHideHelpUI();
         m_lLeftBG.Draw();
 		
 		m_lWeaponName.Draw();

@@ -57,6 +57,7 @@ public class GUICreateChar : GUIBase
 	{
 		GUI.BeginGroup( m_rWindow );
 		GUI.depth = 3;
+		CheckHideHelpUI();
 		
 		m_lBg.Draw();
 		m_hint.Draw();
