@@ -182,7 +182,7 @@ public class GUIPartButtonHint
             {
                 m_arlText[iUpDown].X = fStartX;
                 fWidth += m_arlText[iUpDown].TextWidth + fSpace;
-                fStartX += m_arlText[iUpDown].TextWidth;
+                fStartX += m_arlText[iUpDown].TextWidth + fSpace;
             }
         }
 
@@ -205,7 +205,7 @@ public class GUIPartButtonHint
                 {
                     m_arlText[i].X = fStartX;
                     fWidth += m_arlText[i].TextWidth + fSpace;
-                    fStartX += m_arlText[i].TextWidth;
+                    fStartX += m_arlText[i].TextWidth + fSpace;
                 }
             }
         }
