@@ -119,7 +119,7 @@ namespace UnityEngine
 			return condition();
 		}
 
-		/// <summary>Destroys every object and clears time, invokes and cached assets (tests, quit).</summary>
+		/// <summary>Destroys every object and clears time, invokes, cached assets and the drawn frame (tests, quit).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.AllLive.Where(g => g.transform.parent == null).ToArray())
@@ -137,6 +137,7 @@ namespace UnityEngine
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Application.Reset();
+			GUIRecorder.Reset();
 		}
 
 		private static void StartNew()

@@ -73,6 +73,13 @@ namespace UnityEngine
 			get { return s_listLast; }
 		}
 
+		/// <summary>A fresh engine has drawn nothing and holds no click (Engine.Reset).</summary>
+		internal static void Reset()
+		{
+			s_listLast = new List<DrawCall>();
+			s_bPendingClick = false;
+		}
+
 		/// <summary>Queues a click (screen coordinates, origin top-left) for the next OnGUI pass.</summary>
 		public static void Click(float x, float y)
 		{

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's AudioClip and AudioSource (engine not available here): a clip is a name
 // and a length; a source keeps what it plays and since when (Time.time), and stops being busy when
-// a clip that does not loop has run its length. Nothing is heard.
+// a clip that does not loop has run its length. Nothing is heard: what starts or stops sounding is
+// written to the log ("[audio] ..."), with the source's volume.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -120,6 +121,7 @@ namespace UnityEngine
 		/// <summary>Plays the clip from its start (again, if it was playing).</summary>
 		public void Play()
 		{
+			Report("play " + (m_clip != null ? m_clip.name : "nothing") + (m_bLoop ? " looping" : string.Empty));
 			m_playing = m_clip;
 			m_fPlayStart = Time.time;
 		}
@@ -127,6 +129,10 @@ namespace UnityEngine
 		/// <summary>Stops the clip and any one-shots.</summary>
 		public void Stop()
 		{
+			if (isPlaying)
+			{
+				Report("stop " + (m_playing != null ? m_playing.name : "one-shots"));
+			}
 			m_playing = null;
 			m_lOneShotEnds.Clear();
 		}
@@ -136,8 +142,14 @@ namespace UnityEngine
 		{
 			if (clip != null)
 			{
+				Report("one-shot " + clip.name);
 				m_lOneShotEnds.Add(Time.time + clip.length);
 			}
+		}
+
+		private void Report(string szWhat)
+		{
+			Debug.Log("[audio] " + gameObject.name + ": " + szWhat + " at volume " + m_fVolume.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 }
