@@ -1,6 +1,8 @@
 // Part of the UnityEngine stand-in: reads a placeholder asset. Art, sound and prefabs are not
 // shipped; each is the smallest text file whose first word names the type:
-// `Texture2D [w h]`, `AudioClip <seconds>`, `GameObject`, `GUISkin <style> <style>...`, `Material`.
+// `Texture2D [w h]`, `AudioClip <seconds>`, `GameObject [component...]` (a SkinnedMeshRenderer gets
+// a mesh), `GUISkin <style> <style>...`, `Material [name]`. An asset is named after its file unless
+// it gives its own name, as a bundle's asset keeps the name it was made with.
 using System.Globalization;
 using System.IO;
 
@@ -45,7 +47,16 @@ namespace UnityEngine
 					asset = AudioClip.FromLength(szName, fLength);
 					break;
 				case "GameObject":
-					asset = new GameObject(szName, true);
+					GameObject go = new GameObject(szName, true);
+					for (int i = 1; i < arWords.Length; i++)
+					{
+						SkinnedMeshRenderer smr = go.AddComponent(arWords[i]) as SkinnedMeshRenderer;
+						if (smr != null)
+						{
+							smr.sharedMesh = new Mesh();
+						}
+					}
+					asset = go;
 					break;
 				case "GUISkin":
 					string[] arStyles = new string[arWords.Length - 1];
@@ -54,6 +65,10 @@ namespace UnityEngine
 					break;
 				case "Material":
 					asset = new Material(Shader.Find("Diffuse"));
+					if (arWords.Length >= 2)
+					{
+						szName = arWords[1];
+					}
 					break;
 				default:
 					Debug.LogWarning("[assets] unknown placeholder type " + arWords[0] + " in " + szName);
