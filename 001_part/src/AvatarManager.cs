@@ -226,8 +226,8 @@ public class AvatarManager : MonoBehaviour
 		{
 			if( null != m_skeletons[i] && !m_skeletons[i].isDone() )
 			{
-				yield return loading();
 				yield return false;
+				yield return loading();
 			}
 		}
 		

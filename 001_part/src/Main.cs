@@ -322,6 +322,13 @@ public class Main : MonoBehaviour
 
         m_carManager = gameObject.AddComponent<CarManager>();
         yield return StartCoroutine(m_carManager.Init());
+        m_shopManager = gameObject.AddComponent<ShopManager>();
+        m_outfitManager = gameObject.AddComponent<OutfitManager>();
+        m_itemManager = gameObject.AddComponent<ItemManager>();
+        m_surpriseBagManager = gameObject.AddComponent<SurpriseBagManager>();
+        m_pkAchieveManager = gameObject.AddComponent<AchieveManager>();
+        m_pkSpeechManager = gameObject.AddComponent<SpeechManager>();
+        yield return StartCoroutine(gameObject.AddComponent<AvatarManager>().init());
       
         m_soundManager = gameObject.AddComponent<SoundManager>();
 
