@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Timed yes/no prompt. A button click reports the answer to the callback and destroys this
-/// component; a timeout only disables it and never calls the callback.
+/// component; a timeout answers no and disables it.
 /// </summary>
 public class GUIConfirmMsg : GUIBase
 {
@@ -83,6 +83,7 @@ public class GUIConfirmMsg : GUIBase
 	{
 		if( Time.time > m_fEndTime )
 		{
+			if( null != m_onConfirm ) m_onConfirm( false );
 			EndUI();
 		}
 		CheckBikeInput();
