@@ -264,6 +264,9 @@ public class ShopTests
 			// A new user: login, a new profile, then shopping with the gold earned.
 			StartToLogin(h);
 			h.Click("btn_start", 30);
+			// The first click on the creation screen hides its help overlay.
+			GUIRecorder.Click(1, 1);
+			Engine.Run(2);
 			h.Click("textfield_bg");
 			TouchScreenKeyboard.TypeIntoOpen("Tom");
 			Engine.Run(5);
