@@ -323,7 +323,7 @@ public class MapSet : MonoBehaviour
 
     /// <summary>
     /// Adds a block once the player is past the driven block's end point and more than 70 units
-    /// from it; otherwise updates progress within the block.
+    /// from it, telling the passed block (OnPlayerPass); otherwise updates progress within the block.
     /// </summary>
     void LateUpdate()
     {
@@ -341,6 +341,7 @@ public class MapSet : MonoBehaviour
 
         if (fDistance > 0.2f && vMove.magnitude > 70)
         {
+            m_transNextEnd.parent.BroadcastMessage("OnPlayerPass", null, SendMessageOptions.DontRequireReceiver);
             GetNewBlock();
         }
         else
