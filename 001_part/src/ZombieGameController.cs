@@ -276,12 +276,13 @@ public class ZombieGameController : MonoBehaviour
 		m_iBlockPassed ++;
 		StartCoroutine(m_camController.SwitchMode(ThirdPersonCamera.eMode.NEAR, 1));
 		Debug.Log("[GameController] load ai "+ m_iBlockPassed);
-		StartCoroutine( m_aiController.Load( m_iBlockPassed));
 		m_map.LoadNewSet();
+		StartCoroutine( m_aiController.Load( m_iBlockPassed));
 	}
 	public void OnLoadNewSet()
 	{
 		Debug.LogError("OnLoadNewSet");
+		OnPlayerPassBlock();
 	}
 	
 	public void OnPlayerPassBlock()
