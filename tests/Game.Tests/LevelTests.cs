@@ -1,0 +1,283 @@
+// Playing a level: gameMap_1 built in code (LevelBuilder), reached from Main's own start through
+// the menu, played with the bike's wheel, handlebar and buttons.
+using System;
+using System.Linq;
+using AndroidStubs;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	private const int iFullSpeed = 900;
+
+	private static AutoFire Gun(LevelBuilder level, int iWeapon)
+	{
+		return level.Weapons[iWeapon].GetComponentInChildren<AutoFire>();
+	}
+
+	/// <summary>A road's shown blocks, nearest first.</summary>
+	private static Transform[] Road(MapSet set)
+	{
+		return set.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).OrderBy(t => t.position.z).ToArray();
+	}
+
+	private static void StartAndRide(Harness h, LevelBuilder level, int iSpeed, Action atMenu = null)
+	{
+		level.StartLevel(h, atMenu);
+		BikeDevice.Speed = iSpeed;
+		Assert.True(Engine.RunUntil(() => h.Logged("GAME START")));
+	}
+
+	/// <summary>Rides for up to fSeconds at the wheel speed, turning the handlebar so the rear gun
+	/// points at the nearest enemy (lean = yaw / 50 degrees, raw = 300 + 200 x lean).</summary>
+	private static bool Ride(LevelBuilder level, int iSpeed, float fSeconds, Func<bool> until = null)
+	{
+		BikeDevice.Speed = iSpeed;
+		for (int i = 0; i < fSeconds / Engine.FrameTime; i++)
+		{
+			if (until != null && until())
+			{
+				return true;
+			}
+			Vector3 vPlayer = level.Player.transform.position;
+			NewAI target = level.AI.m_dicSpawnAI.Values.Where(ai => ai.gameObject.activeInHierarchy && !ai.m_health.dead)
+				.OrderBy(ai => (ai.transform.position - vPlayer).sqrMagnitude).FirstOrDefault();
+			float fYaw = 0f;
+			if (target != null)
+			{
+				Vector3 v = target.transform.position - vPlayer;
+				fYaw = (float)(Math.Atan2(-v.x, -v.z) * 180.0 / Math.PI);
+			}
+			BikeDevice.Turn = Mathf.RoundToInt(300f + 200f * Mathf.Clamp(fYaw / 50f, -1f, 1f));
+			Engine.Step();
+		}
+		return until != null && until();
+	}
+
+	[Fact]
+	public void CountdownThenStartSpawnsFromTheTable()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			level.StartLevel(h);
+			Engine.Run(2);
+			Assert.Contains("hud_ready_0", h.Screen);
+			Assert.Contains(Main.g_soundManager.GetComponents<AudioSource>(), a => a.clip != null && a.clip.name == "sound23" && a.loop);
+			Assert.False(level.Rider.m_bIsAcceptAcc);
+			Assert.False(Gun(level, 0).firing);
+
+			Assert.True(Engine.RunUntil(() => level.Rider.m_bIsAcceptAcc));
+			Assert.False(h.Logged("GAME START"));
+			Assert.True(Engine.RunUntil(() => h.Logged("GAME START")));
+			Engine.Run(2);
+			Assert.Contains("hud_go", h.Screen);
+			Assert.True(Gun(level, 0).firing);
+			Assert.Empty(level.AI.m_dicSpawnAI);
+
+			// aiData_1_1's first row: at 2 s, enemy 1 at side 0.3 (left), 25 behind, HP 30, gold 5.
+			Engine.RunSeconds(2.1f);
+			NewAI ai = Assert.Single(level.AI.m_dicSpawnAI.Values);
+			Assert.StartsWith("zombie_1", ai.name);
+			Assert.Equal(30f, ai.m_health.health);
+			Assert.Equal(5, ai.Gold);
+			Assert.True(ai.transform.position.x < -2f);
+			Assert.InRange(level.Player.transform.position.z - ai.transform.position.z, 15f, 26f);
+		}
+	}
+
+	[Fact]
+	public void RidingFollowsTheWheelAndLaysTheRoadAhead()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed / 2);
+			Engine.RunSeconds(3f);
+			Assert.InRange(level.Rider.runSpeed, 7f, 7.6f);
+
+			// mapData_1 (0 1 0 1) after the start block; past the second block's end by 70 the road
+			// takes a block ahead, a boss block since the warning came (9 s), and the passed block's
+			// door closes behind.
+			Func<Transform[]> road = () => Road(level.Sets[0]);
+			Assert.Equal(new[] { "MapSet_1_start(Clone)", "MapSet_1_a(Clone)", "MapSet_1_b(Clone)" }, road().Select(t => t.name));
+			MoveDoor door = road()[1].GetComponentInChildren<MoveDoor>();
+			float fDoorY = door.transform.position.y;
+			float fPass = 2 * LevelBuilder.fBlockLength + 70f;
+			Assert.True(Ride(level, iFullSpeed, 30f, () => level.Rider.transform.position.z > fPass + 1f));
+			Engine.Run(30);
+			Assert.True(h.Logged("StepToLastMap"));
+			Assert.Equal(new[] { "MapSet_1_a(Clone)", "MapSet_1_b(Clone)", "MapSet_1_boss(Clone)" }, road().Select(t => t.name));
+			Assert.Equal(road()[1].Find("e").position, road()[2].Find("s").position);
+			Assert.True(door.transform.position.y < fDoorY - 1f);
+		}
+	}
+
+	[Fact]
+	public void ShootingFollowsTheWheelRateAndTheLean()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed / 2);
+			AutoFire gun = Gun(level, 0);
+			Func<int, int> shotsIn = iFrames =>
+			{
+				int iShots = 0;
+				for (int i = 0; i < iFrames; i++)
+				{
+					float fBefore = gun.m_fBullet;
+					Engine.Step();
+					iShots += gun.m_fBullet < fBefore ? 1 : 0;
+				}
+				return iShots;
+			};
+			// Refill (1 - (1 - wheel)^2) x 10 a second: 7.5 shots at half rate, 10 at full.
+			Engine.Run(5);
+			Assert.InRange(shotsIn(60), 14, 16);
+			BikeDevice.Speed = iFullSpeed;
+			Engine.Run(5);
+			Assert.InRange(shotsIn(60), 19, 21);
+
+			BikeDevice.Turn = 370;
+			Engine.Run(2);
+			Assert.Equal(17.5f, level.Weapons[0].transform.localEulerAngles.y, 1);
+
+			Assert.True(Ride(level, iFullSpeed, 6f, () => level.AI.m_dicSpawnAI.Count > 0 && level.AI.m_dicSpawnAI[0].m_health.health < 30f));
+			Assert.Equal(10f, level.AI.m_dicSpawnAI[0].m_health.health);
+		}
+	}
+
+	[Fact]
+	public void KillCountsItsGoldOnTheHud()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed);
+			Assert.True(Ride(level, iFullSpeed, 8f, () => level.Score.Score > 0));
+			Engine.Run(2);
+			Assert.Equal(5, level.Score.Score);
+			Assert.Contains("Pts      5", h.Screen);
+			Assert.Contains("hud_combo_bg", h.Screen);
+			Assert.Contains("hud_combo_num_1", h.Screen);
+		}
+	}
+
+	[Fact]
+	public void BikeButtonsAndHudSwitchAmongOwnedWeapons()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed, () => Main.g_carManager.GetCar((int)eWeaponType.SHOT_GUN).SetIsBuy(true));
+			LevelBuilder.Press("R_DOWN");
+			Assert.False(level.Weapons[0].activeSelf);
+			Assert.True(level.Weapons[1].activeSelf);
+			Assert.True(Gun(level, 1).firing);
+
+			// R_LEFT picks the shield, which is not owned: nothing changes.
+			LevelBuilder.Press("R_LEFT");
+			Assert.True(level.Weapons[1].activeSelf);
+
+			h.Click("hud_wpn_1");
+			Assert.True(level.Weapons[0].activeSelf);
+			Assert.False(level.Weapons[1].activeSelf);
+		}
+	}
+
+	[Fact]
+	public void BiteLowersHpFlashesAndSetsResistance()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, 0);
+			Assert.True(Engine.RunUntil(() => level.Player.HP < 100f, 300));
+			Engine.Run(1);
+			Assert.Equal(90f, level.Player.HP);
+			Assert.Contains("hud_blood", h.Screen);
+			Assert.Contains("(135.7,73,175.1,30.7) hud_hp_full", h.Screen);
+			Assert.Equal(50, BikeDevice.MagnetResist);
+			// Riding away at full speed, the resistance drops after 3 s.
+			BikeDevice.Speed = iFullSpeed;
+			Engine.RunSeconds(3.1f);
+			Assert.Equal(90f, level.Player.HP);
+			Assert.Equal(0, BikeDevice.MagnetResist);
+		}
+	}
+
+	[Fact]
+	public void BossKillsLoadTheNextStageThenTheLevelClears()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed);
+			float fL = LevelBuilder.fBlockLength;
+			// The warning 3 s before the boss row; riding on until boss blocks are under the rider.
+			Assert.True(Ride(level, iFullSpeed, 10f, () => h.Logged("StepToLastMap")));
+			Engine.Run(2);
+			Assert.Contains("hud_warning", h.Screen);
+			Assert.True(Ride(level, iFullSpeed, 20f, () => level.Rider.transform.position.z > 3 * fL + 71f));
+
+			// Slow enough for the boss to catch up, still shooting: its kill loads the next table
+			// and joins the next road at the end of this one.
+			Assert.True(Ride(level, 280, 40f, () => h.Logged("load ai aiData_1_2")));
+			Assert.Equal(Road(level.Sets[0]).Last().Find("e").position, Road(level.Sets[1]).First().Find("s").position);
+
+			// Leaving the old road starts the stage: its banner, its table's rows.
+			Assert.True(Ride(level, iFullSpeed, 20f, () => h.Logged("OnPlayerPassBlock")));
+			Engine.Run(2);
+			Assert.Contains("hud_ready_1", h.Screen);
+			Assert.True(Ride(level, iFullSpeed, 3f, () => level.AI.m_dicSpawnAI.Count > 0));
+			Assert.StartsWith("zombie_2", level.AI.m_dicSpawnAI[0].name);
+			Assert.Equal(60f, level.AI.m_dicSpawnAI[0].m_health.maxHealth);
+
+			// The second boss: no third table, so the level is cleared and the clear road follows.
+			Assert.True(Ride(level, iFullSpeed, 30f, () => h.Log.Count(l => l.Contains("StepToLastMap")) > 1));
+			Assert.True(Ride(level, 280, 40f, () => h.Logged("aiData_1_3")));
+			Engine.Run(2);
+			Assert.True(Main.g_playerDatabase.IsClear);
+			Assert.Contains("level_clear_bg", h.Screen);
+			Assert.Equal("MapSet_clear_start(Clone)", Road(level.ClearSet).First().name);
+			Assert.Equal(Road(level.Sets[1]).Last().Find("e").position, Road(level.ClearSet).First().Find("s").position);
+			Assert.True(Engine.RunUntil(() => h.Screen.Contains("result_bg"), 300));
+		}
+	}
+
+	[Fact]
+	public void DeathOpensTheResultScreen()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, 0);
+			// Standing still: the zombies bite, then the boss claws.
+			Assert.True(Ride(level, 0, 60f, () => level.Player.IsDie()));
+			Assert.True(Engine.RunUntil(() => h.Screen.Contains("result_bg"), 300));
+			Assert.False(level.AI.enabled);
+			Assert.False(level.Controller.enabled);
+			Assert.True(level.Rider.transform.Find("Character_Car_002").collider.enabled);
+			Assert.All(level.AI.m_dicSpawnAI.Values, ai => Assert.True(ai.m_states[ai.m_iEndState].enabled));
+			Assert.False(Gun(level, 0).firing);
+		}
+	}
+
+	[Fact]
+	public void LeaveAsksWithTheGamePausedThenGoesBackToTheMenu()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, iFullSpeed);
+			h.Click("btn_leave");
+			Assert.Contains("確定要離開遊戲嗎？", h.Screen);
+			Assert.Equal(0f, Time.timeScale);
+			h.Click("btn_yes");
+			Assert.True(Engine.RunUntil(() => h.Screen.Contains("開始遊戲"), 200), h.Screen);
+			Assert.Equal("main", Application.loadedLevelName);
+			Assert.Equal(1f, Time.timeScale);
+		}
+	}
+}
