@@ -332,6 +332,18 @@ public sealed class LevelBuilder
 		return state;
 	}
 
+	/// <summary>The first state starts on a spawn, iEndState once the game ends; the body's health
+	/// signals (OnDamage, OnDead) reach the receiving state.</summary>
+	private static void Wire(NewAI ai, NewAIState[] arStates, int iEndState, NewAIState receiver)
+	{
+		ai.m_states = arStates;
+		ai.m_iActiveState = 0;
+		ai.m_iEndState = iEndState;
+		Health health = ai.GetComponent<Health>();
+		health.damageSignals = Signal(receiver.gameObject, "OnDamage");
+		health.dieSignals = Signal(receiver.gameObject, "OnDead");
+	}
+
 	/// <summary>A zombie that chases and bites (state 0), stands by once the game ends (1) and
 	/// runs off after a bite (2); its health signals reach the chase state.</summary>
 	private GameObject EnemyPrefab(string szName, float fSize)
@@ -340,12 +352,7 @@ public sealed class LevelBuilder
 		GameObject go = Body(szName, fSize, out ai);
 		NewAIState_Normal_Move move = State<NewAIState_Normal_Move>(go, ai, "move");
 		move.m_iNextState = 2;
-		ai.m_states = new NewAIState[] { move, State<NewAIState_Normal_Idle>(go, ai, "idle"), State<NewAIState_Straight_Leave>(go, ai, "leave") };
-		ai.m_iActiveState = 0;
-		ai.m_iEndState = 1;
-		Health health = go.GetComponent<Health>();
-		health.damageSignals = Signal(move.gameObject, "OnDamage");
-		health.dieSignals = Signal(move.gameObject, "OnDead");
+		Wire(ai, new NewAIState[] { move, State<NewAIState_Normal_Idle>(go, ai, "idle"), State<NewAIState_Straight_Leave>(go, ai, "leave") }, 1, move);
 		return go;
 	}
 
@@ -370,12 +377,7 @@ public sealed class LevelBuilder
 		move.m_goWeakness = goWeak;
 		NewAIState_Boss_Hurt hurt = State<NewAIState_Boss_Hurt>(go, ai, "hurt");
 		hurt.m_iNextStage = 1;
-		ai.m_states = new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") };
-		ai.m_iActiveState = 0;
-		ai.m_iEndState = 3;
-		Health health = go.GetComponent<Health>();
-		health.damageSignals = Signal(move.gameObject, "OnDamage");
-		health.dieSignals = Signal(move.gameObject, "OnDead");
+		Wire(ai, new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") }, 3, move);
 		return go;
 	}
 	#endregion
