@@ -54,12 +54,14 @@ public sealed class LevelBuilder
 		Assert.True(Engine.RunUntil(() => h.Screen.Contains("login_bg")), h.Screen);
 		Press("R_RIGHT");
 		Assert.True(Engine.RunUntil(() => h.Screen.Contains("createchar_bg")), h.Screen);
+		// A first click on the creation screen and on the menu, once in place, hides the help overlay.
+		HideHelp<GUICreateChar>();
 		h.Click("textfield_bg");
 		TouchScreenKeyboard.TypeIntoOpen("Tester");
 		Engine.Run(2);
 		h.Click("btn_ok");
 		Assert.True(Engine.RunUntil(() => h.Screen.Contains("開始遊戲")), h.Screen);
-		Engine.Run(10);
+		HideHelp<GUIMenu>();
 	}
 
 	/// <summary>Menu start: opens the HUD, loads gameMap_1 and runs until the countdown.</summary>
@@ -75,6 +77,17 @@ public sealed class LevelBuilder
 		Assert.True(Engine.RunUntil(() => Controller != null && h.Screen.Contains("(0,0,1024,768) hud_frame")), h.Screen);
 		GUIRecorder.Click(512, 384);
 		Assert.True(Engine.RunUntil(() => h.Logged("GAME READY")), string.Join("\n", h.Log));
+	}
+
+	private static void HideHelp<T>() where T : GUIBase
+	{
+		Assert.True(Engine.RunUntil(() =>
+		{
+			GUIBase gui = Object.FindObjectOfType(typeof(T)) as GUIBase;
+			return null != gui && gui.m_bIsAcceptInput && gui.m_rWindow.x == 0;
+		}));
+		GUIRecorder.Click(1, 1);
+		Engine.Run(2);
 	}
 
 	public static void Press(string szButton)
