@@ -1,0 +1,360 @@
+// Test helper: the objects a gameMap scene holds, built in code when the engine loads
+// "gameMap_<n>" (engine scenes are not written), and the way from Main's start to a level.
+// Prefabs sit under an inactive root, so they never run and Instantiate wakes their copies as
+// Unity wakes a prefab's. Road runs along +Z; enemies come from behind, so the guns face back.
+using System.Collections.Generic;
+using AndroidStubs;
+using UnityEngine;
+using Xunit;
+
+public sealed class LevelBuilder
+{
+	public const int iPlayerLayer = 12;
+	public const float fBlockLength = 30f;
+
+	public ZombieGameController Controller;
+	public GameScore Score;
+	public ThirdPersonController Rider;
+	public MapSetManager Map;
+	public MapSet[] Sets;
+	public MapSet ClearSet;
+	public Player Player;
+	public AIController AI;
+	public GameObject Camera;
+	public GameObject[] Weapons;
+	public GameObject Bullet, Enemy1, Enemy2, Boss, Door;
+
+	private GameObject m_prefabs;
+
+	/// <summary>Builds a level each time the engine loads a gameMap scene.</summary>
+	public LevelBuilder()
+	{
+		Engine.SceneLoaded += szName =>
+		{
+			if (szName.StartsWith("gameMap_"))
+			{
+				Build();
+			}
+		};
+	}
+
+	/// <summary>From Main's start through calibration, login and a new character to the menu.</summary>
+	public static void ReachMenu(Harness h)
+	{
+		h.Start(() => h.Screen.Contains("calibrate_bg"));
+		BikeDevice.Turn = 0;
+		Press("R_RIGHT");
+		BikeDevice.Turn = 100;
+		Press("R_RIGHT");
+		BikeDevice.Turn = 200;
+		Press("R_RIGHT");
+		Assert.True(Engine.RunUntil(() => h.Screen.Contains("login_bg")), h.Screen);
+		Press("R_RIGHT");
+		Assert.True(Engine.RunUntil(() => h.Screen.Contains("createchar_bg")), h.Screen);
+		h.Click("textfield_bg");
+		TouchScreenKeyboard.TypeIntoOpen("Tester");
+		Engine.Run(2);
+		h.Click("btn_ok");
+		Assert.True(Engine.RunUntil(() => h.Screen.Contains("開始遊戲")), h.Screen);
+		Engine.Run(10);
+	}
+
+	/// <summary>Menu start: opens the HUD, loads gameMap_1 and runs until the countdown.</summary>
+	public void StartLevel(Harness h)
+	{
+		ReachMenu(h);
+		h.Click("開始遊戲");
+		// Once the HUD has slid in, a click anywhere closes its help; the countdown waits for it.
+		Assert.True(Engine.RunUntil(() => Controller != null && h.Screen.Contains("(0,0,1024,768) hud_frame")), h.Screen);
+		GUIRecorder.Click(512, 384);
+		Assert.True(Engine.RunUntil(() => h.Logged("GAME READY")), string.Join("\n", h.Log));
+	}
+
+	public static void Press(string szButton)
+	{
+		BikeDevice.Press(szButton);
+		Engine.Run(3);
+	}
+
+	#region scene
+	private void Build()
+	{
+		m_prefabs = new GameObject("prefabs");
+		m_prefabs.SetActive(false);
+
+		Camera = new GameObject("Main Camera");
+		Camera.tag = "MainCamera";
+		Camera.AddComponent<Camera>();
+
+		GameObject goLight = Inactive("Light", null);
+		LightController light = goLight.AddComponent<LightController>();
+		light.m_light = goLight.AddComponent<Light>();
+		light.m_carLightMat = new Material(Shader.Find("Diffuse"));
+
+		Sets = new MapSet[] { Road("MapSet_1", true), Road("MapSet_2", false) };
+		ClearSet = Road("MapSet_clear", false);
+
+		Bullet = BulletPrefab();
+		GameObject goPortal = Prefab("portal");
+		goPortal.AddComponent<ParticleSystem>();
+		goPortal.AddComponent<DespawnAfterEmit>();
+		Enemy1 = EnemyPrefab("zombie_1", 2f);
+		Enemy2 = EnemyPrefab("zombie_2", 2.5f);
+		Boss = BossPrefab();
+
+		GameObject goSpawner = Inactive("Spawner", null);
+		Spawner spawner = goSpawner.AddComponent<Spawner>();
+		spawner.caches = new ObjectCache[]
+		{
+			new ObjectCache { prefab = Bullet, cacheSize = 40 },
+			new ObjectCache { prefab = goPortal, cacheSize = 4 },
+			new ObjectCache { prefab = Enemy1, cacheSize = 6 },
+			new ObjectCache { prefab = Enemy2, cacheSize = 6 },
+			new ObjectCache { prefab = Boss, cacheSize = 1 },
+		};
+
+		// The rider: controller, camera rig and road manager, with the car model and the player.
+		GameObject goRider = Inactive("3rd Person Controller", null);
+		Rider = goRider.AddComponent<ThirdPersonController>();
+		goRider.AddComponent<ThirdPersonCamera>();
+		Map = goRider.AddComponent<MapSetManager>();
+		Map.m_mapSets = Sets;
+		Map.m_clearSet = ClearSet;
+		Map.m_light = light;
+		GameObject goModel = Child("Character_Car_002", goRider, Vector3.zero);
+		goModel.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+		Player = PlayerObject(goRider);
+
+		GameObject goAI = Inactive("AIController", null);
+		AI = goAI.AddComponent<AIController>();
+		AI.m_targets = new Transform[] { Player.transform };
+		AI.m_spawnTrans = new Transform[] { Player.transform };
+		AI.m_goPortal = goPortal;
+		AI.m_arSpawnAI = new ObjectCache[]
+		{
+			new ObjectCache { prefab = Enemy1 },
+			new ObjectCache { prefab = Enemy2 },
+			new ObjectCache { prefab = Boss },
+		};
+
+		GameObject goGame = Inactive("GameController", null);
+		Score = goGame.AddComponent<GameScore>();
+		Controller = goGame.AddComponent<ZombieGameController>();
+		Controller.m_mainPlayer = Player;
+		Controller.m_aiController = AI;
+		Controller.m_propController = goGame.AddComponent<PropController>();
+		Controller.m_goSlowBomb = SpecialBulletPrefab("slowBomb", true);
+		Controller.m_goSPBomb = SpecialBulletPrefab("spBomb", false);
+		Controller.m_startScripts = new MonoBehaviour[] { AI };
+		Controller.m_readyScripts = new MonoBehaviour[0];
+
+		// Awake order: the road and pools, then the rider (the player wakes), the controller last.
+		foreach (GameObject go in new GameObject[] { goLight, Sets[0].gameObject, Sets[1].gameObject, ClearSet.gameObject, goSpawner, goAI, goRider, goGame })
+		{
+			go.SetActive(true);
+		}
+	}
+
+	private static GameObject Inactive(string szName, GameObject parent)
+	{
+		GameObject go = new GameObject(szName);
+		go.SetActive(false);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		return go;
+	}
+
+	private GameObject Prefab(string szName)
+	{
+		GameObject go = new GameObject(szName);
+		go.transform.parent = m_prefabs.transform;
+		return go;
+	}
+
+	private static GameObject Child(string szName, GameObject parent, Vector3 vLocal)
+	{
+		GameObject go = new GameObject(szName);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = vLocal;
+		return go;
+	}
+
+	private static void Box(GameObject go, Vector3 vSize, bool bTrigger)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = vSize;
+		box.isTrigger = bTrigger;
+	}
+	#endregion
+
+	#region road
+	/// <summary>A set with two road blocks, a start block and a boss block, and its colour ramps.</summary>
+	private MapSet Road(string szName, bool bWithDoor)
+	{
+		GameObject go = Inactive(szName, null);
+		MapSet set = go.AddComponent<MapSet>();
+		ColorSetter colors = go.AddComponent<ColorSetter>();
+		colors.m_listColor = new List<Color> { Color.gray, Color.white };
+		colors.m_fListPercent = new List<float> { 0f, 1f };
+		set.m_bgColor = set.m_ambientColor = set.m_fogColor = set.m_lightColor = colors;
+		set.m_carLightColor = set.m_carLightMeshColor = colors;
+		set.m_mapGO = new GameObject[] { Block(szName + "_a", bWithDoor), Block(szName + "_b", false) };
+		set.m_startMapGO = Block(szName + "_start", false);
+		set.m_bossMapGO = Block(szName + "_boss", false);
+		return set;
+	}
+
+	/// <summary>A block: ground on layer 8, "s" at its start and "e" fBlockLength ahead.</summary>
+	private GameObject Block(string szName, bool bWithDoor)
+	{
+		GameObject go = Prefab(szName);
+		Child("s", go, Vector3.zero);
+		Child("e", go, new Vector3(0f, 0f, fBlockLength));
+		GameObject goGround = Child("ground", go, new Vector3(0f, -0.5f, fBlockLength * 0.5f));
+		goGround.layer = ZombieGameController.m_iGroundLayer;
+		goGround.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, fBlockLength);
+		if (bWithDoor)
+		{
+			GameObject goDoor = Child("door", go, new Vector3(0f, 2f, fBlockLength));
+			goDoor.AddComponent<MoveDoor>().vMove = new Vector3(0f, -4f, 0f);
+			go.AddComponent<CloseDoorTrigger>().m_arDoors = new MoveDoor[] { goDoor.GetComponent<MoveDoor>() };
+			Door = go;
+		}
+		return go;
+	}
+	#endregion
+
+	#region player
+	/// <summary>The player on layer 12 with its health and the four weapons of Main.m_areWeapons.</summary>
+	private Player PlayerObject(GameObject goRider)
+	{
+		GameObject go = Child("Player", goRider, Vector3.zero);
+		go.layer = iPlayerLayer;
+		Box(go, new Vector3(3f, 6f, 5f), true);
+		Health health = go.AddComponent<Health>();
+		health.damageSignals = Signal(go, "OnPlayerDamage");
+		health.dieSignals = Signal(go, "OnPlayerDead");
+		Player player = go.AddComponent<Player>();
+
+		// The guns turn about Y on a mount that faces back down the road.
+		GameObject goMount = Child("gunMount", go, new Vector3(0f, 1.5f, 0f));
+		goMount.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+		Weapons = new GameObject[Main.m_areWeapons.Length];
+		for (int i = 0; i < Weapons.Length; i++)
+		{
+			GameObject goWeapon = Child("weapon_" + Main.m_areWeapons[i], goMount, Vector3.zero);
+			foreach (string szState in new string[] { "100%", "75%", "50%", "25%" })
+			{
+				GameObject goState = Child(szState, goWeapon, Vector3.zero);
+				goState.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			}
+			GameObject goMuzzle = Child("muzzle", goWeapon, new Vector3(0f, 0f, 1f));
+			AutoFire fire = goMuzzle.AddComponent<AutoFire>();
+			fire.bulletPrefab = Bullet;
+			fire.coneAngle = 0f;
+			goMuzzle.AddComponent<PerFrameRaycast>();
+			goWeapon.AddComponent<CarController>().m_autoFire = fire;
+			Weapons[i] = goWeapon;
+		}
+		player.m_arWeapon = Weapons;
+		return player;
+	}
+
+	private static SignalSender Signal(GameObject goReceiver, string szAction)
+	{
+		return new SignalSender { receivers = new SignalSender.ReceiverItem[] { new SignalSender.ReceiverItem { receiver = goReceiver, action = szAction } } };
+	}
+
+	private GameObject BulletPrefab()
+	{
+		GameObject go = Prefab("bullet");
+		Box(go, new Vector3(0.5f, 0.5f, 3f), true);
+		go.AddComponent<SimpleBullet>().speed = 60f;
+		return go;
+	}
+
+	private GameObject SpecialBulletPrefab(string szName, bool bSlow)
+	{
+		GameObject go = Prefab(szName);
+		Box(go, new Vector3(0.5f, 0.5f, 2f), true);
+		MissleBullet bullet = bSlow ? go.AddComponent<SlowMissleBullet>() : go.AddComponent<MissleBullet>();
+		bullet.speed = 40f;
+		return go;
+	}
+	#endregion
+
+	#region enemies
+	/// <summary>The body an enemy's states drive: motor, rigidbody, collider, health, clips.</summary>
+	private GameObject Body(string szName, float fSize, out NewAI ai)
+	{
+		GameObject go = Prefab(szName);
+		go.layer = ZombieGameController.m_iMobLayer;
+		go.AddComponent<Rigidbody>().useGravity = false;
+		go.AddComponent<FreeMovementMotor>();
+		Box(go, new Vector3(fSize, 3f, fSize), false);
+		go.AddComponent<Health>();
+		Animation anim = go.AddComponent<Animation>();
+		foreach (string szClip in new string[] { "run", "attack", "hurt", "hit" })
+		{
+			anim.AddClip(new AnimationClip(), szClip);
+		}
+		ai = go.AddComponent<NewAI>();
+		return go;
+	}
+
+	private static T State<T>(GameObject goBody, NewAI ai, string szName) where T : NewAIState
+	{
+		GameObject go = Child(szName, goBody, Vector3.zero);
+		T state = go.AddComponent<T>();
+		state.enabled = false;
+		typeof(T).GetField("ai").SetValue(state, ai);
+		return state;
+	}
+
+	/// <summary>A zombie that chases and bites (state 0), stands by once the game ends (1) and
+	/// runs off after a bite (2); its health signals reach the chase state.</summary>
+	private GameObject EnemyPrefab(string szName, float fSize)
+	{
+		NewAI ai;
+		GameObject go = Body(szName, fSize, out ai);
+		NewAIState_Normal_Move move = State<NewAIState_Normal_Move>(go, ai, "move");
+		move.m_iNextState = 2;
+		ai.m_states = new NewAIState[] { move, State<NewAIState_Normal_Idle>(go, ai, "idle"), State<NewAIState_Straight_Leave>(go, ai, "leave") };
+		ai.m_iActiveState = 0;
+		ai.m_iEndState = 1;
+		Health health = go.GetComponent<Health>();
+		health.damageSignals = Signal(move.gameObject, "OnDamage");
+		health.dieSignals = Signal(move.gameObject, "OnDead");
+		return go;
+	}
+
+	/// <summary>The boss: appears (0), trails and claws with a weak spot (1), flinches when the
+	/// weak spot breaks (2) and trails once the game ends (3).</summary>
+	private GameObject BossPrefab()
+	{
+		NewAI ai;
+		GameObject go = Body("boss", 5f, out ai);
+		NewAIState_Boss_Appear appear = State<NewAIState_Boss_Appear>(go, ai, "appear");
+		appear.m_iNextState = 1;
+		NewAIState_Boss_Move move = State<NewAIState_Boss_Move>(go, ai, "move");
+		move.iAttackCount = 2;
+		move.m_iNextStage = 1;
+		GameObject goWeak = Child("weakness", go, new Vector3(0f, 1f, 2f));
+		goWeak.layer = ZombieGameController.m_iMobLayer;
+		Box(goWeak, Vector3.one, false);
+		goWeak.AddComponent<Health>().dieSignals = Signal(move.gameObject, "OnWeaknessDead");
+		move.m_goWeakness = goWeak;
+		NewAIState_Boss_Hurt hurt = State<NewAIState_Boss_Hurt>(go, ai, "hurt");
+		hurt.m_iNextStage = 1;
+		ai.m_states = new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") };
+		ai.m_iActiveState = 0;
+		ai.m_iEndState = 3;
+		Health health = go.GetComponent<Health>();
+		health.damageSignals = Signal(move.gameObject, "OnDamage");
+		health.dieSignals = Signal(move.gameObject, "OnDead");
+		return go;
+	}
+	#endregion
+}
