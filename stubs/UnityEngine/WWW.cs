@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW, WWWForm and AssetBundle (the engine is not available here). A plain
 // path or file:// address is read at once; http:// goes out through .NET's HTTP client and is waited for, with the
-// host replaced by WWW_HOST (default 127.0.0.1) so that no run reaches another machine.
+// host replaced by WWW_HOST (default 127.0.0.1; "host:port" also replaces the port) so that no run
+// reaches another machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,7 +78,14 @@ namespace UnityEngine
 					return;
 				}
 				UriBuilder builder = new UriBuilder(uri);
-				builder.Host = Environment.GetEnvironmentVariable("WWW_HOST") ?? "127.0.0.1";
+				string szHost = Environment.GetEnvironmentVariable("WWW_HOST") ?? "127.0.0.1";
+				int iColon = szHost.IndexOf(':');
+				if (iColon > 0)
+				{
+					builder.Port = int.Parse(szHost.Substring(iColon + 1));
+					szHost = szHost.Substring(0, iColon);
+				}
+				builder.Host = szHost;
 				Uri target = builder.Uri;
 				m_task = Task.Run(async () =>
 				{
