@@ -8,18 +8,22 @@ using System.Text;
 namespace UnityEngine
 {
 	/// <summary>One recorded GUI call: kind ("Button", "Label", "Box", "DrawTexture", "Window",
-	/// "HorizontalSlider", "ScrollView"), its visible screen rect and its text or texture name.</summary>
+	/// "HorizontalSlider", "ScrollView"), its visible screen rect, its text or texture name and its
+	/// tint.</summary>
 	public sealed class DrawCall
 	{
 		public string Kind { get; private set; }
 		public Rect ScreenRect { get; private set; }
 		public string Text { get; private set; }
+		/// <summary>GUI.color when the call was made (the tint, alpha included).</summary>
+		public Color Color { get; private set; }
 
 		internal DrawCall(string szKind, Rect rScreen, string szText)
 		{
 			Kind = szKind;
 			ScreenRect = rScreen;
 			Text = szText;
+			Color = GUIRecorder.s_color;
 		}
 
 		public override string ToString()
