@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Timed notice that fades in, closes itself after fInterval seconds, and runs the callback when
-/// confirmed.
+/// confirmed or closed by the timer.
 /// </summary>
 public class GUIUnlockMsg : GUIBase {
 	float m_fInterval;
@@ -100,6 +100,10 @@ public class GUIUnlockMsg : GUIBase {
 	private void Update(){
 		if(Time.time > m_fEndTime){
 			EndUI();
+			if(null != m_onConfirm){
+				m_onConfirm();
+			}
+			return;
 		}
 		
 		// Exponential ease toward opaque: each frame alpha closes the remaining gap by a factor of
