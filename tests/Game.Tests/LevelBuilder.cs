@@ -3,6 +3,7 @@
 // Prefabs sit under an inactive root, so they never run and Instantiate wakes their copies as
 // Unity wakes a prefab's. Road runs along +Z; enemies come from behind, so the guns face back.
 using System.Collections.Generic;
+using System.Reflection;
 using AndroidStubs;
 using UnityEngine;
 using Xunit;
@@ -10,7 +11,8 @@ using Xunit;
 public sealed class LevelBuilder
 {
 	public const int iPlayerLayer = 12;
-	public const float fBlockLength = 30f;
+	public const int iBulletLayer = 17;
+	public const float fBlockLength = 80f;
 
 	public ZombieGameController Controller;
 	public GameScore Score;
@@ -22,7 +24,7 @@ public sealed class LevelBuilder
 	public AIController AI;
 	public GameObject Camera;
 	public GameObject[] Weapons;
-	public GameObject Bullet, Enemy1, Enemy2, Boss, Door;
+	public GameObject Bullet, Enemy1, Enemy2, Boss;
 
 	private GameObject m_prefabs;
 
@@ -42,11 +44,12 @@ public sealed class LevelBuilder
 	public static void ReachMenu(Harness h)
 	{
 		h.Start(() => h.Screen.Contains("calibrate_bg"));
-		BikeDevice.Turn = 0;
-		Press("R_RIGHT");
+		// Handlebar full left 100, full right 500: a lean of (raw - 300) / 200.
 		BikeDevice.Turn = 100;
 		Press("R_RIGHT");
-		BikeDevice.Turn = 200;
+		BikeDevice.Turn = 500;
+		Press("R_RIGHT");
+		BikeDevice.Turn = 300;
 		Press("R_RIGHT");
 		Assert.True(Engine.RunUntil(() => h.Screen.Contains("login_bg")), h.Screen);
 		Press("R_RIGHT");
@@ -60,9 +63,13 @@ public sealed class LevelBuilder
 	}
 
 	/// <summary>Menu start: opens the HUD, loads gameMap_1 and runs until the countdown.</summary>
-	public void StartLevel(Harness h)
+	public void StartLevel(Harness h, System.Action atMenu = null)
 	{
 		ReachMenu(h);
+		if (atMenu != null)
+		{
+			atMenu();
+		}
 		h.Click("開始遊戲");
 		// Once the HUD has slid in, a click anywhere closes its help; the countdown waits for it.
 		Assert.True(Engine.RunUntil(() => Controller != null && h.Screen.Contains("(0,0,1024,768) hud_frame")), h.Screen);
@@ -72,6 +79,7 @@ public sealed class LevelBuilder
 
 	public static void Press(string szButton)
 	{
+		Engine.Run(2);
 		BikeDevice.Press(szButton);
 		Engine.Run(3);
 	}
@@ -220,7 +228,6 @@ public sealed class LevelBuilder
 			GameObject goDoor = Child("door", go, new Vector3(0f, 2f, fBlockLength));
 			goDoor.AddComponent<MoveDoor>().vMove = new Vector3(0f, -4f, 0f);
 			go.AddComponent<CloseDoorTrigger>().m_arDoors = new MoveDoor[] { goDoor.GetComponent<MoveDoor>() };
-			Door = go;
 		}
 		return go;
 	}
@@ -231,8 +238,10 @@ public sealed class LevelBuilder
 	private Player PlayerObject(GameObject goRider)
 	{
 		GameObject go = Child("Player", goRider, Vector3.zero);
+		// The zone enemies bite in: as wide as their side offsets (up to 7), tall enough for a
+		// spawn off the road (y 5).
 		go.layer = iPlayerLayer;
-		Box(go, new Vector3(3f, 6f, 5f), true);
+		Box(go, new Vector3(14f, 12f, 6f), true);
 		Health health = go.AddComponent<Health>();
 		health.damageSignals = Signal(go, "OnPlayerDamage");
 		health.dieSignals = Signal(go, "OnPlayerDead");
@@ -270,6 +279,7 @@ public sealed class LevelBuilder
 	private GameObject BulletPrefab()
 	{
 		GameObject go = Prefab("bullet");
+		go.layer = iBulletLayer;
 		Box(go, new Vector3(0.5f, 0.5f, 3f), true);
 		go.AddComponent<SimpleBullet>().speed = 60f;
 		return go;
@@ -296,12 +306,21 @@ public sealed class LevelBuilder
 		Box(go, new Vector3(fSize, 3f, fSize), false);
 		go.AddComponent<Health>();
 		Animation anim = go.AddComponent<Animation>();
-		foreach (string szClip in new string[] { "run", "attack", "hurt", "hit" })
-		{
-			anim.AddClip(new AnimationClip(), szClip);
-		}
+		anim.AddClip(Clip("run", 1f, true), "run");
+		anim.AddClip(Clip("attack", 0.5f, false), "attack");
+		anim.AddClip(Clip("hurt", 0.3f, false), "hurt");
+		anim.AddClip(Clip("hit", 0.5f, false), "hit");
+		anim.AddClip(Clip("appear", 1f, false), "appear");
+		anim.AddClip(Clip("defense", 3f, false), "defense");
 		ai = go.AddComponent<NewAI>();
 		return go;
+	}
+
+	/// <summary>A clip of a length, as an imported model carries (the stand-in makes them).</summary>
+	private static AnimationClip Clip(string szName, float fLength, bool bLoop)
+	{
+		MethodInfo make = typeof(AnimationClip).GetMethod("FromLength", BindingFlags.NonPublic | BindingFlags.Static);
+		return (AnimationClip)make.Invoke(null, new object[] { szName, fLength, bLoop });
 	}
 
 	private static T State<T>(GameObject goBody, NewAI ai, string szName) where T : NewAIState
@@ -313,6 +332,18 @@ public sealed class LevelBuilder
 		return state;
 	}
 
+	/// <summary>The first state starts on a spawn, iEndState once the game ends; the body's health
+	/// signals (OnDamage, OnDead) reach the receiving state.</summary>
+	private static void Wire(NewAI ai, NewAIState[] arStates, int iEndState, NewAIState receiver)
+	{
+		ai.m_states = arStates;
+		ai.m_iActiveState = 0;
+		ai.m_iEndState = iEndState;
+		Health health = ai.GetComponent<Health>();
+		health.damageSignals = Signal(receiver.gameObject, "OnDamage");
+		health.dieSignals = Signal(receiver.gameObject, "OnDead");
+	}
+
 	/// <summary>A zombie that chases and bites (state 0), stands by once the game ends (1) and
 	/// runs off after a bite (2); its health signals reach the chase state.</summary>
 	private GameObject EnemyPrefab(string szName, float fSize)
@@ -321,12 +352,7 @@ public sealed class LevelBuilder
 		GameObject go = Body(szName, fSize, out ai);
 		NewAIState_Normal_Move move = State<NewAIState_Normal_Move>(go, ai, "move");
 		move.m_iNextState = 2;
-		ai.m_states = new NewAIState[] { move, State<NewAIState_Normal_Idle>(go, ai, "idle"), State<NewAIState_Straight_Leave>(go, ai, "leave") };
-		ai.m_iActiveState = 0;
-		ai.m_iEndState = 1;
-		Health health = go.GetComponent<Health>();
-		health.damageSignals = Signal(move.gameObject, "OnDamage");
-		health.dieSignals = Signal(move.gameObject, "OnDead");
+		Wire(ai, new NewAIState[] { move, State<NewAIState_Normal_Idle>(go, ai, "idle"), State<NewAIState_Straight_Leave>(go, ai, "leave") }, 1, move);
 		return go;
 	}
 
@@ -336,10 +362,13 @@ public sealed class LevelBuilder
 	{
 		NewAI ai;
 		GameObject go = Body("boss", 5f, out ai);
+		// The states that keep their own speed take the prefab's, as fast as the table's boss.
+		go.GetComponent<FreeMovementMotor>().walkingSpeed = 30f;
 		NewAIState_Boss_Appear appear = State<NewAIState_Boss_Appear>(go, ai, "appear");
 		appear.m_iNextState = 1;
 		NewAIState_Boss_Move move = State<NewAIState_Boss_Move>(go, ai, "move");
 		move.iAttackCount = 2;
+		move.m_szDefenseAnime = "defense";
 		move.m_iNextStage = 1;
 		GameObject goWeak = Child("weakness", go, new Vector3(0f, 1f, 2f));
 		goWeak.layer = ZombieGameController.m_iMobLayer;
@@ -348,12 +377,7 @@ public sealed class LevelBuilder
 		move.m_goWeakness = goWeak;
 		NewAIState_Boss_Hurt hurt = State<NewAIState_Boss_Hurt>(go, ai, "hurt");
 		hurt.m_iNextStage = 1;
-		ai.m_states = new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") };
-		ai.m_iActiveState = 0;
-		ai.m_iEndState = 3;
-		Health health = go.GetComponent<Health>();
-		health.damageSignals = Signal(move.gameObject, "OnDamage");
-		health.dieSignals = Signal(move.gameObject, "OnDead");
+		Wire(ai, new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") }, 3, move);
 		return go;
 	}
 	#endregion
