@@ -85,7 +85,7 @@ public class ResultTests
 			LevelBuilder level = Play(h, 1, 5000);
 			Die(h, level);
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("weapon_02") && h.Screen.Contains("確定")), h.Screen);
-			Assert.Contains("散弹枪", h.Screen);
+			Assert.Contains("散彈槍", h.Screen);
 			Assert.True(Main.g_carManager.GetCar(2).IsBuy);
 			Assert.Equal(1, PlayerPrefs.GetInt("car2Buy"));
 			Assert.False(Main.g_carManager.GetCar(5).IsBuy);
