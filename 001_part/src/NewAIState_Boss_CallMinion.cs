@@ -75,6 +75,11 @@ public class NewAIState_Boss_CallMinion : NewAIState {
 		Invoke("Destroy", 2.0f);
 	}
 	
+	private void Destroy()
+	{
+		Spawner.Destroy(ai.gameObject);
+	}
+	
 	private void SwitchState()
 	{
 		// iMobIndex persists across calls and wraps, so repeated calls keep cycling through the

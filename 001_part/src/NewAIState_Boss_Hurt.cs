@@ -86,6 +86,11 @@ public class NewAIState_Boss_Hurt : NewAIState
 		Invoke("Destroy", 2.0f);
 	}
 	
+	private void Destroy()
+	{
+		Spawner.Destroy(ai.gameObject);
+	}
+	
     void SwitchState()
     {
 		ai.ChangeState(m_iNextStage);

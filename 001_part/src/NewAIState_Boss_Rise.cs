@@ -84,6 +84,11 @@ public class NewAIState_Boss_Rise : NewAIState
 		Invoke("Destroy", 2.0f);
 	}
 	
+	private void Destroy()
+	{
+		Spawner.Destroy(ai.gameObject);
+	}
+	
     void SwitchState()
     {
 		ai.ChangeState(iNextState);

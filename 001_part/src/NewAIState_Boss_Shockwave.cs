@@ -84,6 +84,11 @@ public class NewAIState_Boss_Shockwave : NewAIState
 		Invoke("Destroy", 2.0f);
 	}
 	
+	private void Destroy()
+	{
+		Spawner.Destroy(ai.gameObject);
+	}
+	
     void SwitchState()
     {
 		if(null != m_arszMinionData)

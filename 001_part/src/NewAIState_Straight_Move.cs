@@ -146,8 +146,8 @@ public class NewAIState_Straight_Move : NewAIState
 		if (m_bIsRunAway)
 		{
 			m_vMove = ai.m_target.forward;
-			// m_fDistance is not updated while running away, so this compares against the distance
-			// measured on the frame RunAway was triggered.
+			// Leaves once more than 4 units past the point it ran at.
+			m_fDistance = (ai.m_target.position + ai.m_target.forward + m_motor.fRightOffset * ai.m_target.right - transform.position).magnitude;
 			if(m_fDistance > c_fRunAwayHideDistance)
 				OnHide();
 			

@@ -25,6 +25,8 @@ public sealed class LevelBuilder
 	public GameObject Camera;
 	public GameObject[] Weapons;
 	public GameObject Bullet, Enemy1, Enemy2, Boss;
+	/// <summary>Table ids 4 to 8: the other kinds a gameMap scene holds.</summary>
+	public GameObject Hider, Runner, Thrower, Jumper, Boss2, MobBullet;
 
 	private GameObject m_prefabs;
 
@@ -122,6 +124,15 @@ public sealed class LevelBuilder
 		Enemy1 = EnemyPrefab("zombie_1", 2f);
 		Enemy2 = EnemyPrefab("zombie_2", 2.5f);
 		Boss = BossPrefab();
+		MobBullet = Prefab("mobBullet");
+		Box(MobBullet, Vector3.one * 0.5f, true);
+		MobBullet.AddComponent<Rigidbody>().useGravity = false;
+		MobBullet.AddComponent<MobSimpleBullet>().speed = 30f;
+		Hider = Kind<NewAIState_Normal_Hide, NewAIState_Normal_Move>("hider", 1);
+		Runner = Kind<NewAIState_Straight_Move, NewAIState_Normal_Idle>("runner", 0);
+		Thrower = Kind<NewAIState_Throw_Appear, NewAIState_Throw_Move>("thrower", 1);
+		Jumper = Kind<NewAIState_Jump_Move, NewAIState_Normal_Idle>("jumper", 0);
+		Boss2 = Boss2Prefab();
 
 		GameObject goSpawner = Inactive("Spawner", null);
 		Spawner spawner = goSpawner.AddComponent<Spawner>();
@@ -132,6 +143,12 @@ public sealed class LevelBuilder
 			new ObjectCache { prefab = Enemy1, cacheSize = 6 },
 			new ObjectCache { prefab = Enemy2, cacheSize = 6 },
 			new ObjectCache { prefab = Boss, cacheSize = 1 },
+			new ObjectCache { prefab = MobBullet, cacheSize = 4 },
+			new ObjectCache { prefab = Hider, cacheSize = 2 },
+			new ObjectCache { prefab = Runner, cacheSize = 2 },
+			new ObjectCache { prefab = Thrower, cacheSize = 2 },
+			new ObjectCache { prefab = Jumper, cacheSize = 2 },
+			new ObjectCache { prefab = Boss2, cacheSize = 6 },
 		};
 
 		// The rider: controller, camera rig and road manager, with the car model and the player.
@@ -156,6 +173,11 @@ public sealed class LevelBuilder
 			new ObjectCache { prefab = Enemy1 },
 			new ObjectCache { prefab = Enemy2 },
 			new ObjectCache { prefab = Boss },
+			new ObjectCache { prefab = Hider },
+			new ObjectCache { prefab = Runner },
+			new ObjectCache { prefab = Thrower },
+			new ObjectCache { prefab = Jumper },
+			new ObjectCache { prefab = Boss2 },
 		};
 
 		GameObject goGame = Inactive("GameController", null);
@@ -325,6 +347,7 @@ public sealed class LevelBuilder
 		anim.AddClip(Clip("hit", 0.5f, false), "hit");
 		anim.AddClip(Clip("appear", 1f, false), "appear");
 		anim.AddClip(Clip("defense", 3f, false), "defense");
+		anim.AddClip(Clip("support", 1f, false), "support");
 		ai = go.AddComponent<NewAI>();
 		return go;
 	}
@@ -341,7 +364,12 @@ public sealed class LevelBuilder
 		GameObject go = Child(szName, goBody, Vector3.zero);
 		T state = go.AddComponent<T>();
 		state.enabled = false;
-		typeof(T).GetField("ai").SetValue(state, ai);
+		// States with a private ai take their body's (the parent's) on Awake.
+		FieldInfo field = typeof(T).GetField("ai");
+		if (field != null)
+		{
+			field.SetValue(state, ai);
+		}
 		return state;
 	}
 
@@ -383,14 +411,81 @@ public sealed class LevelBuilder
 		move.iAttackCount = 2;
 		move.m_szDefenseAnime = "defense";
 		move.m_iNextStage = 1;
-		GameObject goWeak = Child("weakness", go, new Vector3(0f, 1f, 2f));
-		goWeak.layer = ZombieGameController.m_iMobLayer;
-		Box(goWeak, Vector3.one, false);
-		goWeak.AddComponent<Health>().dieSignals = Signal(move.gameObject, "OnWeaknessDead");
-		move.m_goWeakness = goWeak;
+		move.m_goWeakness = Weakness(go, move);
 		NewAIState_Boss_Hurt hurt = State<NewAIState_Boss_Hurt>(go, ai, "hurt");
 		hurt.m_iNextStage = 1;
 		Wire(ai, new NewAIState[] { appear, move, hurt, State<NewAIState_Boss_Idle>(go, ai, "idle") }, 3, move);
+		return go;
+	}
+
+	/// <summary>A weak spot in front of the body; its death tells the state that shows it.</summary>
+	private static GameObject Weakness(GameObject goBody, NewAIState state)
+	{
+		GameObject goWeak = Child("weakness", goBody, new Vector3(0f, 1f, 2f));
+		goWeak.layer = ZombieGameController.m_iMobLayer;
+		Box(goWeak, Vector3.one, false);
+		goWeak.AddComponent<Health>().dieSignals = Signal(state.gameObject, "OnWeaknessDead");
+		return goWeak;
+	}
+
+	/// <summary>An enemy that starts in TFirst and goes on to TNext (1), standing by once the game
+	/// ends (2); its health signals reach state iReceiver. A hider then chases, a thrower throws
+	/// on the move; they take the mob bullet and stand by after a bite.</summary>
+	private GameObject Kind<TFirst, TNext>(string szName, int iReceiver) where TFirst : NewAIState where TNext : NewAIState
+	{
+		NewAI ai;
+		GameObject go = Body(szName, 2f, out ai);
+		NewAIState[] arStates = { State<TFirst>(go, ai, "first"), State<TNext>(go, ai, "next"), State<NewAIState_Normal_Idle>(go, ai, "idle") };
+		foreach (NewAIState state in arStates)
+		{
+			FieldInfo next = state.GetType().GetField("m_iNextState");
+			if (next != null)
+			{
+				next.SetValue(state, state == arStates[0] ? 1 : 2);
+			}
+			FieldInfo bullet = state.GetType().GetField("bulletPrefab");
+			if (bullet != null)
+			{
+				bullet.SetValue(state, MobBullet);
+			}
+		}
+		Wire(ai, arStates, 2, arStates[iReceiver]);
+		return go;
+	}
+
+	/// <summary>The second boss's states: rise (0) then call two minions (1), flinch (2), teleport
+	/// with a weak spot and claw (3), shockwave with minions (4), evade with a weak spot (5),
+	/// recover (6), a random one of shockwave and evade (7), stand by once the game ends (8). Its
+	/// health signals reach the flinch; the weak spots' deaths lead to 2 and 4.</summary>
+	private GameObject Boss2Prefab()
+	{
+		NewAI ai;
+		GameObject go = Body("boss2", 5f, out ai);
+		go.GetComponent<FreeMovementMotor>().walkingSpeed = 30f;
+		string[] arszMinions = { "0\t1\t0.2\t0\t20\t30\t45\t10\t5\t0", "0\t2\t0.8\t0\t20\t40\t45\t10\t5\t0" };
+		NewAIState_Boss_Rise rise = State<NewAIState_Boss_Rise>(go, ai, "rise");
+		rise.iNextState = 1;
+		NewAIState_Boss_CallMinion call = State<NewAIState_Boss_CallMinion>(go, ai, "call");
+		call.iNextState = 3;
+		call.iMobCount = 2;
+		call.m_arszMinionData = arszMinions;
+		NewAIState_Boss_TeleportMove tele = State<NewAIState_Boss_TeleportMove>(go, ai, "teleport");
+		tele.m_mobGO = Child("model", go, Vector3.zero);
+		tele.m_goWeakness = Weakness(go, tele);
+		tele.iAttackCount = 2;
+		tele.m_iNextStage = 5;
+		NewAIState_Boss_Shockwave wave = State<NewAIState_Boss_Shockwave>(go, ai, "shockwave");
+		wave.iNextState = 5;
+		wave.m_arszMinionData = arszMinions;
+		NewAIState_Boss_Evade evade = State<NewAIState_Boss_Evade>(go, ai, "evade");
+		evade.m_goWeakness = Weakness(go, evade);
+		NewAIState_Boss_Recover recover = State<NewAIState_Boss_Recover>(go, ai, "recover");
+		recover.m_iNextState = 5;
+		NewAIState_Boss_RandomState random = State<NewAIState_Boss_RandomState>(go, ai, "random");
+		random.m_ariNextState = new int[] { 4, 5 };
+		NewAIState_Boss_Hurt hurt = State<NewAIState_Boss_Hurt>(go, ai, "hurt");
+		hurt.m_iNextStage = 3;
+		Wire(ai, new NewAIState[] { rise, call, hurt, tele, wave, evade, recover, random, State<NewAIState_Boss_Idle>(go, ai, "idle") }, 8, hurt);
 		return go;
 	}
 	#endregion

@@ -1,0 +1,259 @@
+// Enemies: the table's rows and the kinds of gameMap_1 (LevelBuilder), reached from Main's own
+// start. After "Go" the table and the guns are stopped and the rider stands, so each enemy is
+// spawned by AIController.GenerateAI from a row (time, id, side, boss, distance, HP, speed,
+// damage, gold, skill) and watched alone. Random choices are not asserted on.
+using System;
+using System.Linq;
+using AndroidStubs;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests
+{
+	private static LevelBuilder StartAndStand(Harness h)
+	{
+		LevelBuilder level = new LevelBuilder();
+		level.StartLevel(h);
+		BikeDevice.Speed = 0;
+		Assert.True(Engine.RunUntil(() => h.Logged("GAME START")));
+		level.AI.enabled = false;
+		foreach (AutoFire gun in level.Player.GetComponentsInChildren<AutoFire>())
+		{
+			gun.firing = false;
+		}
+		return level;
+	}
+
+	private static NewAI Spawn(LevelBuilder level, string szRow)
+	{
+		Assert.True(level.AI.GenerateAI(new AIController.SpawnInfo(szRow.Replace(' ', '\t'))));
+		return level.AI.m_dicSpawnAI.OrderBy(kv => kv.Key).Last().Value;
+	}
+
+	private static float Behind(LevelBuilder level, NewAI ai)
+	{
+		return level.Player.transform.position.z - ai.transform.position.z;
+	}
+
+	[Fact]
+	public void RowSpawnsItsEnemyAtItsSideAndDistanceWithItsValues()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			level.StartLevel(h);
+			Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.ContainsKey(1), 600));
+			// aiData_1_1's second row: at 4 s, enemy 1 at side 0.7 (right), 25 behind, HP 30,
+			// speed 45, damage 10, gold 5, reward skill 201.
+			NewAI ai = level.AI.m_dicSpawnAI[1];
+			Assert.StartsWith("zombie_1", ai.name);
+			Assert.InRange(ai.transform.position.x, 2f, 7f);
+			Assert.InRange(Behind(level, ai), 15f, 26f);
+			Assert.Equal(30f, ai.m_health.maxHealth);
+			Assert.Equal(45f, ai.m_motor.walkingSpeed);
+			Assert.Equal(10, ai.NearDamage);
+			Assert.Equal(5, ai.Gold);
+			Assert.Equal(201, ai.RewardSkill);
+		}
+	}
+
+	[Fact]
+	public void KillsGrantTheirRewardSkills()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			Func<int, NewAI> kill = iSkill =>
+			{
+				NewAI ai = Spawn(level, "0 1 0.1 0 30 30 45 10 5 " + iSkill);
+				ai.m_health.OnDamage(true, 100f, Vector3.zero);
+				Engine.Run(2);
+				return ai;
+			};
+			// 201 fires a slow shot, 202 a bomb, 203 doubles the gold, 204 halves the damage taken.
+			kill(201);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(SlowMissleBullet)), o => ((Component)o).gameObject.activeInHierarchy);
+			kill(202);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(MissleBullet)), o => !(o is SlowMissleBullet) && ((Component)o).gameObject.activeInHierarchy);
+			kill(203);
+			Assert.Equal(15, level.Score.Score);
+			kill(204);
+			Assert.Equal(25, level.Score.Score);
+			level.Player.Health.OnDamage(true, 10f, Vector3.zero);
+			Assert.Equal(95f, level.Player.HP);
+		}
+	}
+
+	[Fact]
+	public void HiderHidesInvincibleThenAppearsAndChases()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI ai = Spawn(level, "0 4 0.2 0 20 30 45 10 5 0");
+			Engine.Run(2);
+			Vector3 vHide = ai.transform.position;
+			ai.m_health.OnDamage(true, 10f, Vector3.zero);
+			Assert.Equal(30f, ai.m_health.health);
+			Engine.RunSeconds(2.5f);
+			Assert.True(ai.m_states[0].enabled);
+			Assert.Equal(vHide, ai.transform.position);
+			// 3 s hidden, then the 1 s appear clip: hittable and chasing.
+			Engine.RunSeconds(2f);
+			Assert.False(ai.m_health.invincible);
+			Assert.True(ai.m_states[1].enabled);
+			Engine.Run(10);
+			Assert.True(Behind(level, ai) < 20f - 3f);
+		}
+	}
+
+	[Fact]
+	public void RunnerRunsPastThePlayerAndLeaves()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			// Off the start block first, so that it runs on the road (at its height) behind.
+			BikeDevice.Speed = 900;
+			Assert.True(Engine.RunUntil(() => level.Rider.transform.position.z > 30f, 300));
+			BikeDevice.Speed = 0;
+			Assert.True(Engine.RunUntil(() => level.Rider.runSpeed < 0.01f, 300));
+			NewAI ai = Spawn(level, "0 5 0.2 0 25 30 45 10 5 0");
+			Assert.True(Engine.RunUntil(() => !ai.gameObject.activeSelf, 400));
+			Assert.True(Behind(level, ai) < 0f);
+			Assert.Equal(100f, level.Player.HP);
+		}
+	}
+
+	[Fact]
+	public void ThrowerAppearsBesideThrowsThenThrowsOnTheMove()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			// Side 0.8 (right): it appears 7 right of a point 10 behind the player and throws at once.
+			NewAI ai = Spawn(level, "0 6 0.8 0 10 30 45 10 5 0");
+			Engine.Run(1);
+			Assert.Equal(7f, ai.transform.position.x, 1);
+			Assert.InRange(Behind(level, ai), 8f, 10f);
+			Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MobSimpleBullet)).Any(o => ((Component)o).gameObject.activeInHierarchy), 30));
+			Assert.True(Engine.RunUntil(() => ai.m_states[1].enabled, 90));
+			// On the move it throws along the road at the player: the row's damage.
+			Assert.True(Engine.RunUntil(() => level.Player.HP < 100f, 150));
+			Assert.Equal(90f, level.Player.HP);
+		}
+	}
+
+	[Fact]
+	public void JumperBitesOnLandingThenStops()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI ai = Spawn(level, "0 7 0.5 0 20 30 45 12 5 0");
+			Assert.True(Engine.RunUntil(() => level.Player.HP < 100f, 150));
+			Assert.Equal(88f, level.Player.HP);
+			Engine.Run(5);
+			Assert.Equal(Vector3.zero, ai.rigidbody.velocity);
+		}
+	}
+
+	[Fact]
+	public void BossRisesThenCallsItsMinions()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI boss = Spawn(level, "0 8 0.5 0 20 300 30 20 50 0");
+			Assert.True(boss.m_states[0].enabled);
+			// The rise clip (0.5 s), then the support clip (1 s): two minions, then it teleports.
+			Assert.True(Engine.RunUntil(() => boss.m_states[1].enabled, 20));
+			Assert.Single(level.AI.m_dicSpawnAI);
+			Assert.True(Engine.RunUntil(() => boss.m_states[3].enabled, 40));
+			NewAI[] arMinions = level.AI.m_dicSpawnAI.Values.Where(ai => ai != boss).ToArray();
+			Assert.Equal(new[] { "zombie_1", "zombie_2" }, arMinions.Select(ai => ai.name.Substring(0, 8)));
+			Assert.True(arMinions[0].transform.position.x < -2f && arMinions[1].transform.position.x > 2f);
+			Assert.Equal(40f, arMinions[1].m_health.maxHealth);
+		}
+	}
+
+	[Fact]
+	public void BossTeleportsEvadesAndRecovers()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI boss = Spawn(level, "0 8 0.5 0 20 300 30 20 50 0");
+			GameObject goModel = boss.transform.Find("model").gameObject;
+			// Teleport: after the support clip it vanishes (invincible, layer 11) for 1 s.
+			boss.ChangeState(3);
+			Engine.Run(1);
+			Assert.Equal(9, boss.gameObject.layer);
+			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == 11, 40));
+			Assert.True(boss.m_health.invincible);
+			Assert.False(goModel.activeSelf);
+			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == 9, 40));
+			Assert.True(goModel.activeSelf);
+			Assert.False(boss.m_health.invincible);
+			// Its weak spot's death makes it flinch.
+			Health weak = ((NewAIState_Boss_TeleportMove)boss.m_states[3]).m_goWeakness.GetComponent<Health>();
+			weak.OnDamage(true, 1000f, Vector3.zero);
+			Engine.Run(1);
+			Assert.True(boss.m_states[2].enabled);
+
+			// Evade: after the appear clip only the weak spot can be hurt; its death leads to 4.
+			boss.ChangeState(5);
+			GameObject goWeak = ((NewAIState_Boss_Evade)boss.m_states[5]).m_goWeakness;
+			Assert.True(Engine.RunUntil(() => goWeak.activeSelf, 40));
+			Assert.True(boss.m_health.invincible);
+			goWeak.GetComponent<Health>().OnDamage(true, 1000f, Vector3.zero);
+			Engine.Run(1);
+			Assert.True(boss.m_states[4].enabled);
+			Assert.False(boss.m_health.invincible);
+
+			// Recover: at 20% health it heals to full after the appear clip, once.
+			boss.m_health.health = 60f;
+			boss.ChangeState(6);
+			Assert.True(boss.m_health.invincible);
+			Assert.True(Engine.RunUntil(() => boss.m_states[5].enabled, 40));
+			Assert.Equal(300f, boss.m_health.health);
+			boss.m_health.health = 60f;
+			boss.ChangeState(6);
+			Assert.True(boss.m_states[5].enabled);
+			Assert.Equal(60f, boss.m_health.health);
+		}
+	}
+
+	[Fact]
+	public void BossShockwaveFlinchRandomAndDeathDespawn()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI boss = Spawn(level, "0 8 0.5 0 20 300 30 20 50 0");
+			// Shockwave: after the support clip one minion, then evade.
+			boss.ChangeState(4);
+			Assert.True(Engine.RunUntil(() => boss.m_states[5].enabled, 40));
+			Assert.Equal(2, level.AI.m_dicSpawnAI.Count);
+			// Random: one of shockwave and evade.
+			boss.ChangeState(7);
+			Assert.True(boss.m_states[4].enabled || boss.m_states[5].enabled);
+			// Flinch: holds 9 behind for 5 s, then teleports.
+			boss.ChangeState(2);
+			Engine.RunSeconds(4.5f);
+			Assert.True(boss.m_states[2].enabled);
+			Assert.InRange(Behind(level, boss), 8f, 10f);
+			Assert.True(Engine.RunUntil(() => boss.m_states[3].enabled, 30));
+
+			// Killed while flinching, rising, calling or in a shockwave, the body is despawned 2 s on.
+			foreach (int iState in new int[] { 2, 0, 1, 4 })
+			{
+				NewAI ai = Spawn(level, "0 8 0.5 0 20 300 30 20 50 0");
+				ai.ChangeState(iState);
+				ai.m_states[iState].SendMessage("OnDead");
+				Engine.RunSeconds(2.2f);
+				Assert.False(ai.gameObject.activeSelf, ai.m_states[iState].name);
+			}
+		}
+	}
+}
