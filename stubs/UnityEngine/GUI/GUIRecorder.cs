@@ -65,7 +65,7 @@ namespace UnityEngine
 		static bool s_bClick;
 		static float s_fClickX, s_fClickY;
 
-		internal static Matrix4x4 s_matrix = Identity();
+		internal static Matrix4x4 s_matrix = Matrix4x4.identity;
 		internal static Color s_color = Color.white;
 		internal static int s_iDepth;
 		internal static GUISkin s_skin;
@@ -110,7 +110,7 @@ namespace UnityEngine
 		public static void BeginOnGUI()
 		{
 			CheckBalanced();
-			s_matrix = Identity();
+			s_matrix = Matrix4x4.identity;
 			s_color = Color.white;
 			s_skin = null;
 			s_szNextControlName = null;
@@ -206,19 +206,17 @@ namespace UnityEngine
 				return;
 			}
 			// Screen rect: bounds of the four corners through GUI.matrix.
-			Matrix4x4 m = s_matrix;
 			float[] arX = { fX0, fX1, fX0, fX1 };
 			float[] arY = { fY0, fY0, fY1, fY1 };
 			float fMinX = float.PositiveInfinity, fMinY = float.PositiveInfinity;
 			float fMaxX = float.NegativeInfinity, fMaxY = float.NegativeInfinity;
 			for (int i = 0; i < 4; ++i)
 			{
-				float fSX = m.m00 * arX[i] + m.m01 * arY[i] + m.m03;
-				float fSY = m.m10 * arX[i] + m.m11 * arY[i] + m.m13;
-				fMinX = System.Math.Min(fMinX, fSX);
-				fMinY = System.Math.Min(fMinY, fSY);
-				fMaxX = System.Math.Max(fMaxX, fSX);
-				fMaxY = System.Math.Max(fMaxY, fSY);
+				Vector3 vScreen = s_matrix.MultiplyPoint3x4(new Vector3(arX[i], arY[i], 0));
+				fMinX = System.Math.Min(fMinX, vScreen.x);
+				fMinY = System.Math.Min(fMinY, vScreen.y);
+				fMaxX = System.Math.Max(fMaxX, vScreen.x);
+				fMaxY = System.Math.Max(fMaxY, vScreen.y);
 			}
 			s_listCurrent.Add(new DrawCall(szKind, new Rect(fMinX, fMinY, fMaxX - fMinX, fMaxY - fMinY), szText ?? string.Empty));
 		}
@@ -233,16 +231,9 @@ namespace UnityEngine
 				return false;
 			}
 			// Screen point back to unclipped GUI space through the inverse of GUI.matrix.
-			Matrix4x4 m = s_matrix;
-			float fDet = m.m00 * m.m11 - m.m01 * m.m10;
-			if (fDet == 0)
-			{
-				return false;
-			}
-			float fDX = s_fClickX - m.m03;
-			float fDY = s_fClickY - m.m13;
-			float fX = (m.m11 * fDX - m.m01 * fDY) / fDet;
-			float fY = (m.m00 * fDY - m.m10 * fDX) / fDet;
+			Vector3 vGUI = s_matrix.inverse.MultiplyPoint3x4(new Vector3(s_fClickX, s_fClickY, 0));
+			float fX = vGUI.x;
+			float fY = vGUI.y;
 			Clip c = Current();
 			if (fX < c.fMinX || fX >= c.fMaxX || fY < c.fMinY || fY >= c.fMaxY)
 			{
@@ -259,16 +250,6 @@ namespace UnityEngine
 			s_bClick = false;
 			fLocalX = fX;
 			return true;
-		}
-
-		internal static Matrix4x4 Identity()
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = 1;
-			m.m11 = 1;
-			m.m22 = 1;
-			m.m33 = 1;
-			return m;
 		}
 	}
 }
