@@ -32,7 +32,6 @@ namespace UnityEngine
 			public MonoBehaviour m_owner;
 			public string m_szMethod;
 			public float m_fTime;
-			public float m_fRepeat;
 		}
 
 		/// <summary>The folder holding StreamingAssets/ and Resources/ (the project's root).</summary>
@@ -241,7 +240,7 @@ namespace UnityEngine
 				IEnumerator routine = result as IEnumerator;
 				if (routine != null)
 				{
-					StartCoroutine(mb, routine, szMethod);
+					StartCoroutine(mb, routine);
 				}
 			}
 			catch (TargetInvocationException e)
@@ -309,11 +308,10 @@ namespace UnityEngine
 		#endregion
 
 		#region coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string szMethod)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
 			co.m_owner = owner;
-			co.m_szMethod = szMethod;
 			if (routine == null)
 			{
 				co.m_bDone = true;
@@ -323,17 +321,6 @@ namespace UnityEngine
 			s_lCoroutines.Add(co);
 			Resume(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string szMethod)
-		{
-			foreach (Coroutine co in s_lCoroutines)
-			{
-				if (co.m_owner == owner && (szMethod == null || co.m_szMethod == szMethod))
-				{
-					co.m_bDone = true;
-				}
-			}
 		}
 
 		private static void Resume(Coroutine co)
@@ -429,19 +416,14 @@ namespace UnityEngine
 		#endregion
 
 		#region invoke
-		internal static void AddInvoke(MonoBehaviour owner, string szMethod, float fTime, float fRepeat)
+		internal static void AddInvoke(MonoBehaviour owner, string szMethod, float fTime)
 		{
-			s_lInvokes.Add(new Invocation { m_owner = owner, m_szMethod = szMethod, m_fTime = Time.time + fTime, m_fRepeat = fRepeat });
+			s_lInvokes.Add(new Invocation { m_owner = owner, m_szMethod = szMethod, m_fTime = Time.time + fTime });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string szMethod)
 		{
 			s_lInvokes.RemoveAll(inv => inv.m_owner == owner && (szMethod == null || inv.m_szMethod == szMethod));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string szMethod)
-		{
-			return s_lInvokes.Any(inv => inv.m_owner == owner && inv.m_szMethod == szMethod);
 		}
 
 		private static void RunInvokes()
@@ -461,14 +443,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (inv.m_fRepeat > 0)
-				{
-					inv.m_fTime += inv.m_fRepeat;
-				}
-				else
-				{
-					s_lInvokes.Remove(inv);
-				}
+				s_lInvokes.Remove(inv);
 				if (!Call(inv.m_owner, inv.m_szMethod))
 				{
 					Debug.LogError("Trying to Invoke method: " + inv.m_owner.GetType().Name + "." + inv.m_szMethod + " couldn't be called.");

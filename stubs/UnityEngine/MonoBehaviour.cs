@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (the engine is not available here): coroutines, Invoke and
 // the per-frame messages, all run by Engine.
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,39 +12,12 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string szMethod, object value = null)
-		{
-			MethodInfo method = Engine.FindMethod(GetType(), szMethod);
-			if (method == null)
-			{
-				Debug.LogError("Coroutine '" + szMethod + "' couldn't be started!");
-				return null;
-			}
-			object[] arArgs = method.GetParameters().Length == 0 ? null : new object[] { value };
-			return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, arArgs), szMethod);
-		}
-
-		public void StopCoroutine(string szMethod)
-		{
-			Engine.StopCoroutines(this, szMethod);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public void Invoke(string szMethod, float fTime)
 		{
-			Engine.AddInvoke(this, szMethod, fTime, -1);
-		}
-
-		public void InvokeRepeating(string szMethod, float fTime, float fRepeatRate)
-		{
-			Engine.AddInvoke(this, szMethod, fTime, fRepeatRate);
+			Engine.AddInvoke(this, szMethod, fTime);
 		}
 
 		public void CancelInvoke()
@@ -58,15 +30,6 @@ namespace UnityEngine
 			Engine.CancelInvoke(this, szMethod);
 		}
 
-		public bool IsInvoking(string szMethod)
-		{
-			return Engine.IsInvoking(this, szMethod);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction
@@ -92,7 +55,6 @@ namespace UnityEngine
 	{
 		internal readonly System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal MonoBehaviour m_owner;
-		internal string m_szMethod;
 		internal bool m_bDone;
 		internal object m_wait;
 		internal float m_fResumeAt;

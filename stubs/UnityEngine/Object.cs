@@ -83,11 +83,6 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject;

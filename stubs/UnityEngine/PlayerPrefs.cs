@@ -67,12 +67,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
-
 		public static int GetInt(string szKey, int iDefault = 0)
 		{
 			string szValue;
@@ -83,19 +77,6 @@ namespace UnityEngine
 		public static void SetInt(string szKey, int iValue)
 		{
 			Values[szKey] = iValue.ToString();
-			Save();
-		}
-
-		public static float GetFloat(string szKey, float fDefault = 0f)
-		{
-			string szValue;
-			float fValue;
-			return Values.TryGetValue(szKey, out szValue) && float.TryParse(szValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fValue) ? fValue : fDefault;
-		}
-
-		public static void SetFloat(string szKey, float fValue)
-		{
-			Values[szKey] = fValue.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
 			Save();
 		}
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 
@@ -16,14 +15,12 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = Engine.FrameTime * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += Engine.FrameTime;
 		}
 
 		internal static void Reset()
 		{
 			time = 0;
 			deltaTime = 0;
-			realtimeSinceStartup = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -62,16 +62,6 @@ namespace UnityEngine
 			get { return m_parent == null ? this : m_parent.root; }
 		}
 
-		public int childCount
-		{
-			get { return Children.Count; }
-		}
-
-		public Transform GetChild(int iIndex)
-		{
-			return Children[iIndex];
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return Children.ToArray().GetEnumerator();
@@ -99,26 +89,6 @@ namespace UnityEngine
 				t = found;
 			}
 			return t;
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-			{
-				if (t == other)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in Children.ToArray())
-			{
-				child.parent = null;
-			}
 		}
 
 		#region local and world values
@@ -212,16 +182,6 @@ namespace UnityEngine
 		#endregion
 
 		#region moves
-		public void Translate(Vector3 v, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(v) : v;
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public void Rotate(Vector3 vEuler, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(vEuler);
@@ -233,11 +193,6 @@ namespace UnityEngine
 			{
 				rotation = q * rotation;
 			}
-		}
-
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Rotate(new Vector3(x, y, z), relativeTo);
 		}
 
 		public void LookAt(Vector3 vTarget)

@@ -132,11 +132,6 @@ namespace UnityEngine
 			m_bDone = true;
 		}
 
-		public string url
-		{
-			get { return m_szUrl; }
-		}
-
 		public bool isDone
 		{
 			get { return m_bDone; }
