@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		internal bool m_bAwoken;
 		internal bool m_bStarted;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -18,11 +17,6 @@ namespace UnityEngine
 		public void Invoke(string szMethod, float fTime)
 		{
 			Engine.AddInvoke(this, szMethod, fTime);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
 		}
 
 		public void CancelInvoke(string szMethod)
