@@ -39,35 +39,12 @@ public class PlayerDatabase : MonoBehaviour
 	/// </summary>
 	public void LoadData()
 	{
-		if (PlayerPrefs.HasKey(m_cszNameKey))
-		{
-			m_szName = PlayerPrefs.GetString(m_cszNameKey);
-		}
-
-		if (PlayerPrefs.HasKey(m_cszGoldKey))
-		{
-			m_iGold = PlayerPrefs.GetInt(m_cszGoldKey);
-		}
-
-		if (PlayerPrefs.HasKey(m_cszHighScoreKey))
-		{
-			m_iHighScore = PlayerPrefs.GetInt(m_cszHighScoreKey);
-		}
-
-		if (PlayerPrefs.HasKey(m_cszTotalCalKey))
-		{
-			m_iTotalCal = PlayerPrefs.GetInt(m_cszTotalCalKey);
-		}
-
-		if (PlayerPrefs.HasKey(m_cszSkillIDKey))
-		{
-			m_iSkillID = PlayerPrefs.GetInt(m_cszSkillIDKey);
-		}
-
-		if (PlayerPrefs.HasKey(m_cszIsClearKey))
-		{
-			m_bIsClear = (1 == PlayerPrefs.GetInt(m_cszIsClearKey));
-		}
+		m_szName = PlayerPrefs.GetString(m_cszNameKey, m_szName);
+		m_iGold = PlayerPrefs.GetInt(m_cszGoldKey, m_iGold);
+		m_iHighScore = PlayerPrefs.GetInt(m_cszHighScoreKey, m_iHighScore);
+		m_iTotalCal = PlayerPrefs.GetInt(m_cszTotalCalKey, m_iTotalCal);
+		m_iSkillID = PlayerPrefs.GetInt(m_cszSkillIDKey, m_iSkillID);
+		m_bIsClear = (1 == PlayerPrefs.GetInt(m_cszIsClearKey, m_bIsClear ? 1 : 0));
 	}
 
 	/// <summary>
