@@ -36,6 +36,23 @@ public sealed class Harness : IDisposable
 		}
 	}
 
+	/// <summary>The screen's component is current, in place and taking input.</summary>
+	public static bool Shown<T>() where T : GUIBase
+	{
+		GUIBase gui = UnityEngine.Object.FindObjectOfType(typeof(T)) as GUIBase;
+		return null != gui && gui.m_bIsAcceptInput && gui.m_rWindow.x == 0;
+	}
+
+	/// <summary>Start without the bike: ignore the bike-service message, on to login.</summary>
+	public void StartToLogin()
+	{
+		BikeDevice.ServiceInstalled = false;
+		Start(() => Screen.Contains("忽略"));
+		Click("忽略");
+		Assert.True(Engine.RunUntil(() => Shown<GUILogin>()), "GUILogin not shown:\n" + Screen);
+		Engine.Run(1);
+	}
+
 	public bool Logged(string szPart)
 	{
 		return Log.Any(l => l.Contains(szPart));

@@ -83,11 +83,7 @@ public sealed class LevelBuilder
 
 	private static void HideHelp<T>() where T : GUIBase
 	{
-		Assert.True(Engine.RunUntil(() =>
-		{
-			GUIBase gui = Object.FindObjectOfType(typeof(T)) as GUIBase;
-			return null != gui && gui.m_bIsAcceptInput && gui.m_rWindow.x == 0;
-		}));
+		Assert.True(Engine.RunUntil(() => Harness.Shown<T>()));
 		GUIRecorder.Click(1, 1);
 		Engine.Run(2);
 	}

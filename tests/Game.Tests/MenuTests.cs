@@ -24,26 +24,10 @@ public class MenuTests : IDisposable
 		Environment.SetEnvironmentVariable("WWW_HOST", m_szHost);
 	}
 
-	/// <summary>The screen's component is current, in place and taking input.</summary>
-	private static bool Shown<T>() where T : GUIBase
-	{
-		GUIBase gui = UnityEngine.Object.FindObjectOfType(typeof(T)) as GUIBase;
-		return null != gui && gui.m_bIsAcceptInput && gui.m_rWindow.x == 0;
-	}
-
 	private void WaitShown<T>() where T : GUIBase
 	{
-		Assert.True(Engine.RunUntil(() => Shown<T>()), typeof(T).Name + " not shown:\n" + h.Screen);
+		Assert.True(Engine.RunUntil(() => Harness.Shown<T>()), typeof(T).Name + " not shown:\n" + h.Screen);
 		Engine.Run(1);
-	}
-
-	/// <summary>Start without the bike: ignore the bike-service message, on to login.</summary>
-	private void StartToLogin()
-	{
-		BikeDevice.ServiceInstalled = false;
-		h.Start(() => h.Screen.Contains("忽略"));
-		h.Click("忽略");
-		WaitShown<GUILogin>();
 	}
 
 	/// <summary>Start with a calibrated bike, on to login.</summary>
@@ -54,7 +38,7 @@ public class MenuTests : IDisposable
 		persist.m_iMaxSteering = 600;
 		persist.m_iMidSteering = 300;
 		persist.Save(BikeDevice.BikeID);
-		h.Start(() => Shown<GUILogin>());
+		h.Start(() => Harness.Shown<GUILogin>());
 		Engine.Run(1);
 	}
 
@@ -78,7 +62,7 @@ public class MenuTests : IDisposable
 	private void ToMenuByClick()
 	{
 		SaveProfile("小明");
-		StartToLogin();
+		h.StartToLogin();
 		h.Click("開始");
 		WaitShown<GUIMenu>();
 		ClickBlank();
@@ -87,7 +71,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void FirstRunGoesFromLoginThroughCreationToMenu()
 	{
-		StartToLogin();
+		h.StartToLogin();
 		h.Click("開始");
 		WaitShown<GUICreateChar>();
 		Assert.Contains("createchar_bg", h.Screen);
@@ -233,7 +217,7 @@ public class MenuTests : IDisposable
 	public void HelpOverlayShownOnFirstVisitThenRemembered()
 	{
 		SaveProfile("小明");
-		StartToLogin();
+		h.StartToLogin();
 		h.Click("開始");
 		WaitShown<GUIMenu>();
 		Assert.Contains("DrawTexture (0,0,1024,768) MENU", h.Screen);
@@ -266,7 +250,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void ShowErrorShowsAlertForItsTime()
 	{
-		StartToLogin();
+		h.StartToLogin();
 		GUIManager.ShowError("連線失敗", 1f);
 		Engine.Run(2);
 		Assert.Contains("連線失敗", h.Screen);
@@ -277,7 +261,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void ShowMsgAnswerGoesToCallbackAndCloses()
 	{
-		StartToLogin();
+		h.StartToLogin();
 		bool? bAnswer = null;
 		GUIManager.ShowMsg("要離開嗎", "是", "否", b => bAnswer = b);
 		Engine.Run(2);
@@ -290,7 +274,7 @@ public class MenuTests : IDisposable
 	[Fact]
 	public void LoadingOverlayStaysUntilLastHide()
 	{
-		StartToLogin();
+		h.StartToLogin();
 		GUIManager.EnableLoading(true);
 		GUIManager.EnableLoading(true);
 		GUIManager.EnableLoading(false);

@@ -245,24 +245,13 @@ public class ShopTests
 		}
 	}
 
-	/// <summary>Start without the bike service, past its notice, to the login screen.</summary>
-	private static void StartToLogin(Harness h)
-	{
-		BikeDevice.ServiceInstalled = false;
-		Program.BuildStartScene();
-		Engine.Run(1);
-		Assert.True(Engine.RunUntil(() => Drawn("忽略")), h.Screen);
-		h.Click("忽略");
-		Assert.True(Engine.RunUntil(() => Drawn("btn_start")), h.Screen);
-	}
-
 	[Fact]
 	public void PurchasesLastIntoTheNextRun()
 	{
 		using (Harness h = new Harness())
 		{
 			// A new user: login, a new profile, then shopping with the gold earned.
-			StartToLogin(h);
+			h.StartToLogin();
 			h.Click("btn_start", 30);
 			// The first click on the creation screen hides its help overlay.
 			GUIRecorder.Click(1, 1);
@@ -287,7 +276,7 @@ public class ShopTests
 			// The next run, same data folder.
 			Engine.Reset();
 			BikeDevice.Reset();
-			StartToLogin(h);
+			h.StartToLogin();
 			h.Click("btn_start", 30);
 			Assert.Equal(eGUIName.MENU, GUIManager.CurrentGUIType);
 			Assert.Equal(200, Main.g_playerDatabase.Gold);
