@@ -146,8 +146,9 @@ public class NewAIState_Straight_Move : NewAIState
 		if (m_bIsRunAway)
 		{
 			m_vMove = ai.m_target.forward;
-			// Leaves once more than 4 units past the point it ran at.
-			m_fDistance = (ai.m_target.position + ai.m_target.forward + m_motor.fRightOffset * ai.m_target.right - transform.position).magnitude;
+			// Distance to the aim point beside the target, less m_fRadius, as measured below.
+			m_fDistance = (ai.m_target.position + ai.m_target.forward - transform.position
+					+ m_motor.fRightOffset * ai.m_target.right).magnitude - m_fRadius;
 			if(m_fDistance > c_fRunAwayHideDistance)
 				OnHide();
 			

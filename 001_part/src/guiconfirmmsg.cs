@@ -85,6 +85,7 @@ public class GUIConfirmMsg : GUIBase
 		{
 			if( null != m_onConfirm ) m_onConfirm( false );
 			EndUI();
+			return;
 		}
 		CheckBikeInput();
 	}
