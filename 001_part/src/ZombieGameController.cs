@@ -276,8 +276,8 @@ public class ZombieGameController : MonoBehaviour
 		m_iBlockPassed ++;
 		StartCoroutine(m_camController.SwitchMode(ThirdPersonCamera.eMode.NEAR, 1));
 		Debug.Log("[GameController] load ai "+ m_iBlockPassed);
-		m_map.LoadNewSet();
 		StartCoroutine( m_aiController.Load( m_iBlockPassed));
+		m_map.LoadNewSet();
 	}
 	public void OnLoadNewSet()
 	{

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application (the engine is not available here): level loading at the
-// end of the frame, the data paths, and Quit/OpenURL, which are reported rather than carried out.
+// end of the frame, the data paths, and Quit/OpenURL, which are reported (after Quit the player
+// runs no more frames).
 using System.Collections.Generic;
 using System.IO;
 

@@ -1,6 +1,7 @@
 // Part of the UnityEngine stand-in: the player loop that Unity runs. One Step() is one frame of
 // 1/30 s game time: Start of new behaviours, physics and FixedUpdate, Update, Invoke and
-// coroutines, LateUpdate, one OnGUI pass, then destroys and a pending LoadLevel.
+// coroutines, LateUpdate, the destroys made so far, one OnGUI pass, then the destroys made in it and
+// a pending LoadLevel. No frame runs once the code has called Application.Quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,6 +80,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines();
 			CallAll("LateUpdate");
+			RunDestroys();
 			GUIRecorder.BeginFrame();
 			CallAll("OnGUI", true);
 			GUIRecorder.EndFrame();
@@ -91,7 +93,7 @@ namespace UnityEngine
 
 		public static void Run(int iFrames)
 		{
-			for (int i = 0; i < iFrames; i++)
+			for (int i = 0; i < iFrames && !Application.QuitRequested; i++)
 			{
 				Step();
 			}

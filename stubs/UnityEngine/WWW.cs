@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.WWW, WWWForm and AssetBundle (the engine is not available here). A plain
 // path or file:// address is read at once; http:// goes out through .NET's HTTP client and is waited for, with the
 // host replaced by WWW_HOST (default 127.0.0.1; "host:port" also replaces the port) so that no run
-// reaches another machine.
+// reaches another machine. As in Unity, a request is not done on the frame that made it, unless the
+// caller spins on isDone within that frame (the download goes on beside the main thread).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,6 +55,8 @@ namespace UnityEngine
 		private bool m_bDone;
 		private Task m_task;
 		private AssetBundle m_bundle;
+		private readonly int m_iFrame = Time.frameCount;
+		private int m_iLooks;
 
 		public WWW(string szUrl)
 		{
@@ -132,36 +135,46 @@ namespace UnityEngine
 			m_bDone = true;
 		}
 
+		/// <summary>Done from the next frame on, or from the second look at isDone in its own frame.</summary>
+		private bool Landed
+		{
+			get { return m_bDone && (Time.frameCount != m_iFrame || m_iLooks > 1); }
+		}
+
 		public bool isDone
 		{
-			get { return m_bDone; }
+			get
+			{
+				m_iLooks++;
+				return Landed;
+			}
 		}
 
 		public float progress
 		{
-			get { return m_bDone ? 1f : 0f; }
+			get { return Landed ? 1f : 0f; }
 		}
 
 		public string error
 		{
-			get { return m_bDone ? m_szError : null; }
+			get { return Landed ? m_szError : null; }
 		}
 
 		public byte[] bytes
 		{
-			get { return m_bDone && m_arBytes != null ? m_arBytes : new byte[0]; }
+			get { return Landed && m_arBytes != null ? m_arBytes : new byte[0]; }
 		}
 
 		public string text
 		{
-			get { return m_bDone && m_arBytes != null ? Encoding.UTF8.GetString(m_arBytes) : string.Empty; }
+			get { return Landed && m_arBytes != null ? Encoding.UTF8.GetString(m_arBytes) : string.Empty; }
 		}
 
 		public AssetBundle assetBundle
 		{
 			get
 			{
-				if (m_bundle == null && m_bDone && m_szError == null && m_arBytes != null)
+				if (m_bundle == null && Landed && m_szError == null && m_arBytes != null)
 				{
 					m_bundle = new AssetBundle();
 					m_bundle.name = Path.GetFileNameWithoutExtension(m_szUrl);

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player (the engine is not available here): builds the start scene (one
 // GameObject "Main" holding VersionChecker and a disabled Main, whose tmpCamera is "tmpCamera"),
 // runs frames, feeds clicks, typing and the bike's state from standard input, and prints what is
-// drawn. Usage: dotnet run --project stubs/UnityPlayer -- [--size WxH] [--data DIR]
+// drawn; it ends after the frame in which the code calls Application.Quit.
+// Usage: dotnet run --project stubs/UnityPlayer -- [--size WxH] [--data DIR]
 using System;
 using System.Globalization;
 using System.IO;
@@ -48,6 +49,10 @@ public static class Program
 			catch (Exception e)
 			{
 				Console.WriteLine("[player] " + e.Message);
+			}
+			if (Application.QuitRequested)
+			{
+				break;
 			}
 		}
 		Engine.Reset();

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AndroidStubs;
 using UnityEngine;
 using Xunit;
@@ -15,9 +16,22 @@ public sealed class Harness : IDisposable
 	public readonly List<string> Log = new List<string>();
 	public readonly string DataPath;
 
+	// GUIManager's static fields as a new process has them: a test that ends during a screen switch
+	// would otherwise leave the next test's screens waiting for it.
+	private static Dictionary<FieldInfo, object> s_dStatics;
+
 	public Harness()
 	{
 		Engine.Reset();
+		if (s_dStatics == null)
+		{
+			s_dStatics = typeof(GUIManager).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+		}
+		foreach (KeyValuePair<FieldInfo, object> pair in s_dStatics)
+		{
+			pair.Key.SetValue(null, pair.Value);
+		}
 		BikeDevice.Reset();
 		Debug.Echo = false;
 		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

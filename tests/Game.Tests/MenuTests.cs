@@ -189,8 +189,10 @@ public class MenuTests : IDisposable
 		Press("L_UP");
 
 		BikeDevice.Press("R_DOWN");
-		Assert.True(Engine.RunUntil(() => h.Screen.Contains("login_bg")));
-		GUIBase login = UnityEngine.Object.FindObjectOfType(typeof(GUILogin)) as GUIBase;
+		GUIBase login = null;
+		// The new screen waits off to the right while it loads, then slides.
+		Assert.True(Engine.RunUntil(() => (login = UnityEngine.Object.FindObjectOfType(typeof(GUILogin)) as GUIBase) != null
+			&& login.m_rWindow.x != Screen.width && h.Screen.Contains("login_bg")));
 		Assert.True(login.m_rWindow.x < 0, "login should come in from the left");
 		Assert.False(login.m_bIsAcceptInput);
 

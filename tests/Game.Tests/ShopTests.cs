@@ -91,6 +91,7 @@ public class ShopTests
 			Press("R_UP");
 			Press("R_DOWN");
 			Assert.True(Engine.RunUntil(() => GUIManager.GetGUI("GUIMenu") is GUIBase menu && menu.m_bIsAcceptInput, 100));
+			Assert.DoesNotContain(h.Log, l => l.StartsWith("Exception"));
 		}
 	}
 
