@@ -20,7 +20,6 @@ namespace UnityEngine
 
 		private static readonly List<LogCallback> s_lLogCallbacks = new List<LogCallback>();
 		private static string s_szLoadedLevelName = string.Empty;
-		private static int s_iLoadedLevel;
 
 		/// <summary>True once the code has called Quit (the player ends its run).</summary>
 		public static bool QuitRequested { get; private set; }
@@ -31,11 +30,6 @@ namespace UnityEngine
 		public static string loadedLevelName
 		{
 			get { return s_szLoadedLevelName; }
-		}
-
-		public static int loadedLevel
-		{
-			get { return s_iLoadedLevel; }
 		}
 
 		public static bool isLoadingLevel
@@ -91,10 +85,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void SetLoadedLevel(string szName, int iIndex)
+		internal static void SetLoadedLevel(string szName)
 		{
 			s_szLoadedLevelName = szName;
-			s_iLoadedLevel = iIndex;
 		}
 
 		internal static void Reset()
@@ -102,7 +95,6 @@ namespace UnityEngine
 			QuitRequested = false;
 			OpenedURLs.Clear();
 			s_szLoadedLevelName = string.Empty;
-			s_iLoadedLevel = 0;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component (the engine is not available here): a part of a GameObject,
 // with the lookups and messages the game code calls on it.
-using System;
 
 namespace UnityEngine
 {
@@ -24,12 +23,6 @@ namespace UnityEngine
 			set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		/// <summary>Called right after the engine attaches the component, before Awake.</summary>
 		internal virtual void OnAddedInternal()
 		{
@@ -38,16 +31,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
-		public Component GetComponent(string szType)
-		{
-			return m_gameObject.GetComponent(szType);
 		}
 
 		public T GetComponentInChildren<T>() where T : Component
@@ -68,11 +51,6 @@ namespace UnityEngine
 		public void SendMessage(string szMethod, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			m_gameObject.SendMessage(szMethod, value, options);
-		}
-
-		public void SendMessage(string szMethod, SendMessageOptions options)
-		{
-			m_gameObject.SendMessage(szMethod, null, options);
 		}
 
 		public void BroadcastMessage(string szMethod, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -24,11 +24,6 @@ namespace UnityEngine
 			Write(LogType.Log, message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(LogType.Log, message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, message);

@@ -68,7 +68,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.Advance();
-			Input.BeginFrame();
 			StartNew();
 			if (Time.timeScale > 0)
 			{
@@ -559,7 +558,7 @@ namespace UnityEngine
 			{
 				s_lLevels.Add(szName);
 			}
-			Application.SetLoadedLevel(szName, s_lLevels.IndexOf(szName));
+			Application.SetLoadedLevel(szName);
 			Debug.Log("[engine] level loaded: " + szName);
 			if (SceneLoaded != null)
 			{

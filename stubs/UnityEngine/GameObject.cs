@@ -29,20 +29,8 @@ namespace UnityEngine
 			get { return s_lAll; }
 		}
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string szName) : this(szName, false)
 		{
-		}
-
-		public GameObject(string szName, params Type[] arComponents) : this(szName, false)
-		{
-			foreach (Type t in arComponents)
-			{
-				AddComponent(t);
-			}
 		}
 
 		internal GameObject(string szName, bool bIsPrefab)
@@ -54,11 +42,6 @@ namespace UnityEngine
 				s_lAll.Add(this);
 			}
 			m_transform = (Transform)AddComponent(typeof(Transform));
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public Transform transform
@@ -119,14 +102,6 @@ namespace UnityEngine
 				{
 					go.OnActiveChanged(bNow);
 				}
-			}
-		}
-
-		public void SetActiveRecursively(bool bValue)
-		{
-			foreach (GameObject go in HierarchyWith(true))
-			{
-				go.SetActive(bValue);
 			}
 		}
 
@@ -346,16 +321,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Rigidbody rigidbody
-		{
-			get { return GetComponent<Rigidbody>(); }
-		}
-
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }
@@ -364,11 +329,6 @@ namespace UnityEngine
 		public Animation animation
 		{
 			get { return GetComponent<Animation>(); }
-		}
-
-		public AudioSource audio
-		{
-			get { return GetComponent<AudioSource>(); }
 		}
 
 		public ParticleSystem particleSystem

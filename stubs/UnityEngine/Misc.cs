@@ -1,7 +1,6 @@
 // Stand-in for small parts of UnityEngine (the engine is not available here): the attributes the
-// scripts carry, Screen, and Input fed by the start program.
+// scripts carry, Screen, and Input (no keys are fed).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -51,25 +50,10 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		private static readonly HashSet<KeyCode> s_setQueued = new HashSet<KeyCode>();
-		private static readonly HashSet<KeyCode> s_setDown = new HashSet<KeyCode>();
-
-		/// <summary>Stand-in only: the key goes down on the next frame.</summary>
-		public static void PressKey(KeyCode key)
-		{
-			s_setQueued.Add(key);
-		}
-
-		internal static void BeginFrame()
-		{
-			s_setDown.Clear();
-			s_setDown.UnionWith(s_setQueued);
-			s_setQueued.Clear();
-		}
-
+		/// <summary>The start program feeds no keys, so none goes down.</summary>
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return s_setDown.Contains(key);
+			return false;
 		}
 	}
 }

@@ -19,11 +19,6 @@ namespace UnityEngine
 		{
 			m_lFields.Add(new KeyValuePair<string, string>(szName, szValue));
 		}
-
-		public void AddField(string szName, int iValue)
-		{
-			AddField(szName, iValue.ToString());
-		}
 	}
 
 	public sealed class AssetBundle : Object
@@ -45,7 +40,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private readonly string m_szUrl;
@@ -169,10 +164,6 @@ namespace UnityEngine
 				}
 				return m_bundle;
 			}
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }

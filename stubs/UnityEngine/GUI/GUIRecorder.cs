@@ -139,7 +139,7 @@ namespace UnityEngine
 		{
 			if (s_stackClip.Count > 0)
 			{
-				Debug.LogError("GUI Error: You are pushing more GUIClips than you are popping. Make sure they are balanced.");
+				Debug.LogError("GUI Error: a group or scroll view begun in OnGUI was not ended");
 				s_stackClip.Clear();
 			}
 		}
@@ -179,7 +179,7 @@ namespace UnityEngine
 		{
 			if (s_stackClip.Count == 0)
 			{
-				Debug.LogError("GUI Error: You are popping more GUIClips than you pushed. Make sure they are balanced.");
+				Debug.LogError("GUI Error: a group or scroll view was ended without being begun");
 				return;
 			}
 			s_stackClip.Pop();

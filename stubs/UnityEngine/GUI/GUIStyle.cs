@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return "GUIStyle '" + name + "'";
+			return "style " + name;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Bounds (engine not available here): an axis-aligned box kept as centre and half-size.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -31,11 +30,6 @@ namespace UnityEngine
 		{
 			get { return m_vExtents * 2f; }
 			set { m_vExtents = value * 0.5f; }
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_vCenter, m_vExtents);
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+			return string.Format(CultureInfo.InvariantCulture, "Color {0} {1} {2} {3}", r, g, b, a);
 		}
 	}
 }

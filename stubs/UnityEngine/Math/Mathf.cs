@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = 3.14159274f;
+		public const float PI = (float)Math.PI;
 		internal const float Deg2Rad = PI / 180f;
 		internal const float Rad2Deg = 180f / PI;
 
@@ -41,11 +41,6 @@ namespace UnityEngine
 		}
 
 		public static float Max(float a, float b)
-		{
-			return a > b ? a : b;
-		}
-
-		public static int Max(int a, int b)
 		{
 			return a > b ? a : b;
 		}

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Matrix4x4 (engine not available here): a 4x4 transform with Unity's mRC fields
 // (row R, column C), TRS, products, point mapping and inverse.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -80,14 +79,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		// Full projective mapping (divides by w).
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			Vector3 p = MultiplyPoint3x4(v);
-			float fW = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			return p / fW;
-		}
-
 		// Affine mapping: rotation/scale part and translation, bottom row ignored.
 		public Vector3 MultiplyPoint3x4(Vector3 v)
 		{
@@ -159,14 +150,6 @@ namespace UnityEngine
 				}
 				return m;
 			}
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture,
-				"{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n" +
-				"{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-				m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
 		}
 	}
 }

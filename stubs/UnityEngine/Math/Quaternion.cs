@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's Quaternion (engine not available here): rotations with public x, y, z, w; Euler angles in
 // degrees applied in Unity's order (z, then x, then y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -197,11 +196,6 @@ namespace UnityEngine
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Rect (engine not available here): x, y, width, height (screen y grows downwards) and Contains.
+// Stand-in for UnityEngine's Rect (engine not available here): x, y, width, height (screen y grows downwards).
 using System.Globalization;
 
 namespace UnityEngine
@@ -23,16 +23,9 @@ namespace UnityEngine
 		public float width	{ get { return m_fWidth; } set { m_fWidth = value; } }
 		public float height	{ get { return m_fHeight; } set { m_fHeight = value; } }
 
-		// Left and top edges inside, right and bottom edges outside.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= m_fX && point.x < m_fX + m_fWidth && point.y >= m_fY && point.y < m_fY + m_fHeight;
-		}
-
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})",
-				m_fX, m_fY, m_fWidth, m_fHeight);
+			return string.Format(CultureInfo.InvariantCulture, "Rect {0} {1} {2} {3}", m_fX, m_fY, m_fWidth, m_fHeight);
 		}
 	}
 }

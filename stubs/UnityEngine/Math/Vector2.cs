@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Vector2 (engine not available here): a 2D point with public x, y as in Unity.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,20 +24,10 @@ namespace UnityEngine
 			get { return (float)Math.Sqrt(x * x + y * y); }
 		}
 
-		// Unity converts both ways, dropping or zeroing z.
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
-
+		// z is zero.
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 		}
 	}
 }

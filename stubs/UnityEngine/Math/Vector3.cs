@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Vector3 (engine not available here): a 3D vector with public x, y, z and Unity's helpers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -148,17 +147,12 @@ namespace UnityEngine
 		public static bool operator ==(Vector3 a, Vector3 b)
 		{
 			Vector3 v = a - b;
-			return Dot(v, v) < 9.99999944E-11f;
+			return Dot(v, v) < 1e-10f;
 		}
 
 		public static bool operator !=(Vector3 a, Vector3 b)
 		{
 			return !(a == b);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
 	}
 }

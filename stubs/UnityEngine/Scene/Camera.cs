@@ -16,7 +16,7 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float farClipPlane = 1000f;
 		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
+		public Color backgroundColor;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 

@@ -83,14 +83,7 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		private Vector3 m_vCenter = Vector3.zero;
 		private float m_fRadius = 0.5f;
-
-		public Vector3 center
-		{
-			get { return m_vCenter; }
-			set { m_vCenter = value; }
-		}
 
 		/// <summary>Local radius; the world radius takes the largest axis of the object's scale.</summary>
 		public float radius
@@ -104,7 +97,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 vScale = t.lossyScale;
 			float fScale = Math.Max(Math.Abs(vScale.x), Math.Max(Math.Abs(vScale.y), Math.Abs(vScale.z)));
-			return ColliderShape.Sphere(t.TransformPoint(m_vCenter), m_fRadius * fScale);
+			return ColliderShape.Sphere(t.position, m_fRadius * fScale);
 		}
 	}
 

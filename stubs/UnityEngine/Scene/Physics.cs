@@ -179,7 +179,7 @@ namespace UnityEngine
 
 		private static void Notify(Collider self, Collider other, string szMethod, bool bTrigger)
 		{
-			object arg = bTrigger ? (object)other : new Collision(other);
+			object arg = bTrigger ? (object)other : new Collision();
 			GameObject go = self.gameObject;
 			if (go != null && go.activeInHierarchy)
 			{
@@ -235,7 +235,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>What a ray hit: the collider, the point and the distance from the ray's origin.</summary>
+	/// <summary>What a ray hit: the point, the distance from the ray's origin and the transform.</summary>
 	public struct RaycastHit
 	{
 		private Collider m_collider;
@@ -247,11 +247,6 @@ namespace UnityEngine
 			m_collider = collider;
 			m_vPoint = vPoint;
 			m_fDistance = fDistance;
-		}
-
-		public Collider collider
-		{
-			get { return m_collider; }
 		}
 
 		public Vector3 point
@@ -279,24 +274,11 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The argument of OnCollisionEnter/Stay/Exit: the other collider.</summary>
+	/// <summary>The argument of OnCollisionEnter/Stay/Exit; the code reads nothing from it.</summary>
 	public class Collision
 	{
-		private readonly Collider m_collider;
-
-		internal Collision(Collider other)
+		internal Collision()
 		{
-			m_collider = other;
-		}
-
-		public Collider collider
-		{
-			get { return m_collider; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return m_collider == null ? null : m_collider.gameObject; }
 		}
 	}
 
