@@ -20,11 +20,6 @@ namespace UnityEngine
 		{
 			m_lFields.Add(new KeyValuePair<string, string>(szName, szValue));
 		}
-
-		public void AddField(string szName, int iValue)
-		{
-			AddField(szName, iValue.ToString());
-		}
 	}
 
 	public sealed class AssetBundle : Object
@@ -46,7 +41,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private readonly string m_szUrl;
@@ -182,10 +177,6 @@ namespace UnityEngine
 				}
 				return m_bundle;
 			}
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }
