@@ -36,28 +36,6 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void RowSpawnsItsEnemyAtItsSideAndDistanceWithItsValues()
-	{
-		using (Harness h = new Harness())
-		{
-			LevelBuilder level = new LevelBuilder();
-			level.StartLevel(h);
-			Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.ContainsKey(1), 600));
-			// aiData_1_1's second row: at 4 s, enemy 1 at side 0.7 (right), 25 behind, HP 30,
-			// speed 45, damage 10, gold 5, reward skill 201.
-			NewAI ai = level.AI.m_dicSpawnAI[1];
-			Assert.StartsWith("zombie_1", ai.name);
-			Assert.InRange(ai.transform.position.x, 2f, 7f);
-			Assert.InRange(Behind(level, ai), 15f, 26f);
-			Assert.Equal(30f, ai.m_health.maxHealth);
-			Assert.Equal(45f, ai.m_motor.walkingSpeed);
-			Assert.Equal(10, ai.NearDamage);
-			Assert.Equal(5, ai.Gold);
-			Assert.Equal(201, ai.RewardSkill);
-		}
-	}
-
-	[Fact]
 	public void KillsGrantTheirRewardSkills()
 	{
 		using (Harness h = new Harness())

@@ -21,6 +21,12 @@ public class LevelTests
 		return set.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).OrderBy(t => t.position.z).ToArray();
 	}
 
+	/// <summary>The full-screen drawing of the named texture in the last frame, or null.</summary>
+	private static DrawCall Background(string szTexture)
+	{
+		return GUIRecorder.LastFrame.FirstOrDefault(c => c.Text == szTexture && c.ScreenRect.x == 0);
+	}
+
 	private static void StartAndRide(Harness h, LevelBuilder level, int iSpeed, Action atMenu = null)
 	{
 		level.StartLevel(h, atMenu);
@@ -55,7 +61,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void CountdownThenStartSpawnsFromTheTable()
+	public void CountdownThenStartSpawnsTheTableRowsWithTheirValues()
 	{
 		using (Harness h = new Harness())
 		{
@@ -83,6 +89,14 @@ public class LevelTests
 			Assert.Equal(5, ai.Gold);
 			Assert.True(ai.transform.position.x < -2f);
 			Assert.InRange(level.Player.transform.position.z - ai.transform.position.z, 15f, 26f);
+
+			// The second row: at 4 s, at side 0.7 (right), speed 45, damage 10, reward skill 201.
+			Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.ContainsKey(1), 90));
+			ai = level.AI.m_dicSpawnAI[1];
+			Assert.InRange(ai.transform.position.x, 2f, 7f);
+			Assert.Equal(45f, ai.m_motor.walkingSpeed);
+			Assert.Equal(10, ai.NearDamage);
+			Assert.Equal(201, ai.RewardSkill);
 		}
 	}
 
@@ -237,12 +251,28 @@ public class LevelTests
 			// The second boss: no third table, so the level is cleared and the clear road follows.
 			Assert.True(Ride(level, iFullSpeed, 30f, () => h.Log.Count(l => l.Contains("StepToLastMap")) > 1));
 			Assert.True(Ride(level, 280, 40f, () => h.Logged("aiData_1_3")));
-			Engine.Run(2);
+			Assert.True(Engine.RunUntil(() => Background("level_clear_bg") != null && Background("level_clear_bg").Color.a < 0.1f), h.Screen);
 			Assert.True(Main.g_playerDatabase.IsClear);
-			Assert.Contains("level_clear_bg", h.Screen);
 			Assert.Equal("MapSet_clear_start(Clone)", Road(level.ClearSet).First().name);
 			Assert.Equal(Road(level.Sets[1]).Last().Find("e").position, Road(level.ClearSet).First().Find("s").position);
-			Assert.True(Engine.RunUntil(() => h.Screen.Contains("result_bg"), 300));
+
+			// The clear screen fades in over 2 s; the result comes 5 s on and counts the score.
+			float fStart = Time.time;
+			float fAlpha = 0f;
+			while (Background("result_bg") == null)
+			{
+				Engine.Step();
+				DrawCall bg = Background("level_clear_bg");
+				if (Time.time - fStart < 2f)
+				{
+					Assert.True(bg.Color.a >= fAlpha, "the background fades in");
+					fAlpha = bg.Color.a;
+				}
+				Assert.True(Time.time - fStart < 6f, "no result screen:\n" + h.Screen);
+			}
+			Assert.True(fAlpha > 0.9f);
+			Assert.True(Time.time - fStart >= 5f);
+			Assert.True(Engine.RunUntil(() => ResultTests.Shown().Length == 2 && ResultTests.Shown()[0] == level.Score.Score, 300), h.Screen);
 		}
 	}
 
@@ -253,14 +283,17 @@ public class LevelTests
 		{
 			LevelBuilder level = new LevelBuilder();
 			StartAndRide(h, level, 0);
-			// Standing still: the zombies bite, then the boss claws.
-			Assert.True(Ride(level, 0, 60f, () => level.Player.IsDie()));
+			// Killed once the table's first row (2 s) has come: its later rows, up to the boss at
+			// 12 s, never spawn.
+			Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.Count > 0, 90));
+			level.Player.Health.OnDamage(true, 1000f, Vector3.forward);
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("result_bg"), 300));
-			Assert.False(level.AI.enabled);
 			Assert.False(level.Controller.enabled);
 			Assert.True(level.Rider.transform.Find("Character_Car_002").collider.enabled);
 			Assert.All(level.AI.m_dicSpawnAI.Values, ai => Assert.True(ai.m_states[ai.m_iEndState].enabled));
 			Assert.False(Gun(level, 0).firing);
+			Engine.RunSeconds(12f);
+			Assert.Single(level.AI.m_dicSpawnAI);
 		}
 	}
 

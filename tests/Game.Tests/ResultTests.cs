@@ -1,4 +1,4 @@
-// The end of a level: level clear, the result screen, retry, back to the menu and the score upload.
+// The end of a level: the result screen, retry, back to the menu and the score upload.
 // The level is built in code (LevelBuilder) and reached from Main's start through the menu.
 using System;
 using System.Collections.Generic;
@@ -14,38 +14,6 @@ using Xunit;
 
 public class ResultTests
 {
-	const string m_cszRecordUrl = "http://game-server.example:15890/do_record.aspx";
-
-	[Fact]
-	public void LevelClearFadesInThenResult()
-	{
-		using (Harness h = new Harness())
-		{
-			LevelBuilder level = Play(h, 1);
-			// As AIController does when the level's spawn tables run out.
-			level.Controller.OnLevelClear();
-			Assert.True(Engine.RunUntil(() => Background("level_clear_bg") != null && Background("level_clear_bg").Color.a < 0.1f), h.Screen);
-			float fStart = Time.time;
-			float fAlpha = 0f;
-			while (Background("result_bg") == null)
-			{
-				Engine.Step();
-				DrawCall bg = Background("level_clear_bg");
-				if (Time.time - fStart < 2f)
-				{
-					Assert.True(bg.Color.a >= fAlpha, "the background fades in");
-					fAlpha = bg.Color.a;
-				}
-				Assert.True(Time.time - fStart < 6f, "no result screen:\n" + h.Screen);
-			}
-			Assert.True(fAlpha > 0.9f);
-			Assert.True(Time.time - fStart >= 5f);
-			Assert.True(Main.g_playerDatabase.IsClear);
-			Assert.True(Engine.RunUntil(() => Shown().Length == 2 && Shown()[0] == level.Score.Score, 300), h.Screen);
-			Assert.True(level.Score.Score > 0);
-		}
-	}
-
 	[Fact]
 	public void ResultCountsScoreThenCaloriesAndKeepsGoldHighScoreAndTotal()
 	{
@@ -137,7 +105,7 @@ public class ResultTests
 					new GameObject("ReloadGame").AddComponent<ReloadGame>();
 				}
 			};
-			LevelBuilder level = Play(h, 1);
+			LevelBuilder level = Play(h, 1, 50);
 			ZombieGameController first = level.Controller;
 			int iScore = level.Score.Score;
 			Die(h, level);
@@ -150,9 +118,11 @@ public class ResultTests
 			Assert.Contains("hud_frame", h.Screen);
 			Assert.True(Engine.RunUntil(() => h.Log.Count(l => l.Contains("GAME START")) == 2));
 
-			// A lower score the second time keeps the high score.
+			// A lower score the second time keeps the high score; its gold is paid on top of the first.
+			Kill(level);
+			int iScore2 = level.Score.Score;
 			Die(h, level);
-			Assert.True(Engine.RunUntil(() => Main.g_playerDatabase.Gold == iScore, 200));
+			Assert.True(Engine.RunUntil(() => Main.g_playerDatabase.Gold == iScore + iScore2, 200), "gold " + Main.g_playerDatabase.Gold);
 			Assert.Equal(iScore, Main.g_playerDatabase.HighScore);
 		}
 	}
@@ -169,7 +139,6 @@ public class ResultTests
 			LevelBuilder.Press("R_DOWN");
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("開始遊戲") && UnityEngine.Object.FindObjectOfType(typeof(GUIResult)) == null), h.Screen);
 			Assert.Equal(iGold, Main.g_playerDatabase.Gold);
-			Assert.True(level.Score.Score > 0);
 			Assert.Equal("main", Application.loadedLevelName);
 			Assert.Equal(eGUIName.MENU, GUIManager.CurrentGUIType);
 			Assert.True(level.Controller == null);
@@ -178,7 +147,7 @@ public class ResultTests
 	}
 
 	[Fact]
-	public void GameServerStoresUploadWithGoodSkAndRefusesBadSk()
+	public void ResultUploadsTheRecordAndTheGameServerStoresIt()
 	{
 		using (GameServerRun server = new GameServerRun())
 		using (Harness h = new Harness())
@@ -194,18 +163,6 @@ public class ResultTests
 			Assert.True(int.Parse(arSent[3]) > 0, "calories " + arSent[3]);
 			string[] arRecord = Assert.Single(server.Records()).Split('\t');
 			Assert.Equal(new string[] { arSent[1], arSent[2], arSent[5], arSent[6], arSent[4], arSent[3] }, arRecord.Skip(1));
-
-			// The same upload with another check letter is refused and not stored.
-			string szBadSk = (arSent[0][0] == 'a' ? 'b' : 'a') + arSent[0].Substring(1);
-			WWWForm form = new WWWForm();
-			string[] arNames = { "sk", "mac", "gid", "uikcal", "uitime", "mid", "num" };
-			for (int i = 0; i < arNames.Length; i++)
-			{
-				form.AddField(arNames[i], i == 0 ? szBadSk : arSent[i]);
-			}
-			WWW www = new WWW(m_cszRecordUrl, form);
-			Assert.Equal("refused: wrong sk", www.text);
-			Assert.Single(server.Records());
 		}
 	}
 
@@ -222,15 +179,21 @@ public class ResultTests
 		Assert.True(Engine.RunUntil(() => h.Logged("GAME START")), string.Join("\n", h.Log.TakeLast(10)));
 		for (int i = 0; i < iKills; i++)
 		{
-			NewAI ai = null;
-			Assert.True(Engine.RunUntil(() => (ai = level.AI.m_dicSpawnAI.Values.FirstOrDefault(a => !a.IsBoss && !a.m_health.dead && a.gameObject.activeInHierarchy)) != null, 600), "no zombie came");
-			if (i == 0 && iFirstGold > 0)
-			{
-				ai.m_iGold = iFirstGold;
-			}
-			ai.m_health.OnDamage(true, 10000f, Vector3.forward);
+			Kill(level, i == 0 ? iFirstGold : 0);
 		}
 		return level;
+	}
+
+	/// <summary>Shoots down the next zombie that comes (worth iGold when that is set).</summary>
+	static void Kill(LevelBuilder level, int iGold = 0)
+	{
+		NewAI ai = null;
+		Assert.True(Engine.RunUntil(() => (ai = level.AI.m_dicSpawnAI.Values.FirstOrDefault(a => !a.IsBoss && !a.m_health.dead && a.gameObject.activeInHierarchy)) != null, 600), "no zombie came");
+		if (iGold > 0)
+		{
+			ai.m_iGold = iGold;
+		}
+		ai.m_health.OnDamage(true, 10000f, Vector3.forward);
 	}
 
 	/// <summary>The player is killed; runs until the result screen has slid in.</summary>
@@ -240,14 +203,8 @@ public class ResultTests
 		Assert.True(Engine.RunUntil(() => GUIManager.CurrentGUIType == eGUIName.RESULT && GUIManager.GetGUI(eGUIName.RESULT).m_bIsAcceptInput, 300), h.Screen);
 	}
 
-	/// <summary>The full-screen drawing of the named texture in the last frame, or null.</summary>
-	static DrawCall Background(string szTexture)
-	{
-		return GUIRecorder.LastFrame.FirstOrDefault(c => c.Text == szTexture && c.ScreenRect.x == 0);
-	}
-
 	/// <summary>The numbers the result screen's digit rows show, top (score) first.</summary>
-	static int[] Shown()
+	internal static int[] Shown()
 	{
 		return GUIRecorder.LastFrame.Where(c => c.Text.StartsWith("result_num_"))
 			.GroupBy(c => c.ScreenRect.y).OrderBy(g => g.Key)

@@ -1,6 +1,6 @@
-// Garage, weapon upgrade and skill shop (issue 8). Nothing in the menus opens the upgrade screen or
-// the skill shop yet, so the tests open them as the issue says, with GUIManager.EnableGUI, once the
-// start has loaded the managers. Gold is set through PlayerDatabase.Gold, as a new profile has none.
+// Garage, weapon upgrade and skill shop. No menu opens the upgrade screen or the skill shop, so the
+// tests open them with GUIManager.EnableGUI, once the start has loaded the managers. Gold is set
+// through PlayerDatabase.Gold, as a new profile has none.
 using System.Linq;
 using AndroidStubs;
 using UnityEngine;
