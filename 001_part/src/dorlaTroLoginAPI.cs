@@ -27,7 +27,8 @@ public class dorlaTroLoginAPI {
 		// JNI calls need the current thread attached to the Java VM before any class or method
 		// lookup.
 		AndroidJNI.AttachCurrentThread ();
-		m_pClassID = AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI");
+		// A global ref, as the static handle outlives this frame's local refs.
+		m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI"));
 		Debug.LogError("CdorlaTroLoginAPI g");
 		
 		// The signature must match the Java constructor exactly (three objects and an int), or
@@ -66,11 +67,11 @@ public class dorlaTroLoginAPI {
 		else
 		{
 			Debug.LogError("Create ILoginModule failed");
+			return;
 		}
 		Debug.LogError("CdorlaTroLoginAPI k");
 		int iState;
-		// This call runs even when creation failed, so m_pILoginModule may still be IntPtr.Zero
-		// here.
+		// Reached only when creation succeeded, so m_pILoginModule is set here.
 		iState = AndroidJNI.CallIntMethod(m_pILoginModule, m_pFuncGetStateInt, m_arkEmptyArg);
 		Debug.LogError("CdorlaTroLoginAPI Test Get State:" + iState);
 
@@ -117,7 +118,7 @@ public class dorlaTroLoginAPI {
 	{
 		AndroidJNI.AttachCurrentThread ();
 		if (m_pClassID.Equals (IntPtr.Zero)) {
-			m_pClassID = AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI");		   
+			m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI"));
 		} 
 
 		if (m_pFuncStartLobby.Equals (IntPtr.Zero)) {
@@ -198,49 +199,43 @@ public class dorlaTroLoginAPI {
 		// up again.
 		if(!m_pClassID.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pClassID);
+			AndroidJNI.DeleteGlobalRef(m_pClassID);
 			m_pClassID = IntPtr.Zero;
 		}
 
+		// Method IDs are not references, so they are only cleared, never deleted.
 		if(!m_pFuncRemoveEditTextLastChar.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncRemoveEditTextLastChar);
 			m_pFuncRemoveEditTextLastChar = IntPtr.Zero;
 		}
 
 		if(!m_pFuncConstructor.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncConstructor);
 			m_pFuncConstructor = IntPtr.Zero;
 		}
 
 		if(!m_pFuncStartLogin.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncStartLogin);
 			m_pFuncStartLogin = IntPtr.Zero;
 		}
 
 		if(!m_pFuncGetStateInt.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetStateInt);
 			m_pFuncGetStateInt = IntPtr.Zero;
 		}
 
 		if(!m_pFuncGetAccout.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetAccout);
 			m_pFuncGetAccout = IntPtr.Zero;
 		}
 
 		if(!m_pFuncDispose.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncDispose);
 			m_pFuncDispose = IntPtr.Zero;
 		}
 
 		if(!m_pFuncStartLobby.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncStartLobby);
 			m_pFuncStartLobby = IntPtr.Zero;
 		}
 	}
