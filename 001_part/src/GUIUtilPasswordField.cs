@@ -27,10 +27,8 @@ public class GUIUtilPasswordField : GUIUtil
         set
         {
             m_szText = value;
-            // Assigning null or an empty string keeps the old rendered texture; only non-empty
-            // text is rendered again.
-            if (null != m_szText && string.Empty != m_szText)
-                SetText();
+            // Null or empty text drops the old rendered texture.
+            SetText();
         }
     }
     //****************************************************************
@@ -64,6 +62,8 @@ public class GUIUtilPasswordField : GUIUtil
 
         if (m_szText.Length > 0)
         {
+            if (null != m_fontTexture)
+                m_fontTexture.Destroy();
             // The render area is inset by 10 and clamped at zero; a 100x30 rect gives 90x20.
             m_fontTexture = new SysFontTexture_GUI(m_iFontSize, str, GUIManager.g_szNormalFontName, Color.black, (int)Mathf.Max(0, (m_rect.width - 10)), (int)Mathf.Max(0, (m_rect.height - 10)), true);
             SetTextRect();
@@ -98,11 +98,12 @@ public class GUIUtilPasswordField : GUIUtil
             {
                 if (GUI.Button(m_rect, string.Empty, GUIManager.m_transparentStyle))
                 {
-                    // Any keyboard still open is closed first, so only one is ever tracked.
+                    // Any keyboard still open is closed first, so only one is ever tracked. The
+                    // keyboard is secure and without autocorrection, so the password is not shown.
                     if (null != m_keyboard && m_keyboard.active)
                         m_keyboard.active = false;
 
-                    m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType);
+                    m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType, false, false, true);
                 }
             }
         }
@@ -113,7 +114,7 @@ public class GUIUtilPasswordField : GUIUtil
                 if (null != m_keyboard && m_keyboard.active)
                     m_keyboard.active = false;
 
-                m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType);
+                m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType, false, false, true);
             }
         }
 
@@ -148,7 +149,7 @@ public class GUIUtilPasswordField : GUIUtil
             if (null != m_keyboard && m_keyboard.active)
                 m_keyboard.active = false;
 
-            m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType);
+            m_keyboard = TouchScreenKeyboard.Open(m_szText, m_eTouchKeyboardType, false, false, true);
         }
     }
 

@@ -32,8 +32,9 @@ namespace UnityEngine
 			m_bActive = true;
 		}
 
-		/// <summary>Opens a keyboard holding text, closing any other one.</summary>
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
+		/// <summary>Opens a keyboard holding text, closing any other one. The typing options are
+		/// not used.</summary>
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection = true, bool multiline = false, bool secure = false)
 		{
 			if (s_open != null)
 			{
