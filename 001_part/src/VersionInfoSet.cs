@@ -170,8 +170,7 @@ public class VersionInfoSet
         // makes Load return false.
         if (0 != iBytesReaded)
         {
-            LoadFromByteArray(bytes);
-            bRet = true;
+            bRet = LoadFromByteArray(bytes);
         }
 
         return bRet;
@@ -180,6 +179,7 @@ public class VersionInfoSet
     public IEnumerator LoadFromURL(string szURL)
     {
         m_pkVersionDictionary.Clear();
+        m_bLoadSucceed = false;
 
         // The timestamp query string makes every request URL different, so a cached copy of the
         // list is not returned.
@@ -194,11 +194,8 @@ public class VersionInfoSet
             yield break;
         }
 
-        LoadFromByteArray(www.bytes);
-
-        // The flag is only set on success and never reset, so after one good load it stays true
-        // even if a later load fails.
-        m_bLoadSucceed = true;
+        // The flag is reset at the start of each load and set only when the whole list is read.
+        m_bLoadSucceed = LoadFromByteArray(www.bytes);
     }
 
     public bool IsLoadFromURLSucceeded()
@@ -253,27 +250,33 @@ public class VersionInfoSet
         return szOutKey;
     }
 
-    private void LoadFromByteArray(byte[] arBytes)
+    /// <summary>
+    /// False when the text holds fewer lines than its header and count call for.
+    /// </summary>
+    private bool LoadFromByteArray(byte[] arBytes)
     {
         UTF8Encoding encoding = new UTF8Encoding();
         String szContext = encoding.GetString(arBytes);
 
         char[] newLine = { '\n' };
-        string[] szLines = szContext.Split(newLine);
+        string[] szLines = szContext.Split(newLine, StringSplitOptions.RemoveEmptyEntries);
 
-        if (szLines.Length > 0)
+        // The header needs two lines; a list shorter than its count stops at its last line.
+        if (szLines.Length > 1)
         {
             m_iPrimaryVersionNo = System.Convert.ToInt32(szLines[0], 10);
             int iPartCount = System.Convert.ToInt32(szLines[1], 10);
             char[] delimiter = { ',' };
-            // Entry lines run from index 2 to count+1; the trailing newline written by Save leaves
-            // one extra empty line that is never read.
-            for (int i = 2; i <= iPartCount + 1; i++)
+            // Entry lines run from index 2 to count+1; empty lines, such as the one after the
+            // trailing newline written by Save, are dropped by the split.
+            for (int i = 2; i <= iPartCount + 1 && i < szLines.Length; i++)
             {
                 string[] szParts = szLines[i].Split(delimiter);
                 // Add throws on a repeated name, so the file must list each name only once.
                 m_pkVersionDictionary.Add(szParts[0], System.Convert.ToInt32(szParts[1], 10));
             }
+            return szLines.Length >= iPartCount + 2;
         }
+        return false;
     }
 }
