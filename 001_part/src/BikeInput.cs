@@ -78,6 +78,7 @@ public class BikeInput : MonoBehaviour
 
 	bool[] m_bButtonsDown = new bool[m_iMaxButtonsEnum];	// 按鈕狀態陣列
 	eBikeButton m_eDownButton = eBikeButton.NUM;			// 按下的按鈕
+	int m_iDownFrame = 0;									// frame of that press
 
 	EConnectingState m_eState = EConnectingState.NONE;
 	int m_iGroup = 0;
@@ -220,8 +221,7 @@ public class BikeInput : MonoBehaviour
 			m_bButtonsDown[ i ] = false;
 		}
 
-		// Eight on-screen slots. drawButton maps a button to slot (enum value - 5) and
-		// setButtonStyle to (enum value - 6), so the two offsets disagree by one.
+		// Eight on-screen slots. drawButton and setButtonStyle map a button to slot (enum value - 5).
 		m_eCurrentBtnStyles = new eBtnStyle[8];
 		resetBtnStyleEnum();
 
@@ -366,6 +366,7 @@ public class BikeInput : MonoBehaviour
 				if (pkCurrentButton.IsDown)
 				{
 					m_eDownButton = eBtnNo;
+					m_iDownFrame = Time.frameCount;
 					Debug.Log(m_eDownButton);
 					m_bButtonsDown[iBtnNo] = true;
 				}
@@ -541,6 +542,11 @@ public class BikeInput : MonoBehaviour
 			m_fMaxStemValue = m_fMinStemValue + 1f;
 			m_fCenterStemValue = m_fMinStemValue + 0.5f;
 		}
+		// A center on or past a limit goes to the midpoint, so both half-ranges are positive.
+		else if (m_fCenterStemValue <= m_fMinStemValue || m_fCenterStemValue >= m_fMaxStemValue)
+		{
+			m_fCenterStemValue = (m_fMinStemValue + m_fMaxStemValue) * 0.5f;
+		}
 		
 		// The shorter side sets the scale, so full lean is reached on that side first. Min 200,
 		// center 260, max 400 gives range 60.
@@ -642,9 +648,11 @@ public class BikeInput : MonoBehaviour
 		
 		if (bIsShowButton)
 		{
-			// The held press is cleared each GUI pass while test buttons show, so only a click in
-			// this pass counts.
-			m_eDownButton = eBikeButton.NUM;
+			// While test buttons show, a press not read in the frame it came in is cleared.
+			if (m_iDownFrame != Time.frameCount)
+			{
+				m_eDownButton = eBikeButton.NUM;
+			}
 			
 			drawButton(eBikeButton.L_UP);
 			drawButton(eBikeButton.L_LEFT);
@@ -684,6 +692,7 @@ public class BikeInput : MonoBehaviour
 		{
 			m_bButtonsDown[iBtn] = true;
 			m_eDownButton = eBtn;
+			m_iDownFrame = Time.frameCount;
 			m_bButtonsDown[iBtn] = true;
 		}
 		
@@ -749,6 +758,7 @@ public class BikeInput : MonoBehaviour
 		if (Input.GetKeyDown(eKey))
 		{
 			m_eDownButton = eBtn;
+			m_iDownFrame = Time.frameCount;
 			m_bButtonsDown[iBtn] = true;
 		}
 	}
@@ -795,8 +805,8 @@ public class BikeInput : MonoBehaviour
 	
 	public void setButtonStyle(eBikeButton eBtn, eBtnStyle eStyle)
 	{
-		// Offset 6, one more than drawButton uses. Negative results are not rejected.
-		int iBtn = (int)eBtn - 6;
+		// Offset 5, as drawButton uses. Negative results are not rejected.
+		int iBtn = (int)eBtn - 5;
 		if (iBtn < m_eCurrentBtnStyles.Length)
 		{
 			Debug.Log("~~~ set style " + eBtn + " " + eStyle);

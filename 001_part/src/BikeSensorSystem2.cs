@@ -72,6 +72,11 @@ public class BikeSensorSystem2 : MonoBehaviour
     	{
     		return;
     	}
+		// The class reference of an earlier lookup is released before it is replaced.
+		if(!m_pClassID.Equals(IntPtr.Zero))
+		{
+			AndroidJNI.DeleteLocalRef(m_pClassID);
+		}
     	m_pClassID = AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI");
 		m_pFuncConstructor = AndroidJNI.GetMethodID(m_pClassID, "<init>", "()V");
 		m_pFuncStart = AndroidJNI.GetMethodID(m_pClassID, "Start", "(Ljava/lang/String;)V");
@@ -114,11 +119,12 @@ public class BikeSensorSystem2 : MonoBehaviour
 		// lookups.
 		FindFunction();
 		Debug.LogError("New BikeAPI");
-		m_pBikeAPI = AndroidJNI.NewObject(m_pClassID, m_pFuncConstructor, m_arkEmptyArg);
+		IntPtr pBikeAPI = AndroidJNI.NewObject(m_pClassID, m_pFuncConstructor, m_arkEmptyArg);
 		Debug.LogError("BikeAPI to Global Reference");
-		// A global reference keeps the BikeAPI object valid across frames. Earlier instances were
-		// released above, so only one is held at a time.
-		m_pBikeAPI = AndroidJNI.NewGlobalRef(m_pBikeAPI);
+		// A global reference keeps the BikeAPI object valid across frames, and the local one is
+		// released. Earlier instances were released above, so only one is held at a time.
+		m_pBikeAPI = AndroidJNI.NewGlobalRef(pBikeAPI);
+		AndroidJNI.DeleteLocalRef(pBikeAPI);
 		Debug.LogError("BikeAPI Created");
 		IntPtr pString = AndroidJNI.NewStringUTF(szCompanyName);
 		m_arkOneArg[0].l = (IntPtr)pString;
@@ -141,7 +147,8 @@ public class BikeSensorSystem2 : MonoBehaviour
 	
 	public void StopAll()
 	{
-		if(!m_bHasService)
+		// Before the first InitDevice there is no BikeAPI object to stop.
+		if(!m_bHasService || m_pBikeAPI.Equals(IntPtr.Zero))
 		{
 			return;
 		}
@@ -248,6 +255,10 @@ public class BikeSensorSystem2 : MonoBehaviour
 	
 	public void ClearAllButtonEvent()
 	{
+		if(!m_bHasService)
+		{
+			return;
+		}
 		AndroidJNI.CallVoidMethod(m_pBikeAPI, m_pFuncClearAllButtonEvent, m_arkEmptyArg);
 	}
 	
@@ -258,8 +269,8 @@ public class BikeSensorSystem2 : MonoBehaviour
 			return;
 		}
 		Debug.LogError("BikeSensorSystem2 Ondestroy()");
-		// Global references are released before the cached IDs are cleared. Every field is reset
-		// to zero after it is released.
+		// Global references are released before the cached IDs are cleared. Method IDs are not
+		// references, so they are only reset to zero.
 		if(!m_pBikeAPI.Equals(IntPtr.Zero))
 		{
 			AndroidJNI.DeleteGlobalRef(m_pBikeAPI);
@@ -277,57 +288,46 @@ public class BikeSensorSystem2 : MonoBehaviour
 		}
 		if(!m_pFuncConstructor.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncConstructor);
 			m_pFuncConstructor = IntPtr.Zero;
 		}
 		if(!m_pFuncStart.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncStart);
 			m_pFuncStart = IntPtr.Zero;
 		}
 		if(!m_pFuncStop.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncStop);
 			m_pFuncStop = IntPtr.Zero;
 		}
 		if(!m_pFuncGetTurnValue.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetTurnValue);
 			m_pFuncGetTurnValue = IntPtr.Zero;
 		}
 		if(!m_pFuncGetSpeedValue.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetSpeedValue);
 			m_pFuncGetSpeedValue = IntPtr.Zero;
 		}
 		if(!m_pFuncGetHWMagnetResistValue.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetHWMagnetResistValue);
 			m_pFuncGetHWMagnetResistValue = IntPtr.Zero;
 		}
 		if(!m_pFuncGetButtonEvent.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetButtonEvent);
 			m_pFuncGetButtonEvent = IntPtr.Zero;
 		}
 		if(!m_pFuncGetBikeID.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetBikeID);
 			m_pFuncGetBikeID = IntPtr.Zero;
 		}
 		if(!m_pFuncSetMagnetResist.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncSetMagnetResist);
 			m_pFuncSetMagnetResist = IntPtr.Zero;
 		}
 		if(!m_pFuncGetStatus.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncGetStatus);
 			m_pFuncGetStatus = IntPtr.Zero;
 		}
 		if(!m_pFuncSWControlMagnetResist.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pFuncSWControlMagnetResist);
 			m_pFuncSWControlMagnetResist = IntPtr.Zero;
 		}
 	}

@@ -242,7 +242,7 @@ public class Main : MonoBehaviour
         int iStatus = 0;
         bool bSystemReady = false;
         // The status is polled once per frame until it reaches 2. For status 3 the device is
-        // initialised again and polling goes on. Any other value loops without yielding.
+        // initialised again and polling goes on, as it does for any other value.
         while (!bSystemReady)
         {
             iStatus = m_pkMyBikeSystem.GetStatus();
@@ -263,6 +263,9 @@ public class Main : MonoBehaviour
                     Debug.LogError("DorlaTro Auth Failed, maybe due to network issue, restart bike system");
                     m_pkMyBikeSystem.InitDevice("YOUR_DEVELOPER_ID");
                     Debug.LogError("MyBikeSystem2 InitDevice Called.");
+                    yield return null;
+                    break;
+                default:
                     yield return null;
                     break;
             }

@@ -1,6 +1,7 @@
 // The start (version check, bike-service check) and the bike (connection, input, calibration),
 // each from Main's own start as the start program builds it.
 using System.IO;
+using System.Threading;
 using AndroidStubs;
 using UnityEngine;
 using Xunit;
@@ -74,6 +75,7 @@ public class StartBikeTests
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("login_bg")), h.Screen);
 			Assert.Equal(0f, Main.g_bikeInput.GetStemLean());
 			Assert.Equal(0f, Main.g_bikeInput.GetWheelRate());
+			Main.g_pkMyBikeSystem.ClearAllButtonEvent();
 		}
 	}
 
@@ -90,6 +92,12 @@ public class StartBikeTests
 			BikeDevice.Status = 3;
 			Engine.Run(2);
 			Assert.True(h.Logged("Auth Failed"));
+			// An error code outside 0..3: the start keeps polling, frame by frame.
+			BikeDevice.Status = 7;
+			Thread kFrames = new Thread(() => Engine.Run(2)) { IsBackground = true };
+			kFrames.Start();
+			Assert.True(kFrames.Join(10000), "the start hangs on status 7");
+			Assert.NotEqual("main", Application.loadedLevelName);
 			BikeDevice.Status = 2;
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("calibrate_left")));
 			Assert.True(BikeDevice.SWControlMagnetResist);
@@ -99,6 +107,7 @@ public class StartBikeTests
 			Assert.True(BikeDevice.SWControlMagnetResist);
 			Engine.Reset();
 			Assert.False(BikeDevice.SWControlMagnetResist);
+			Assert.False(h.Logged("JNI WARNING"));
 		}
 	}
 
@@ -112,11 +121,15 @@ public class StartBikeTests
 			BikeDevice.BikeID = "CAL7";
 			szFile = h.DataPath + "caliCAL7.dat";
 			h.Start(() => h.Screen.Contains("calibrate_left"));
+			// With the test buttons shown, a bike press still reaches the screen.
+			Main.g_bikeInput.enabledButtonInfo(true);
+			Main.g_bikeInput.setButtonStyle(eBikeButton.L_LEFT, BikeInput.eBtnStyle.YES);
 			BikeDevice.Turn = 120;
 			Engine.Run(2);
 			BikeDevice.Press("R_RIGHT");
 			Engine.Run(3);
 			Assert.Contains("calibrate_right", h.Screen);
+			Main.g_bikeInput.enabledButtonInfo(false);
 			BikeDevice.Turn = 880;
 			Engine.Run(2);
 			BikeDevice.Press("R_RIGHT");

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's AndroidJNI (engine and Java VM not available here): raw JNI calls on
-// handles, dispatched by AndroidJavaVM to the stand-in Java classes. A zero handle or ID gives a
-// zero/false/null result instead of a crash.
+// handles, dispatched by AndroidJavaVM to the stand-in Java classes. A zero ID gives a
+// zero/false/null result instead of a crash; an instance call on a null object throws.
 using System;
 
 namespace UnityEngine

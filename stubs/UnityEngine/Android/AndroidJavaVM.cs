@@ -59,8 +59,16 @@ namespace UnityEngine
 			return o;
 		}
 
+		/// <summary>
+		/// Deletes a reference. A method or field ID is no reference: JNI leaves it and warns.
+		/// </summary>
 		public static void Remove(IntPtr pHandle)
 		{
+			if(Get(pHandle) is MethodRef || Get(pHandle) is FieldRef)
+			{
+				Debug.LogWarning("JNI WARNING: DeleteRef(" + pHandle + ") failed to find entry");
+				return;
+			}
 			m_dicHandles.Remove(pHandle);
 		}
 		#endregion
@@ -155,10 +163,15 @@ namespace UnityEngine
 		#region Calls
 		/// <summary>
 		/// Calls a method ID on the object (instance) or its class (static) with JNI arguments.
-		/// A zero or stale ID, or a call on a null object, does nothing and gives null.
+		/// A zero or stale ID does nothing and gives null; an instance call on a null object aborts
+		/// the app in JNI, and throws here.
 		/// </summary>
 		public static object Call(IntPtr pObject, IntPtr pMethod, jvalue[] arArgs, bool bStatic)
 		{
+			if(!bStatic && Get(pObject) == null)
+			{
+				throw new InvalidOperationException("JNI DETECTED ERROR IN APPLICATION: instance method called on a null object");
+			}
 			MethodRef kRef = Get(pMethod) as MethodRef;
 			if(kRef == null || kRef.m_kMethod.IsStatic != bStatic)
 			{
