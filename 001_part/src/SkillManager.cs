@@ -167,7 +167,12 @@ public class SkillManager : MonoBehaviour
 
 					SkillData	skill = new SkillData(iSkillID, szSplit[1], iActiveCondition, iActiveConditionArg, iPosi, iSkillMaterialIDs[0], iSkillMaterialIDs[1], iSkillMaterialIDs[2], iParticleSetID, iParticleInterval, szSplit[12], iCD, szSplit[13], szSplit[14]);
 					
-                    // A repeated skill ID throws here and ends the whole load.
+                    // A repeated skill ID keeps the first row, as the material table does.
+                    if (m_skillDatas.ContainsKey(iSkillID))
+                    {
+                        Debug.LogError("same skill already exist " + iSkillID);
+                        continue;
+                    }
                     m_skillDatas.Add(iSkillID, skill);
 
                     // m_skills holds only the skills that are in stock at load time.
@@ -428,12 +433,12 @@ public class SkillManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A count of 0 or more clears the stock of a skill listed in m_skills; a negative count is
-    /// stored as 0. m_skills only ever loses entries here.
+    /// A count of 0 or less clears the stock of a skill listed in m_skills; a positive count is
+    /// stored and the skill listed in m_skills.
     /// </summary>
     public bool SetSkillCount(int iID, int iCount)
     {
-        if (0 <= iCount)
+        if (0 >= iCount)
         {
             int idx = m_skills.IndexOf(iID);
             if (0 <= idx)
@@ -448,6 +453,8 @@ public class SkillManager : MonoBehaviour
             if (m_skillDatas.ContainsKey(iID))
             {
                 m_skillDatas[iID].Count = iCount;
+                if (!m_skills.Contains(iID))
+                    m_skills.Add(iID);
                 return true;
             }
         }
@@ -460,6 +467,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void ResetData()
     {
+        m_skills.Clear();
         foreach (SkillData skill in m_skillDatas.Values)
         {
             skill.Count = 0;
@@ -468,6 +476,7 @@ public class SkillManager : MonoBehaviour
         if (m_skillDatas.ContainsKey(1))
         {
             m_skillDatas[1].Count = 3;
+            m_skills.Add(1);
         }
     }
 

@@ -238,11 +238,15 @@ public class ShopTests
 			// Player's second slot is skill 101; its effect comes from the material table.
 			Assert.NotNull(skills.getSkillMaterial(skills.GetSkillData(101).iSkillMaterialIDs[0]));
 
-			skills.GetSkillData(2).Count = 5;
+			Assert.Empty(skills.GetSkillList());
+			Assert.True(skills.SetSkillCount(2, 5));
+			Assert.Equal(5, skills.GetSkillData(2).Count);
+			Assert.Equal(new[] { 2 }, skills.GetSkillList());
 			skills.ResetData();
 			Assert.Equal(3, skills.GetSkillData(1).Count);
 			Assert.Equal(0, skills.GetSkillData(2).Count);
 			Assert.Equal(0, skills.GetSkillData(101).Count);
+			Assert.Equal(new[] { 1 }, skills.GetSkillList());
 		}
 	}
 
