@@ -46,10 +46,10 @@ public class AvatarAccessory : MonoBehaviour
         // done, then assigns materials once and disables itself.
         if( m_accessoryGO )
         {
-			// Null when the prefab carried no StringComponent with at least two lines, so Update
-			// returns forever and isDone stays false.
+			// Null when the prefab carried no StringComponent with at least two lines: no
+			// materials to wait for.
 			if( m_meshMatLoaders == null )
-				return;
+				m_meshMatLoaders = new MeshMaterialLoader[0];
             
 			foreach( MeshMaterialLoader ml in m_meshMatLoaders )
             {
@@ -74,6 +74,13 @@ public class AvatarAccessory : MonoBehaviour
 		}
 		else if( m_job.isDone() )
 		{
+			// A failed download leaves no asset: done, with no accessory.
+			if( !m_job.getAsset() )
+			{
+				this.enabled	= false;
+				m_bIsDone = true;
+				return;
+			}
 			m_accessoryGO = Instantiate( m_job.getAsset() ) as GameObject;
 			m_accessoryGO.name = m_szAccessoryName;
 			

@@ -210,7 +210,7 @@ public class AvatarAssembler : MonoBehaviour
 		}
 		
 		if( null != m_renderer.sharedMesh )
-			m_renderer.sharedMesh.Clear();
+			Destroy( m_renderer.sharedMesh );
 		
 		if( m_renderer )
 		{

@@ -60,6 +60,15 @@ public class ManagerTests
 			// Hair from line 2 of hairColor.txt, skin from line 3 of skinColor.txt.
 			Assert.Equal(new Color(110 / 255f, 70 / 255f, 40 / 255f, 1f), arMats[0].color);
 			Assert.All(arMats.Skip(1), m => Assert.Equal(new Color(198 / 255f, 140 / 255f, 100 / 255f, 1f), m.color));
+
+			// Accessories: one prefab without bone and material lines, one whose bundle is not shipped.
+			ass.setAvatarPart(eAvatarPart.A_BACK, "FEMALE_A_BACK_1", string.Empty);
+			ass.setAvatarPart(eAvatarPart.A_HEAD, "FEMALE_A_HEAD_1", string.Empty);
+			AvatarAccessory[] arAccessories = ass.GetComponents<AvatarAccessory>();
+			Assert.True(Engine.RunUntil(() => ass.IsDone && arAccessories.All(a => a.isDone()), 30), string.Join(" | ", h.Log.TakeLast(4)));
+			Assert.NotNull(GameObject.Find("FEMALE_A_BACK_1"));
+			Assert.Null(GameObject.Find("FEMALE_A_HEAD_1"));
+			Assert.DoesNotContain(h.Log, l => l.StartsWith("Exception"));
 		}
 	}
 
