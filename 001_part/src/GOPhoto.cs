@@ -96,7 +96,9 @@ public class GOPhoto : MonoBehaviour {
 	}
 
 	void OnDisable() {
-		m_camera.enabled = false;
+		if (null != m_camera) {
+			m_camera.enabled = false;
+		}
 		gameObject.SetActive(false);
 	}
 	void OnDestroy() {
@@ -105,6 +107,7 @@ public class GOPhoto : MonoBehaviour {
 		}
 		if (null != m_texture) {
 			m_texture.Release();
+			Destroy(m_texture);
 			m_texture = null;
 		}
 		gameObject.layer = 0;

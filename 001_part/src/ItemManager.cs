@@ -73,11 +73,10 @@ public class ItemManager : MonoBehaviour
 		string szWWWPath = WWWManager.getWWWLoadingPath(eResourceType.ITEM,"itemData",eAssetType.TEXT);
 		WWW www = new WWW(szWWWPath);	
 		Debug.Log("[ItemManager] loading itemData path = "+szWWWPath);
-		// These yields wait a frame and fall through; loading continues regardless.
 		if(www == null) 
 		{
 			Debug.LogWarning("[ItemManager] null www");
-			yield return true;
+			yield break;
 		}	
 		
 		while(!www.isDone)
@@ -86,7 +85,7 @@ public class ItemManager : MonoBehaviour
 		if(www.error != null)
 		{
 			Debug.LogWarning("[ItemManager] loading itemData error = "+www.error);
-			yield return true;	
+			yield break;	
 		}
 		
 		string szContext = www.text;
@@ -94,7 +93,7 @@ public class ItemManager : MonoBehaviour
 		if(szContext == null || szContext.Length == 0)
 		{
 			Debug.Log("[ItemManager] loaded itemData text empty "+szContext);
-			yield return true;
+			yield break;
 		}
 		
 		string[] szLines = szContext.Split('\n');

@@ -52,11 +52,13 @@ public class OutfitManager : MonoBehaviour
 		if (www.error != null)
 		{
 			Debug.LogWarning("[ShopManager] loading outfitData error = " + www.error);
+			www.Dispose();
 			yield break;
 		}
 		
 		// get text
 		string szContext = www.text;
+		www.Dispose();
 		if( szContext == null || szContext.Length == 0 )
 		{
 			Debug.Log( "[ShopManager] loaded outfitData text empty " + szContext );

@@ -41,7 +41,7 @@ public class ShopManager : MonoBehaviour
 		if(www == null) 
 		{
 			Debug.LogWarning("[ShopManager] null www");
-			yield return true;
+			yield break;
 		}	
 		
 		while(!www.isDone)
@@ -50,7 +50,7 @@ public class ShopManager : MonoBehaviour
 		if(www.error != null)
 		{
 			Debug.LogWarning("[ShopManager] loading shopData error = "+www.error);
-			yield return true;	
+			yield break;	
 		}
 		
 		string szContext = www.text;
@@ -58,7 +58,7 @@ public class ShopManager : MonoBehaviour
 		if(szContext == null || szContext.Length == 0)
 		{
 			Debug.Log("[ShopManager] loaded shopData text empty "+szContext);
-			yield return true;
+			yield break;
 		}
 		
 		string[] szLines = szContext.Split('\n');

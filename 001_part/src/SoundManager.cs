@@ -83,7 +83,8 @@ public class SoundManager : MonoBehaviour
 				else
 				{
 					// Each overlapping play gets its own SoundClip component, which Stop destroys
-					// later.
+					// later; entries of clips that have ended are dropped first.
+					m_syncSoundClips.RemoveAll(c => c == null);
 					SoundClip soundClip = gameObject.AddComponent<SoundClip>();
 					m_syncSoundClips.Add(soundClip);
 					// -1 is passed as the length here; SynchronizedLoopPlay also passes it when no
@@ -163,6 +164,7 @@ public class SoundManager : MonoBehaviour
 		{
 			if(m_audioEndTimes.ContainsKey(iID) == true)
 			{
+				m_syncSoundClips.RemoveAll(c => c == null);
 				SoundClip soundClip = gameObject.AddComponent<SoundClip>();
 				m_syncSoundClips.Add(soundClip);
 				// Zero or a negative length falls back to -1, the same value the unsynchronised

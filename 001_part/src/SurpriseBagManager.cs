@@ -31,7 +31,7 @@ public class SurpriseBagManager : MonoBehaviour
 		if(www == null) 
 		{
 			Debug.LogWarning("[SurpriseBagManager] null www");
-			yield return true;
+			yield break;
 		}	
 		
 		while(!www.isDone)
@@ -40,7 +40,7 @@ public class SurpriseBagManager : MonoBehaviour
 		if(www.error != null)
 		{
 			Debug.LogWarning("[SurpriseBagManager] loading surpriseBagData error = "+www.error);
-			yield return true;	
+			yield break;	
 		}
 		
 		string szContext = www.text;
@@ -48,7 +48,7 @@ public class SurpriseBagManager : MonoBehaviour
 		if(szContext == null || szContext.Length == 0)
 		{
 			Debug.Log("[SurpriseBagManager] loaded surpriseBagData text empty "+szContext);
-			yield return true;
+			yield break;
 		}
 		
 		string[] szLines = szContext.Split('\n');

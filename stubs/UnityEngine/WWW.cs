@@ -41,7 +41,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private readonly string m_szUrl;
@@ -163,6 +163,12 @@ namespace UnityEngine
 		public string text
 		{
 			get { return Landed && m_arBytes != null ? Encoding.UTF8.GetString(m_arBytes) : string.Empty; }
+		}
+
+		/// <summary>Frees the downloaded data, as the engine frees its native buffer.</summary>
+		public void Dispose()
+		{
+			m_arBytes = null;
 		}
 
 		public AssetBundle assetBundle
