@@ -34,10 +34,7 @@ public enum eErrCode
     ServerMaintain = -4,
 
     ErrorAuth = -5,
-    /// <summary>
-    /// Implicit values count up from -5, so this is -4, the same value as ServerMaintain.
-    /// </summary>
-    CreateAccFail,
+    CreateAccFail = -6,
 
     CreateFail = -49,
     DataError  = -50,
