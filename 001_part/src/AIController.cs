@@ -263,7 +263,10 @@ public class AIController : MonoBehaviour {
 				enabled = false;
 		} else {
 						if (Time.time - m_fStartTime > m_arSpawnInfo [m_iCurrent].fTime) {
-								GenerateAI (m_arSpawnInfo [m_iCurrent]);
+								// A resume entry (no id) spawns nothing.
+								if (!m_arSpawnInfo [m_iCurrent].bIsResume) {
+									GenerateAI (m_arSpawnInfo [m_iCurrent]);
+								}
 								m_iCurrent++;
 								if (m_iCurrent >= m_arSpawnInfo.Length) {
 						

@@ -16,8 +16,7 @@ public class NewAIState_Boss_CallMinion : NewAIState {
 	public string[] m_arszMinionData;
 	
 	/// <summary>
-	/// The 15s default applies only when no "support" clip exists; otherwise StartState sets the
-	/// end time from the clip length.
+	/// StartState sets the end time from the "support" clip's length, or 15s on without that clip.
 	/// </summary>
 	private float m_fSwitchStateTime = 15.0f;
 	
@@ -32,6 +31,7 @@ public class NewAIState_Boss_CallMinion : NewAIState {
 		enabled = true;
 		m_motor.enabled = true;
 		m_motor.SetConstraints(RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ);
+		m_fSwitchStateTime = Time.time + 15.0f;
 		if(null != m_anime[m_szSpawnAnime])
 		{
 			m_fSwitchStateTime = Time.time + m_anime[m_szSpawnAnime].length;

@@ -67,13 +67,15 @@ public class NewAIState_Boss_Evade : NewAIState
 	}
 
 	/// <summary>
-	/// Runs on every state change as well as on destruction, so the weak spot never stays visible
-	/// and the boss never stays invincible outside this state.
+	/// Runs on every state change as well as on destruction, so the weak spot never stays visible,
+	/// the boss never stays invincible and a pending claw never lands outside this state.
 	/// </summary>
 	void OnDisable()
 	{
 		m_goWeakness.SetActive(false);
 		ai.m_health.invincible = false;
+		CancelInvoke("AttackSucc");
+		m_bIsAttacking = false;
 	}
 	
 	void OnWeaknessDead()

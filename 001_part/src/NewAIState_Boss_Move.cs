@@ -243,7 +243,8 @@ public class NewAIState_Boss_Move : NewAIState
 			m_vMove = ai.m_target.position + ai.m_target.forward - transform.position;
 			m_motor.movementDirection = m_vMove * Time.deltaTime;
 		}
-		else if(m_anime.IsPlaying(m_szMoveAnime))
+		// A defense clip that is the move clip still rushes while ready to attack.
+		else if(m_anime.IsPlaying(m_szMoveAnime) && !(m_bIsReadyToAttack && m_szDefenseAnime == m_szMoveAnime))
 		{	
 			m_vMove = ai.m_target.position - ai.m_target.forward * 9 - transform.position;
 					

@@ -173,7 +173,6 @@ public class NewAIState_Boss_TeleportMove : NewAIState
 
     public void Attack()
     {
-        m_eState = eState.ATTACKING;
         ai.PlaySound(NewAI.eSound.ATTACK);
 
         m_goWeakness.SetActive(false);
@@ -184,6 +183,8 @@ public class NewAIState_Boss_TeleportMove : NewAIState
         Player player = m_attackTarget.GetComponent<Player>();
         if (null != player && player.m_bIsMainPlayer)
         {
+            // Only the main player's claws call AttackSucc back, so only they hold the boss here.
+            m_eState = eState.ATTACKING;
             // AttackSucc is called back per hit and decrements this; the state changes when it
             // reaches zero.
             m_iLeftAttackCount = iAttackCount;

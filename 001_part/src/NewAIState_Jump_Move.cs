@@ -54,8 +54,7 @@ public class NewAIState_Jump_Move : NewAIState
         enabled = true;
         m_motor.enabled = true;
         m_motor.SetConstraints(
-            RigidbodyConstraints.FreezeRotationX |
-            RigidbodyConstraints.FreezePositionY);
+            RigidbodyConstraints.FreezeRotationX);
 
         if (null != m_anime[m_szMoveAnime])
         {

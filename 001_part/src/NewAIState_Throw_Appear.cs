@@ -94,6 +94,7 @@ public class NewAIState_Throw_Appear : NewAIState
 		Debug.Log(ai.m_iID + " receive OnDead");
 		Main.g_gameController.DestroyAI(ai.m_iID);
 			
+		CancelInvoke("GenerateProjectile");
 		enabled = false;
 		m_anime.Stop();
 		m_motor.enabled = false;

@@ -207,7 +207,7 @@ public class ZombieGameController : MonoBehaviour
 						m_aiController.StartSpawn();
 						foreach( MonoBehaviour scpt in m_startScripts)
 						{
-							if( false == scpt.enabled)
+							if( null != scpt && false == scpt.enabled)
 							{
 								scpt.enabled = true;
 							}
@@ -237,7 +237,10 @@ public class ZombieGameController : MonoBehaviour
 					
 					foreach( MonoBehaviour scpt in m_readyScripts)
 					{
-						scpt.enabled = true;
+						if( null != scpt)
+						{
+							scpt.enabled = true;
+						}
 					}
 					
 					float fSoundPlayLengthStart = Main.g_soundManager.GetAudioClipLength( eSoundID.ENGINE_START_SUCC);
@@ -330,6 +333,11 @@ public class ZombieGameController : MonoBehaviour
 		
 		m_mainController.m_bIsAcceptAcc = false;
 		this.enabled = false;
+		// Update stops here, so a hit's resistance (see Update) is released now.
+		if( null != Main.g_pkMyBikeSystem)
+		{
+			Main.g_pkMyBikeSystem.SetMagnetResist( 0);
+		}
 		m_fTotalTime = Time.time - m_fTotalTime;
 		m_eState = eState.END;
 		m_mainPlayer.SetButton(0);
@@ -340,6 +348,10 @@ public class ZombieGameController : MonoBehaviour
 		Main.g_playerDatabase.IsClear = true;
 		transform.parent = null;
 		this.enabled = false;
+		if( null != Main.g_pkMyBikeSystem)
+		{
+			Main.g_pkMyBikeSystem.SetMagnetResist( 0);
+		}
 		m_mainPlayer.Health.invincible = true;
 		m_aiController.StopSpawn();
 		
@@ -393,12 +405,17 @@ public class ZombieGameController : MonoBehaviour
 		string url = @"http://game-server.example:15890/do_record.aspx";
 		www = new WWW(url, form);
 		Debug.Log("----------send to web:" + sk + " " + mac + " " + gid + " " + uikcal + " " + uitime + " " + mid + " " + num);
-		yield return new WaitForSeconds(1);
+		yield return www;
 		yield return StartCoroutine(GetWebResult());
 	}
 	
 	IEnumerator GetWebResult()
 	{
+		if( null != www.error)
+		{
+			Debug.LogError("--------www error:" + www.error);
+			yield break;
+		}
 		Debug.Log("--------www:" + www.text);
 		yield return null;
 	}

@@ -123,16 +123,58 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void ThrowerKilledBeforeItsReleaseThrowsNothing()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI ai = Spawn(level, "0 6 0.8 0 10 30 45 10 5 0");
+			// The throw starts at once; the projectile would leave 0.3 s into the attack clip.
+			Engine.Run(2);
+			Assert.True(ai.GetComponent<Animation>().IsPlaying("attack"));
+			ai.m_health.OnDamage(true, 1000f, Vector3.zero);
+			ai.m_states[0].SendMessage("OnDead");
+			Assert.False(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MobSimpleBullet)).Any(o => ((Component)o).gameObject.activeInHierarchy), 30));
+			Assert.False(ai.m_states[1].enabled);
+		}
+	}
+
+	[Fact]
 	public void JumperBitesOnLandingThenStops()
 	{
 		using (Harness h = new Harness())
 		{
 			LevelBuilder level = StartAndStand(h);
+			// Off the start block first, so that it is spawned on the road behind (2.3 above it).
+			BikeDevice.Speed = 900;
+			Assert.True(Engine.RunUntil(() => level.Rider.transform.position.z > 30f, 300));
+			BikeDevice.Speed = 0;
+			Assert.True(Engine.RunUntil(() => level.Rider.runSpeed < 0.01f, 300));
 			NewAI ai = Spawn(level, "0 7 0.5 0 20 30 45 12 5 0");
+			// Where gravity (which the engine stand-in leaves out) sets it down, its box on the
+			// road, it jumps off.
+			ai.transform.position = new Vector3(ai.transform.position.x, 1.5f, ai.transform.position.z);
+			Assert.True(Engine.RunUntil(() => ai.transform.position.y > 2f, 10));
 			Assert.True(Engine.RunUntil(() => level.Player.HP < 100f, 150));
 			Assert.Equal(88f, level.Player.HP);
 			Engine.Run(5);
 			Assert.Equal(Vector3.zero, ai.rigidbody.velocity);
+		}
+	}
+
+	[Fact]
+	public void BossWithTheMoveClipForDefenseStillRushesAndClaws()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI boss = Spawn(level, "0 3 0.5 0 20 300 30 20 50 0");
+			((NewAIState_Boss_Move)boss.m_states[1]).m_szDefenseAnime = "run";
+			Assert.True(Engine.RunUntil(() => boss.m_states[1].enabled, 150));
+			// It trails 9 behind; 3 s on it rushes in and claws twice (20 over 2 hits).
+			Engine.RunSeconds(2.5f);
+			Assert.InRange(Behind(level, boss), 8f, 10f);
+			Assert.True(Engine.RunUntil(() => level.Player.HP <= 80f, 150));
 		}
 	}
 
@@ -163,10 +205,17 @@ public class EnemyTests
 			LevelBuilder level = StartAndStand(h);
 			NewAI boss = Spawn(level, "0 8 0.5 0 20 300 30 20 50 0");
 			GameObject goModel = boss.transform.Find("model").gameObject;
-			// Teleport: after the support clip it vanishes (invincible, layer 11) for 1 s.
+			// Teleport: after the support clip it vanishes (invincible, layer 11) for 1 s; a touch by
+			// a rider on the player layer who is not the main player does not hold it.
 			boss.ChangeState(3);
+			GameObject goOther = new GameObject("rider2");
+			goOther.layer = LevelBuilder.iPlayerLayer;
+			goOther.AddComponent<BoxCollider>().isTrigger = true;
+			goOther.transform.position = boss.transform.position;
 			Engine.Run(1);
 			Assert.Equal(9, boss.gameObject.layer);
+			Assert.True(boss.GetComponent<Animation>().IsPlaying("attack"));
+			UnityEngine.Object.Destroy(goOther);
 			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == 11, 40));
 			Assert.True(boss.m_health.invincible);
 			Assert.False(goModel.activeSelf);
@@ -179,15 +228,23 @@ public class EnemyTests
 			Engine.Run(1);
 			Assert.True(boss.m_states[2].enabled);
 
-			// Evade: after the appear clip only the weak spot can be hurt; its death leads to 4.
+			// Evade: after the appear clip only the weak spot can be hurt; its death leads to 4,
+			// and a claw begun at the player before it lands no more.
 			boss.ChangeState(5);
 			GameObject goWeak = ((NewAIState_Boss_Evade)boss.m_states[5]).m_goWeakness;
 			Assert.True(Engine.RunUntil(() => goWeak.activeSelf, 40));
 			Assert.True(boss.m_health.invincible);
+			float fHP = level.Player.HP;
+			boss.transform.position = level.Player.transform.position;
+			Engine.Run(2);
+			Assert.True(boss.GetComponent<Animation>().IsPlaying("attack"));
 			goWeak.GetComponent<Health>().OnDamage(true, 1000f, Vector3.zero);
 			Engine.Run(1);
 			Assert.True(boss.m_states[4].enabled);
 			Assert.False(boss.m_health.invincible);
+			Engine.RunSeconds(0.5f);
+			Assert.True(boss.m_states[4].enabled);
+			Assert.Equal(fHP, level.Player.HP);
 
 			// Recover: at 20% health it heals to full after the appear clip, once.
 			boss.m_health.health = 60f;

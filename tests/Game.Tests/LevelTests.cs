@@ -1,6 +1,7 @@
 // Playing a level: gameMap_1 built in code (LevelBuilder), reached from Main's own start through
 // the menu, played with the bike's wheel, handlebar and buttons.
 using System;
+using System.IO;
 using System.Linq;
 using AndroidStubs;
 using UnityEngine;
@@ -66,6 +67,15 @@ public class LevelTests
 		using (Harness h = new Harness())
 		{
 			LevelBuilder level = new LevelBuilder();
+			// Empty ready and start script slots, which the controller's Awake allows.
+			Engine.SceneLoaded += szName =>
+			{
+				if (szName.StartsWith("gameMap_"))
+				{
+					level.Controller.m_readyScripts = new MonoBehaviour[] { null };
+					level.Controller.m_startScripts = new MonoBehaviour[] { null, level.AI };
+				}
+			};
 			level.StartLevel(h);
 			Engine.Run(2);
 			Assert.Contains("hud_ready_0", h.Screen);
@@ -97,6 +107,40 @@ public class LevelTests
 			Assert.Equal(45f, ai.m_motor.walkingSpeed);
 			Assert.Equal(10, ai.NearDamage);
 			Assert.Equal(201, ai.RewardSkill);
+			Assert.DoesNotContain(h.Log, l => l.Contains("Exception"));
+		}
+	}
+
+	[Fact]
+	public void TableRowWithoutAnIdSpawnsNothingAndTheRowsAfterItCome()
+	{
+		string szRoot = Engine.RootPath;
+		string szCopy = Path.Combine(Path.GetTempPath(), "game-tests", "root-" + Guid.NewGuid().ToString("N"));
+		foreach (string szFile in Directory.GetFiles(szRoot, "*", SearchOption.AllDirectories).Where(f => f.StartsWith(Path.Combine(szRoot, "StreamingAssets")) || f.StartsWith(Path.Combine(szRoot, "Resources"))))
+		{
+			string szTo = Path.Combine(szCopy, Path.GetRelativePath(szRoot, szFile));
+			Directory.CreateDirectory(Path.GetDirectoryName(szTo));
+			File.Copy(szFile, szTo);
+		}
+		// aiData_1_1 with a header line (time, id, ...) first.
+		string szTable = Path.Combine(szCopy, "StreamingAssets", "mapBundles", "aiData_1_1.txt");
+		File.WriteAllText(szTable, "time\tid\tside\tboss\tdistance\thp\tspeed\tdamage\tgold\tskill\n" + File.ReadAllText(szTable));
+		Engine.RootPath = szCopy;
+		try
+		{
+			using (Harness h = new Harness())
+			{
+				LevelBuilder level = new LevelBuilder();
+				StartAndRide(h, level, 0);
+				Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.Count > 0, 90));
+				Assert.StartsWith("zombie_1", level.AI.m_dicSpawnAI[0].name);
+				Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.ContainsKey(1), 90));
+			}
+		}
+		finally
+		{
+			Engine.RootPath = szRoot;
+			Directory.Delete(szCopy, true);
 		}
 	}
 
@@ -286,7 +330,11 @@ public class LevelTests
 			// Killed once the table's first row (2 s) has come: its later rows, up to the boss at
 			// 12 s, never spawn.
 			Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.Count > 0, 90));
+			// A hit just before: its resistance goes with the game.
+			level.Player.Health.OnDamage(true, 10f, Vector3.forward);
+			Assert.Equal(50, BikeDevice.MagnetResist);
 			level.Player.Health.OnDamage(true, 1000f, Vector3.forward);
+			Assert.Equal(0, BikeDevice.MagnetResist);
 			Assert.True(Engine.RunUntil(() => h.Screen.Contains("result_bg"), 300));
 			Assert.False(level.Controller.enabled);
 			Assert.True(level.Rider.transform.Find("Character_Car_002").collider.enabled);

@@ -166,6 +166,31 @@ public class ResultTests
 		}
 	}
 
+	[Fact]
+	public void ResultUploadWithTheServerDownLogsTheError()
+	{
+		string szOldHost = Environment.GetEnvironmentVariable("WWW_HOST");
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+		listener.Stop();
+		try
+		{
+			using (Harness h = new Harness())
+			{
+				LevelBuilder level = Play(h, 1);
+				Die(h, level);
+				Assert.True(Engine.RunUntil(() => h.Logged("--------www"), 120), string.Join("\n", h.Log.TakeLast(10)));
+				Assert.True(h.Logged("--------www error:"), string.Join("\n", h.Log.TakeLast(10)));
+				Assert.False(h.Logged("--------www:"));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WWW_HOST", szOldHost);
+		}
+	}
+
 	#region helpers
 	/// <summary>
 	/// Starts the level through the menu and rides at full speed; once it starts, shoots down the
