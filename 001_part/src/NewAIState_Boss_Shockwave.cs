@@ -37,8 +37,8 @@ public class NewAIState_Boss_Shockwave : NewAIState
 		m_motor.enabled			= true;
 		m_motor.SetConstraints(RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ);
 		
-		// Without the "support" clip the deadline keeps its last value, 15 at first, so the state
-		// may end at once.
+		// Without the "support" clip the state ends 15s on.
+		m_fSwitchStateTime = Time.time + 15.0f;
 		if(null != m_anime[m_szSpawnAnime])
 		{
 			m_fSwitchStateTime = Time.time + m_anime[m_szSpawnAnime].length;
