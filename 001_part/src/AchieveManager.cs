@@ -40,12 +40,10 @@ public class AchieveManager : MonoBehaviour
 		string szWWWPath = WWWManager.getWWWLoadingPath(eResourceType.ITEM,"achieveData",eAssetType.TEXT);
 		WWW www = new WWW(szWWWPath);	
 		Debug.Log("[AchieveManager] loading AchieveData path = "+szWWWPath);
-		// yield return true only pauses one frame; it does not end the coroutine, so loading
-		// carries on after each warning.
 		if(www == null) 
 		{
 			Debug.LogWarning("[AchieveManager] null www");
-			yield return true;
+			yield break;
 		}	
 		
 		while(!www.isDone)
@@ -54,7 +52,7 @@ public class AchieveManager : MonoBehaviour
 		if(www.error != null)
 		{
 			Debug.LogWarning("[AchieveManager] loading AchieveData error = "+www.error);
-			yield return true;	
+			yield break;	
 		}
 		
 		string szContext = www.text;
@@ -62,7 +60,7 @@ public class AchieveManager : MonoBehaviour
 		if(szContext == null || szContext.Length == 0)
 		{
 			Debug.Log("[AchieveManager] loaded AchieveData text empty "+szContext);
-			yield return true;
+			yield break;
 		}
 		
 		string[] szLines = szContext.Split('\n');
