@@ -208,7 +208,7 @@ public class GUIFloatCount : GUIUtil {
 		if(m_iPointDigit > 0) 
 		{
 			// The 0.2 and the digit count less 2 allow for the narrower point slot.
-			m_fWidth = m_rect.width / (m_iDigit - 0.2f - m_fOverlayRatio *(m_iDigit-2));//hack
+			m_fWidth = m_rect.width / (m_iDigit - 0.2f - (1 - m_fOverlayRatio) *(m_iDigit-2));//hack
 			Rect newRect = new Rect(m_rect.x, m_rect.y, m_fWidth, m_rect.height);
 			for (int i = 0; i < m_iIntDigit;++i ) 
 			{
@@ -228,7 +228,7 @@ public class GUIFloatCount : GUIUtil {
 			}
 		}
 		else{
-			m_fWidth = m_rect.width / ((float)m_iDigit - m_fOverlayRatio *((float)m_iDigit - 1));
+			m_fWidth = m_rect.width / ((float)m_iDigit - (1 - m_fOverlayRatio) *((float)m_iDigit - 1));
 			Rect newRect = new Rect(m_rect.x, m_rect.y, m_fWidth, m_rect.height);
 			for (int i = 0; i < m_iDigit;++i ) 
 			{

@@ -765,9 +765,7 @@ public class GUIGameHud : GUIBase
 	//BiteMark
 	public void ShowBiteMark( int iCount )
 	{
-		// One bite is taken here, because Update counts down before reporting. So iCount bites
-		// report only iCount - 1 hits, while claws report iCount.
-		m_iBiteMarkCount	= iCount - 1;
+		m_iBiteMarkCount	= iCount;
 		
 		Debug.Log( m_iBiteMarkCount );
 		
@@ -1045,6 +1043,7 @@ public class GUIGameHud : GUIBase
 		m_skillData				= null;
 		
 		m_lGold.DestroyUtil();
+		m_lGoldBg.DestroyUtil();
 		
 		m_lArmor.DestroyUtil();
 		m_lArmorFull.DestroyUtil();

@@ -175,6 +175,11 @@ public class LevelTests
 			Assert.Contains("Pts      5", h.Screen);
 			Assert.Contains("hud_combo_bg", h.Screen);
 			Assert.Contains("hud_combo_num_1", h.Screen);
+			// The multiplier's digits (x1.0) keep to its layout rect.
+			Rect rMult = GUIManager.GetData(eGUIName.GAME_HUD)["comboMmultCount"].rect;
+			DrawCall[] arMult = GUIRecorder.LastFrame.Where(c => c.Text != null && c.Text.StartsWith("hud_mult_num_")).ToArray();
+			Assert.Equal(3, arMult.Length);
+			Assert.All(arMult, c => Assert.InRange(c.ScreenRect.x + c.ScreenRect.width, rMult.x, rMult.x + rMult.width));
 		}
 	}
 
@@ -218,6 +223,12 @@ public class LevelTests
 			Engine.RunSeconds(3.1f);
 			Assert.Equal(90f, level.Player.HP);
 			Assert.Equal(0, BikeDevice.MagnetResist);
+
+			// A boss's bite of three reports three hits, as a claw of three does.
+			int iHits = 0;
+			level.Controller.OnBossHitMainPlayer(eBossAttackType.BITE, 3, () => iHits++);
+			Engine.RunSeconds(2f);
+			Assert.Equal(3, iHits);
 		}
 	}
 
