@@ -110,6 +110,7 @@ public class GUIManager : MonoBehaviour
 			Debug.Log("DisableGUI " + m_guiCurrent);
 			m_guiCurrent.DestroyUI();
 			Destroy(m_guiCurrent);
+			m_eGuiCurrent = eGUIName.NUM;
 		}
 	}
 	
@@ -118,57 +119,49 @@ public class GUIManager : MonoBehaviour
 		return m_go.GetComponent(szGUI) as GUIBase;
 	}
 	
-	/// <summary>
-	/// Maps on the current screen, not on eNum, so the argument has no effect. MENU is not listed
-	/// here, so it yields an empty name.
-	/// </summary>
 	public static GUIBase GetGUI(eGUIName eNum)
 	{
 		string szName = string.Empty;
 
-		switch (m_eGuiCurrent)
+		switch (eNum)
 		{
 		case eGUIName.LOGIN:
 			szName = "GUILogin";
 			break;
 			
 		case eGUIName.BikeCalibrate:
-			m_eGuiCurrent = eGUIName.BikeCalibrate;
 			szName = "BikeCalibrate";
 			break;
 			
 		case eGUIName.GAME_HUD:
-			m_eGuiCurrent = eGUIName.GAME_HUD;
 			szName = "GUIGameHud";
 			break;
 			
 		case eGUIName.RESULT:
-			m_eGuiCurrent = eGUIName.RESULT;
 			szName = "GUIResult";
 			break;
 			
+		case eGUIName.MENU:
+			szName = "GUIMenu";
+			break;
+			
 		case eGUIName.GARAGE:
-			m_eGuiCurrent = eGUIName.GARAGE;
 			szName = "GUIGarage";
 		break;
 			
 		case eGUIName.REFORM:
-			m_eGuiCurrent = eGUIName.REFORM;
 			szName = "GUIReform";
 			break;
 
 		case eGUIName.CREATE_CHAR:
-			m_eGuiCurrent = eGUIName.CREATE_CHAR;
 			szName = "GUICreateChar";
 			break;
 
 		case eGUIName.SP_GARAGE:
-			m_eGuiCurrent = eGUIName.SP_GARAGE;
 			szName = "GUISPGarage";
 			break;
 
 		case eGUIName.LEVEL_CLEAR:
-			m_eGuiCurrent = eGUIName.LEVEL_CLEAR;
 			szName = "GUILevelClear";
 			break;
 		}

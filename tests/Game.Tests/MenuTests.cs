@@ -250,6 +250,20 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
+	public void ScreenLookupAndDisableFollowTheScreenAsked()
+	{
+		ToMenuByClick();
+		Assert.IsType<GUIMenu>(GUIManager.GetGUI(eGUIName.MENU));
+
+		// Taken down, then asked for again, the menu comes back.
+		GUIManager.DisableGUI();
+		Engine.Run(2);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUIMenu)));
+		GUIManager.EnableGUI(eGUIName.MENU);
+		WaitShown<GUIMenu>();
+	}
+
+	[Fact]
 	public void ShowErrorShowsAlertForItsTime()
 	{
 		h.StartToLogin();
