@@ -121,8 +121,7 @@ public class GUIPartButtonHint
     {
         int i = (int)eName;
         
-        // Throws when SetKey was never called for this key, or when it has no text part.
-        m_arlText[i].Text = szText;
+        if (null != m_arlText[i]) m_arlText[i].Text = szText;
         m_arbIsDraw[i] = (null != m_arBtn[i])
                          && (null != m_arlText[i])
                          && (null != szText)
