@@ -187,12 +187,11 @@ public class GUISPGarage : GUIBase {
 		m_btnUp.Draw();
 		m_btnDown.Draw();
 		
-		if(null != m_arBtn){
+		if(null != m_arBtn && 0 < m_arBtn.Length){
 			for(int a=0; a<m_arBtn.Length; a++){
 				m_arBtn[a].DrawBtn();
 			}
-			// The details panel follows the focused entry; this indexes element 0 even when the
-			// list is empty.
+			// The details panel follows the focused entry.
 			m_arBtn[m_iIndex].DrawInfo();
 		}
 		

@@ -1,6 +1,7 @@
 // Garage, weapon upgrade and skill shop. No menu opens the upgrade screen or the skill shop, so the
 // tests open them with GUIManager.EnableGUI, once the start has loaded the managers. Gold is set
 // through PlayerDatabase.Gold, as a new profile has none.
+using System.IO;
 using System.Linq;
 using AndroidStubs;
 using UnityEngine;
@@ -224,6 +225,45 @@ public class ShopTests
 			h.Click("金幣加倍");
 			Assert.Equal(3, Main.g_playerDatabase.SkillID);
 			Assert.Equal(1, GUIRecorder.LastFrame.Count(c => c.Text == "icon_equipped"));
+		}
+	}
+
+	[Fact]
+	public void SkillShopWithoutRowsStillDrawsAndGoesBack()
+	{
+		// The game's data with an empty skill shop table.
+		string szRoot = Engine.RootPath;
+		string szCopy = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		foreach (string szFile in new[] { "StreamingAssets", "Resources" }
+			.SelectMany(d => Directory.GetFiles(Path.Combine(szRoot, d), "*", SearchOption.AllDirectories)))
+		{
+			string szTo = Path.Combine(szCopy, Path.GetRelativePath(szRoot, szFile));
+			Directory.CreateDirectory(Path.GetDirectoryName(szTo));
+			File.Copy(szFile, szTo);
+		}
+		File.WriteAllText(Path.Combine(szCopy, "StreamingAssets", "skillData", "skillShopData.txt"), string.Empty);
+		Engine.RootPath = szCopy;
+		try
+		{
+			using (Harness h = new Harness())
+			{
+				StartToManagers(h);
+				Assert.Empty(Main.g_skillManager.GetSkillShopIDList());
+				GUIManager.EnableGUI(eGUIName.SP_GARAGE);
+				Assert.True(Engine.RunUntil(() => Harness.Shown<GUISPGarage>(), 600));
+				Engine.Run(2);
+				Assert.True(Drawn("hint_r_down") && Drawn(GoldText(0)), h.Screen);
+				// The first button closes the help; buying has nothing to buy.
+				Press("R_LEFT");
+				Press("R_LEFT");
+				Press("R_DOWN");
+				Assert.True(Engine.RunUntil(() => GUIManager.GetGUI("GUIMenu") is GUIBase menu && menu.m_bIsAcceptInput, 100));
+				Assert.DoesNotContain(h.Log, l => l.StartsWith("Exception"));
+			}
+		}
+		finally
+		{
+			Engine.RootPath = szRoot;
 		}
 	}
 
