@@ -147,13 +147,12 @@ public class GUICount : GUIUtil {
 				 * length = 4
 				 */
 				int temp = m_iCount;
-                // temp is never read afterwards, so a negative value still goes through ToString
-                // with its sign, and the '-' fails to parse and shows as 0.
+                // A negative value shows as zeros.
                 if (0 > m_iCount)
 			    {
 				    temp = 0;
 			    }
-                string szNum = m_iCount.ToString();
+                string szNum = temp.ToString();
 			    int iDecode = 0;
 
                 // j is the number of leading zero slots; when the value has more digits than slots

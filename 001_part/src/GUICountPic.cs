@@ -64,10 +64,9 @@ public class GUICountPic : GUIUtil {
 		// Values outside the loaded picture range draw nothing.
 		if(null != m_textures && 0 <= m_iCount && m_iCount < m_textures.Length) 
 		{
-			GUI.color = m_color;
-			// This early return leaves GUI.color set to m_color for later drawing.
 			if ( 0 == m_iCount && false == m_bIsShowZero )
 			    return;
+			GUI.color = m_color;
 			if(null != m_textures[m_iCount]) 
 			{
 				GUI.DrawTexture(m_rect, m_textures[m_iCount]);

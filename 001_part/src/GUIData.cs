@@ -88,6 +88,8 @@ public class GUIData{
 			&& int.TryParse(arRawText[9], out arIntValue[0])){
 			// The font ratio is stored in tenths: 12 gives 1.2.
 			fFontRatio							= arIntValue[0] * 0.1f;
+		} else {
+			fFontRatio							= 1;
 		}
 		
 		///////////// m_bIsScreenSpaceX ////////////////////////

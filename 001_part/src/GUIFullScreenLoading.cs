@@ -21,12 +21,13 @@ public class GUIFullScreenLoading : MonoBehaviour {
 	private void Start(){
 		bgRect			= new Rect(0, 0, Screen.width, Screen.height);
 		rect			= new Rect(Screen.width*0.9f, Screen.height*0.92f, Screen.width*0.1f, Screen.height*0.08f);
+		fEndTime		= Time.time;
 	}
 	
 	public void Update(){
 		if(Time.time > fEndTime){
 			// Stepping from the old end time rather than the current time keeps the cadence
-			// steady, and a late start catches up one step per frame.
+			// steady.
 			fEndTime		+= 1.0f;
 			iIndex++;
 			if(iIndex >= arszText.Length){

@@ -145,6 +145,7 @@ public abstract class GUIUtil {
 	{
 		if(null != m_fontTexture) {
 			m_fontTexture.Destroy();
+			m_fontTexture = null;
 		}
 		if(m_szText.Length > 0) {
 			m_fontTexture = new SysFontTexture_GUI(m_iFontSize, m_szText, GUIManager.g_szNormalFontName, m_textColor

@@ -95,9 +95,8 @@ public class Language : MonoBehaviour
 				}
 			}
 			
-			// Lines without a numeric id are ignored; a numeric line with no tab throws on
-			// szSplit[1].
-			if(int.TryParse(szSplit[0], out iParse))
+			// Lines without a numeric id or without a text column are ignored.
+			if(szSplit.Length > 1 && int.TryParse(szSplit[0], out iParse))
 			{
 				if(m_dText.ContainsKey(iParse))
 					Debug.LogError("duplicated key "+iParse + " "+ m_dText[iParse] + " " + szSplit[1] );

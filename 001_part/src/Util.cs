@@ -93,7 +93,7 @@ public class Util
         {
             return szSplitter[szSplitter.Length - 1];
         }
-        else if (szSplitter.Length - 2 > 0)
+        else if (szSplitter.Length - 2 >= 0)
         {
             return szSplitter[szSplitter.Length - 2];
         }
