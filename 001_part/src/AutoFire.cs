@@ -143,9 +143,9 @@ public class AutoFire : MonoBehaviour
 		float fOpenWheelPercent = 1 - m_fWheel;
 		
 		m_fBullet += ( 1 - fOpenWheelPercent * fOpenWheelPercent ) * frequency * Time.deltaTime;
-		if ( m_fBullet > 1 )
+		if ( m_fBullet > m_fMaxBulletAmount )
 		{
-			m_fBullet = 1;
+			m_fBullet = m_fMaxBulletAmount;
 		}
 		
     }

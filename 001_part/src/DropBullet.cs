@@ -43,6 +43,7 @@ public class DropBullet : Bullet
 		{
 			ExplosionDamage( tr.position, fExplodeRadius );
 			Spawner.Destroy( gameObject );
+			return;
 		}
 		
 		currentUpSpeed -= fGravity * Time.deltaTime;
@@ -50,6 +51,7 @@ public class DropBullet : Bullet
 		if (Physics.Linecast(vOri, tr.position, iLayer))
 		{
 			ExplosionDamage( tr.position, fExplodeRadius );
+			Spawner.Destroy( gameObject );
 		}
 	}
 	

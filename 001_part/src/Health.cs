@@ -147,6 +147,11 @@ public class Health : MonoBehaviour
             damageEffect.Clear();
         }
 
+        // Deactivation stops the flash coroutine, so its tint is undone here.
+        if (null != mat)
+        {
+            mat.color = m_oriColor;
+        }
         mat = null;
         
         if (null != hpBar)
@@ -205,7 +210,8 @@ public class Health : MonoBehaviour
         else
         {
             //閃爍效果
-            StartCoroutine(ShowDamageFlashCoroutine());
+            StopCoroutine("ShowDamageFlashCoroutine");
+            StartCoroutine("ShowDamageFlashCoroutine");
 
             if (null != damageSignals)
             {
@@ -251,8 +257,8 @@ public class Health : MonoBehaviour
     {
         if (null != mat)
         {
-            // Every hit restarts the shared timer, so overlapping flashes end together. Colors are
-            // doubled, for example (0.4, 0.3, 0.2) becomes (0.8, 0.6, 0.4).
+            // Every hit restarts the flash and its timer, so it ends 0.5 s after the last hit.
+            // Colors are doubled, for example (0.4, 0.3, 0.2) becomes (0.8, 0.6, 0.4).
             m_fDamageFlashTime = m_cfDamageFlashEffectTime;
 
             mat.color = m_oriColor * m_cfDamageColorScale;

@@ -36,7 +36,11 @@ public class MapObjectTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        OnPlay();
+        // Trigger messages reach disabled scripts too.
+        if (enabled)
+        {
+            OnPlay();
+        }
     }
 
     void OnPlay()

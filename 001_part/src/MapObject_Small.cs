@@ -38,7 +38,7 @@ public class MapObject_Small : MapObject
         eType = eObjectType.SMALL;
 
         vOriLocalPosi = transform.localPosition;
-        vOriLocalForward = transform.InverseTransformDirection(transform.forward);
+        vOriLocalForward = transform.localRotation * Vector3.forward;
 
         vRight = transform.right;
 
@@ -62,7 +62,7 @@ public class MapObject_Small : MapObject
         Show(true);
         m_collider.enabled = true;
 
-        transform.forward = transform.TransformDirection(vOriLocalForward);
+        transform.localRotation = Quaternion.LookRotation(vOriLocalForward);
         transform.localPosition = vOriLocalPosi;
 
         m_fInterval = Random.Range(5f, 10f);
@@ -116,10 +116,10 @@ public class MapObject_Small : MapObject
             // fT runs from 1 down to 0 over the flight, so the object moves from the hit point to
             // the target.
             float fT = (m_fTime - Time.time) / m_fInterval;
-            // The sine climbs from sin(0.2π) at the start to 1 at fT = 0.375 and ends at 0,
+            // The sine climbs from sin(0.2π) at the start to 1 at 1 - fT = 0.375 and ends at 0,
             // landing on the target height.
             transform.position = Vector3.Lerp(vTargetPosi, vLastTargetPosi, fT) +
-                m_fFlyHeight * Vector3.up * Mathf.Sin((0.8f * fT + 0.2f) * Mathf.PI);
+                m_fFlyHeight * Vector3.up * Mathf.Sin((0.8f * (1f - fT) + 0.2f) * Mathf.PI);
 
             transform.forward =
                  Vector3.Slerp(transform.forward, Vector3.up, Time.deltaTime);

@@ -346,7 +346,7 @@ public class MapSet : MonoBehaviour
         }
         else
         {
-            m_fCurrentLength = Mathf.Clamp(m_fCurrentBlockLength + fDistance, 0.0f, 9999.0f);
+            m_fCurrentLength = Mathf.Clamp(m_fCurrentBlockLength + Vector3.Dot(vMove, m_transNextEnd.forward), 0.0f, m_fCurrentBlockLength);
         }
     }
 
@@ -465,11 +465,12 @@ public class MapSet : MonoBehaviour
 
         for (int i = 0; i < m_mapInstance.Length - 1; i++)
         {
-            if (m_mapInstance[i].Destroy())
+            while (!m_mapInstance[i].Destroy())
             {
-                m_mapInstance[i] = null;
-                yield return new WaitForSeconds(1f);
+                yield return null;
             }
+            m_mapInstance[i] = null;
+            yield return new WaitForSeconds(1f);
         }
     }
 
@@ -484,11 +485,12 @@ public class MapSet : MonoBehaviour
         yield return new WaitForSeconds(5f);
         m_mapInstance[iIndex].Deactive();
         yield return new WaitForSeconds(0.5f);
-        if (m_mapInstance[iIndex].Destroy())
+        while (!m_mapInstance[iIndex].Destroy())
         {
-            m_mapInstance[iIndex] = null;
-            yield return new WaitForSeconds(1f);
+            yield return null;
         }
+        m_mapInstance[iIndex] = null;
+        yield return new WaitForSeconds(1f);
 
         m_mapInstance = null;
         m_iOrder = null;

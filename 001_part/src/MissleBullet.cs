@@ -38,11 +38,13 @@ public class MissleBullet : Bullet
 		{
 			ExplosionDamage( tr.position, fExplodeRadius );
 			Spawner.Destroy( gameObject );
+			return;
 		}
 		
 		if (Physics.Linecast(vOri, tr.position, iGroundMask))
 		{
 			ExplosionDamage( tr.position, fExplodeRadius );
+			Spawner.Destroy( gameObject );
 		}
 	}
 	

@@ -63,8 +63,9 @@ public class MoveOnHit : MonoBehaviour
         // Ground within 1.1 below a point one unit up stops the motion and removes this component.
         if (Physics.Raycast(pivot + Vector3.up, -Vector3.up, out hitInfo, 1.1f, iLayer))
         {
-            trans.position += new Vector3(0, hitInfo.point.y, 0);
+            trans.position += new Vector3(0, hitInfo.point.y - trans.position.y, 0);
             Destroy(this);
+            return;
         }
         else
         {

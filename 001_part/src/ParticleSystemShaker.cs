@@ -34,7 +34,8 @@ public class ParticleSystemShaker : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (part.particleCount > 0)
+        // part stays null when enabled during loading, until the next OnEnable.
+        if (null != part && part.particleCount > 0)
         {
             enabled = false;
 

@@ -354,9 +354,12 @@ public class Player : MonoBehaviour {
 					
 				case eSkillMaterialType.SUPER:
 					// This clears invincibility even while the shield is held. The next
-					// UpdateInput sets it again if the wheel is still above 0.45.
-					m_health.invincible = false;
-					m_bIsInvincible = false;
+					// UpdateInput sets it again if the wheel is still above 0.45. A later
+					// SUPER state still running keeps it.
+					if(!m_listState.Exists(s => s.mat.eType == eSkillMaterialType.SUPER && s.m_fEndTime > Time.time)){
+						m_health.invincible = false;
+						m_bIsInvincible = false;
+					}
 					break;
 				}
 				m_listState.RemoveAt(i);

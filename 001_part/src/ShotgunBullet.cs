@@ -31,10 +31,10 @@ public class ShotgunBullet : Bullet
 		for ( int i = 0 ; i < trs.Length ; ++i )
 		{
 			trs[ i ].position += trs[ i ].forward * speed * Time.deltaTime;		
-			if ( dist < 0 )
-			{
-				Spawner.Destroy( gameObject );
-			}
+		}
+		if ( dist < 0 )
+		{
+			Spawner.Destroy( gameObject );
 		}
 	}
 	

@@ -309,10 +309,29 @@ namespace UnityEngine
 		#endregion
 
 		#region coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, string szMethod)
+		{
+			MethodInfo method = FindMethod(owner.GetType(), szMethod);
+			return StartCoroutine(owner, method == null ? null : (IEnumerator)method.Invoke(owner, null), szMethod);
+		}
+
+		/// <summary>Stops the owner's coroutines started by that name, or all of them for null.</summary>
+		internal static void StopCoroutines(MonoBehaviour owner, string szMethod)
+		{
+			foreach (Coroutine co in s_lCoroutines)
+			{
+				if (ReferenceEquals(co.m_owner, owner) && (szMethod == null || co.m_szMethod == szMethod))
+				{
+					co.m_bDone = true;
+				}
+			}
+		}
+
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string szMethod = null)
 		{
 			Coroutine co = new Coroutine();
 			co.m_owner = owner;
+			co.m_szMethod = szMethod;
 			if (routine == null)
 			{
 				co.m_bDone = true;

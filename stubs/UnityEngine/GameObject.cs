@@ -159,6 +159,11 @@ namespace UnityEngine
 				{
 					Engine.Call(mb, "OnDisable");
 				}
+				if (!bNow)
+				{
+					// Unity stops a behaviour's coroutines when its object goes inactive.
+					Engine.StopCoroutines(mb, null);
+				}
 			}
 		}
 

@@ -14,6 +14,17 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine);
 		}
 
+		/// <summary>Starts the named IEnumerator method; only such a coroutine can be stopped by name.</summary>
+		public Coroutine StartCoroutine(string szMethod)
+		{
+			return Engine.StartCoroutine(this, szMethod);
+		}
+
+		public void StopCoroutine(string szMethod)
+		{
+			Engine.StopCoroutines(this, szMethod);
+		}
+
 		public void Invoke(string szMethod, float fTime)
 		{
 			Engine.AddInvoke(this, szMethod, fTime);
@@ -49,6 +60,7 @@ namespace UnityEngine
 	{
 		internal readonly System.Collections.Generic.Stack<IEnumerator> m_stack = new System.Collections.Generic.Stack<IEnumerator>();
 		internal MonoBehaviour m_owner;
+		internal string m_szMethod;
 		internal bool m_bDone;
 		internal object m_wait;
 		internal float m_fResumeAt;

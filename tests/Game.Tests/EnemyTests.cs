@@ -59,6 +59,53 @@ public class EnemyTests
 			Assert.Equal(25, level.Score.Score);
 			level.Player.Health.OnDamage(true, 10f, Vector3.zero);
 			Assert.Equal(95f, level.Player.HP);
+			// 2 makes the rider invincible for 10 s; a second one 5 s on holds until its own end.
+			kill(2);
+			Engine.RunSeconds(5f);
+			kill(2);
+			Engine.RunSeconds(5.5f);
+			Assert.True(level.Player.Health.invincible);
+			Engine.RunSeconds(5f);
+			Assert.False(level.Player.Health.invincible);
+		}
+	}
+
+	[Fact]
+	public void HitFlashLastsHalfASecondAfterTheLastHitAndEndsWithTheBody()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = StartAndStand(h);
+			NewAI ai = Spawn(level, "0 1 0.5 0 30 300 45 10 5 0");
+			// A mesh as a model carries; Health takes its material when the body is next shown.
+			GameObject goMesh = new GameObject("mesh");
+			goMesh.transform.parent = ai.transform;
+			Renderer mesh = goMesh.AddComponent<MeshRenderer>();
+			mesh.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			mesh.sharedMaterial.color = new Color(0.4f, 0.3f, 0.2f, 0.5f);
+			ai.gameObject.SetActive(false);
+			ai.gameObject.SetActive(true);
+			Color cOri = mesh.material.color;
+
+			// A hit doubles the colour; a second hit 0.3 s on holds it 0.5 s from then.
+			ai.m_health.OnDamage(true, 10f, Vector3.zero);
+			Assert.Equal(cOri * 2f, mesh.material.color);
+			Engine.RunSeconds(0.3f);
+			ai.m_health.OnDamage(true, 10f, Vector3.zero);
+			Engine.RunSeconds(0.4f);
+			Assert.Equal(cOri * 2f, mesh.material.color);
+			Engine.RunSeconds(0.2f);
+			Assert.Equal(cOri, mesh.material.color);
+
+			// Taken back to the pool mid-flash and shown again, it has its own colour, and flashes
+			// from it.
+			ai.m_health.OnDamage(true, 10f, Vector3.zero);
+			Engine.Run(3);
+			ai.gameObject.SetActive(false);
+			ai.gameObject.SetActive(true);
+			Assert.Equal(cOri, mesh.material.color);
+			ai.m_health.OnDamage(true, 10f, Vector3.zero);
+			Assert.Equal(cOri * 2f, mesh.material.color);
 		}
 	}
 

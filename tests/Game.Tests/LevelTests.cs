@@ -124,6 +124,94 @@ public class LevelTests
 			Assert.Equal(new[] { "MapSet_1_a(Clone)", "MapSet_1_b(Clone)", "MapSet_1_boss(Clone)" }, road().Select(t => t.name));
 			Assert.Equal(road()[1].Find("e").position, road()[2].Find("s").position);
 			Assert.True(door.transform.position.y < fDoorY - 1f);
+
+			// From 15 s on, the pools of the start and normal blocks are freed, copy by copy: only
+			// the boss block's copies stay.
+			level.AI.enabled = false;
+			BikeDevice.Speed = 0;
+			Engine.RunSeconds(22f);
+			Assert.All(level.Sets[0].transform.Cast<Transform>(), t => Assert.Equal("MapSet_1_boss(Clone)", t.name));
+		}
+	}
+
+	[Fact]
+	public void ShellsBurstOnceWhereTheyMeetTheGround()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			// A quake effect placed while the level loads waits until it is next shown.
+			GameObject goQuake = null;
+			Engine.SceneLoaded += szName =>
+			{
+				if (szName.StartsWith("gameMap_"))
+				{
+					Assert.True(Main.g_guiManager.IsLoading);
+					goQuake = new GameObject("quake");
+					goQuake.AddComponent<ParticleSystem>();
+					goQuake.AddComponent<ParticleSystemShaker>();
+				}
+			};
+			StartAndRide(h, level, 0);
+			Assert.False(h.Logged("Exception"), string.Join("\n", h.Log.Where(l => l.Contains("Exception"))));
+			goQuake.SetActive(false);
+			goQuake.SetActive(true);
+			Assert.True(Engine.RunUntil(() => !goQuake.GetComponent<ParticleSystemShaker>().enabled, 30));
+
+			// A bomb and a dropped shell aimed at the road 2 below: each bursts there and is gone.
+			AutoFire gun = Gun(level, 0);
+			Vector3 vFrom = level.Player.transform.position + new Vector3(0f, 2f, 6f);
+			Quaternion down = Quaternion.LookRotation(new Vector3(0f, -1f, 1f));
+			GameObject goBomb = Spawner.Spawn(level.Controller.m_goSPBomb, vFrom, down);
+			goBomb.GetComponent<Bullet>().dist = 15f;
+			goBomb.GetComponent<Bullet>().m_autoFire = gun;
+			GameObject goDrop = new GameObject("drop");
+			goDrop.SetActive(false);
+			goDrop.transform.position = vFrom;
+			goDrop.transform.rotation = down;
+			DropBullet drop = goDrop.AddComponent<DropBullet>();
+			drop.upSpeed = 0f;
+			drop.dist = 15f;
+			drop.m_autoFire = gun;
+			goDrop.SetActive(true);
+			Engine.Run(15);
+			Assert.True(goBomb == null);
+			Assert.True(goDrop == null);
+		}
+	}
+
+	[Fact]
+	public void HitRoadsideThingsLandOnTheGroundAndComeBackAsPlaced()
+	{
+		using (Harness h = new Harness())
+		{
+			LevelBuilder level = new LevelBuilder();
+			StartAndRide(h, level, 0);
+			// A thing flung ahead by a hit lands on a step 2 high and stays on top of it.
+			GameObject goStep = new GameObject("step");
+			goStep.layer = 10;
+			goStep.transform.position = new Vector3(0f, 1f, 40f);
+			goStep.AddComponent<BoxCollider>().size = new Vector3(20f, 2f, 40f);
+			GameObject goThing = new GameObject("crate");
+			goThing.transform.position = new Vector3(0f, 2f, 30f);
+			goThing.AddComponent<MoveOnHit>().setMoving(Vector3.forward, 6f);
+			Assert.True(Engine.RunUntil(() => goThing.GetComponent<MoveOnHit>() == null, 300));
+			Assert.Equal(2f, goThing.transform.position.y, 3);
+
+			// A small thing by the road, turned to face right in its block: a hit flings it, tilting
+			// it, and hides it; shown again, it stands as placed.
+			Transform block = Road(level.Sets[0])[0];
+			GameObject goSmall = new GameObject("cone");
+			goSmall.transform.parent = block;
+			goSmall.transform.localPosition = new Vector3(5f, 0f, 10f);
+			goSmall.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+			goSmall.AddComponent<BoxCollider>();
+			MapObject_Small small = goSmall.AddComponent<MapObject_Small>();
+			small.OnHit(new Vector3(0f, 3f, 6f));
+			Assert.True(Engine.RunUntil(() => !goSmall.activeSelf, 30));
+			goSmall.SetActive(true);
+			Assert.True((goSmall.transform.forward - block.right).magnitude < 1e-3f, goSmall.transform.forward.ToString());
+			Assert.Equal(new Vector3(5f, 0f, 10f), goSmall.transform.localPosition);
 		}
 	}
 
@@ -146,7 +234,10 @@ public class LevelTests
 				}
 				return iShots;
 			};
-			// Refill (1 - (1 - wheel)^2) x 10 a second: 7.5 shots at half rate, 10 at full.
+			// The magazine starts full (100) and fires a shot a frame until empty; then the refill,
+			// (1 - (1 - wheel)^2) x 10 a second, sets the rate: 7.5 shots at half rate, 10 at full.
+			Assert.True(gun.Percent > 0.9f);
+			Assert.True(Engine.RunUntil(() => gun.m_fBullet < 1f, 300));
 			Engine.Run(5);
 			Assert.InRange(shotsIn(60), 14, 16);
 			BikeDevice.Speed = iFullSpeed;
