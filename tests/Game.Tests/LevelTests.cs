@@ -163,7 +163,7 @@ public class LevelTests
 			Vector3 vFrom = level.Player.transform.position + new Vector3(0f, 2f, 6f);
 			Quaternion down = Quaternion.LookRotation(new Vector3(0f, -1f, 1f));
 			GameObject goBomb = Spawner.Spawn(level.Controller.m_goSPBomb, vFrom, down);
-			goBomb.GetComponent<Bullet>().dist = 15f;
+			goBomb.GetComponent<Bullet>().dist = 40f;
 			goBomb.GetComponent<Bullet>().m_autoFire = gun;
 			GameObject goDrop = new GameObject("drop");
 			goDrop.SetActive(false);
@@ -171,7 +171,7 @@ public class LevelTests
 			goDrop.transform.rotation = down;
 			DropBullet drop = goDrop.AddComponent<DropBullet>();
 			drop.upSpeed = 0f;
-			drop.dist = 15f;
+			drop.dist = 40f;
 			drop.m_autoFire = gun;
 			goDrop.SetActive(true);
 			Engine.Run(15);
