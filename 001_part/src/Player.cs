@@ -541,6 +541,7 @@ public class Player : MonoBehaviour {
 				// The controller follows the active weapon object, so later SetButton and
 				// SetRotate calls go to this weapon's controller.
 				m_carController = m_arWeapon[i].GetComponent<CarController>();
+				m_carController.SetPlayer(this);
 				SetDamage();
 				
 				// The button is enabled only once the game has started. Before that, OnGameStart

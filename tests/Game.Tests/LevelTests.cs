@@ -280,6 +280,11 @@ public class LevelTests
 			Assert.False(level.Weapons[0].activeSelf);
 			Assert.True(level.Weapons[1].activeSelf);
 			Assert.True(Gun(level, 1).firing);
+			// Its model shows the damage: 40% HP or less shows the 50% model.
+			level.Player.Health.OnDamage(true, 60f, Vector3.zero);
+			Engine.Run(2);
+			Assert.True(level.Weapons[1].transform.Find("50%").gameObject.activeSelf);
+			Assert.False(level.Weapons[1].transform.Find("100%").gameObject.activeSelf);
 
 			// R_LEFT picks the shield, which is not owned: nothing changes.
 			LevelBuilder.Press("R_LEFT");
