@@ -485,12 +485,11 @@ public class MapSet : MonoBehaviour
         yield return new WaitForSeconds(5f);
         m_mapInstance[iIndex].Deactive();
         yield return new WaitForSeconds(0.5f);
-        while (!m_mapInstance[iIndex].Destroy())
+        if (m_mapInstance[iIndex].Destroy())
         {
-            yield return null;
+            m_mapInstance[iIndex] = null;
+            yield return new WaitForSeconds(1f);
         }
-        m_mapInstance[iIndex] = null;
-        yield return new WaitForSeconds(1f);
 
         m_mapInstance = null;
         m_iOrder = null;

@@ -135,7 +135,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ShellsBurstOnceWhereTheyMeetTheGround()
+	public void ShellsBurstOnceOnTheGroundAndQuakesWaitOutTheLoading()
 	{
 		using (Harness h = new Harness())
 		{
@@ -187,7 +187,8 @@ public class LevelTests
 		{
 			LevelBuilder level = new LevelBuilder();
 			StartAndRide(h, level, 0);
-			// A thing flung ahead by a hit lands on a step 2 high and stays on top of it.
+			// A thing flung ahead by a hit lands on a step 2 high (layer 10, where it looks for
+			// ground) and stays on top of it.
 			GameObject goStep = new GameObject("step");
 			goStep.layer = 10;
 			goStep.transform.position = new Vector3(0f, 1f, 40f);
@@ -210,7 +211,7 @@ public class LevelTests
 			small.OnHit(new Vector3(0f, 3f, 6f));
 			Assert.True(Engine.RunUntil(() => !goSmall.activeSelf, 30));
 			goSmall.SetActive(true);
-			Assert.True((goSmall.transform.forward - block.right).magnitude < 1e-3f, goSmall.transform.forward.ToString());
+			Assert.True((goSmall.transform.forward - block.right).magnitude < 1e-3f);
 			Assert.Equal(new Vector3(5f, 0f, 10f), goSmall.transform.localPosition);
 		}
 	}
