@@ -354,9 +354,12 @@ public class Player : MonoBehaviour {
 					
 				case eSkillMaterialType.SUPER:
 					// This clears invincibility even while the shield is held. The next
-					// UpdateInput sets it again if the wheel is still above 0.45.
-					m_health.invincible = false;
-					m_bIsInvincible = false;
+					// UpdateInput sets it again if the wheel is still above 0.45. A later
+					// SUPER state still running keeps it.
+					if(!m_listState.Exists(s => s.mat.eType == eSkillMaterialType.SUPER && s.m_fEndTime > Time.time)){
+						m_health.invincible = false;
+						m_bIsInvincible = false;
+					}
 					break;
 				}
 				m_listState.RemoveAt(i);
@@ -538,6 +541,7 @@ public class Player : MonoBehaviour {
 				// The controller follows the active weapon object, so later SetButton and
 				// SetRotate calls go to this weapon's controller.
 				m_carController = m_arWeapon[i].GetComponent<CarController>();
+				m_carController.SetPlayer(this);
 				SetDamage();
 				
 				// The button is enabled only once the game has started. Before that, OnGameStart
