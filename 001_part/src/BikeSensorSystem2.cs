@@ -72,12 +72,13 @@ public class BikeSensorSystem2 : MonoBehaviour
     	{
     		return;
     	}
-		// The class reference of an earlier lookup is released before it is replaced.
+		// The class is held as a global ref, as it outlives this frame's local refs; the one of an
+		// earlier lookup is released before it is replaced.
 		if(!m_pClassID.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pClassID);
+			AndroidJNI.DeleteGlobalRef(m_pClassID);
 		}
-    	m_pClassID = AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI");
+    	m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI"));
 		m_pFuncConstructor = AndroidJNI.GetMethodID(m_pClassID, "<init>", "()V");
 		m_pFuncStart = AndroidJNI.GetMethodID(m_pClassID, "Start", "(Ljava/lang/String;)V");
 		m_pFuncStop = AndroidJNI.GetMethodID(m_pClassID, "Stop", "()V");
@@ -283,7 +284,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		}
 		if(!m_pClassID.Equals(IntPtr.Zero))
 		{
-			AndroidJNI.DeleteLocalRef(m_pClassID);
+			AndroidJNI.DeleteGlobalRef(m_pClassID);
 			m_pClassID = IntPtr.Zero;
 		}
 		if(!m_pFuncConstructor.Equals(IntPtr.Zero))
