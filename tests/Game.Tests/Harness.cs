@@ -86,6 +86,31 @@ public sealed class Harness : IDisposable
 		Engine.Run(iFrames);
 	}
 
+	/// <summary>Runs the body on a copy of the game's data, which edit changes first.</summary>
+	public static void WithDataCopy(Action<string> edit, Action body)
+	{
+		string szRoot = Engine.RootPath;
+		string szCopy = Path.Combine(Path.GetTempPath(), "game-tests", "root-" + Guid.NewGuid().ToString("N"));
+		foreach (string szFile in new[] { "StreamingAssets", "Resources" }
+			.SelectMany(d => Directory.GetFiles(Path.Combine(szRoot, d), "*", SearchOption.AllDirectories)))
+		{
+			string szTo = Path.Combine(szCopy, Path.GetRelativePath(szRoot, szFile));
+			Directory.CreateDirectory(Path.GetDirectoryName(szTo));
+			File.Copy(szFile, szTo);
+		}
+		edit(szCopy);
+		Engine.RootPath = szCopy;
+		try
+		{
+			body();
+		}
+		finally
+		{
+			Engine.RootPath = szRoot;
+			Directory.Delete(szCopy, true);
+		}
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

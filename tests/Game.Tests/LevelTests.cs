@@ -114,19 +114,12 @@ public class LevelTests
 	[Fact]
 	public void TableRowWithoutAnIdSpawnsNothingAndTheRowsAfterItCome()
 	{
-		string szRoot = Engine.RootPath;
-		string szCopy = Path.Combine(Path.GetTempPath(), "game-tests", "root-" + Guid.NewGuid().ToString("N"));
-		foreach (string szFile in Directory.GetFiles(szRoot, "*", SearchOption.AllDirectories).Where(f => f.StartsWith(Path.Combine(szRoot, "StreamingAssets")) || f.StartsWith(Path.Combine(szRoot, "Resources"))))
-		{
-			string szTo = Path.Combine(szCopy, Path.GetRelativePath(szRoot, szFile));
-			Directory.CreateDirectory(Path.GetDirectoryName(szTo));
-			File.Copy(szFile, szTo);
-		}
 		// aiData_1_1 with a header line (time, id, ...) first.
-		string szTable = Path.Combine(szCopy, "StreamingAssets", "mapBundles", "aiData_1_1.txt");
-		File.WriteAllText(szTable, "time\tid\tside\tboss\tdistance\thp\tspeed\tdamage\tgold\tskill\n" + File.ReadAllText(szTable));
-		Engine.RootPath = szCopy;
-		try
+		Harness.WithDataCopy(szCopy =>
+		{
+			string szTable = Path.Combine(szCopy, "StreamingAssets", "mapBundles", "aiData_1_1.txt");
+			File.WriteAllText(szTable, "time\tid\tside\tboss\tdistance\thp\tspeed\tdamage\tgold\tskill\n" + File.ReadAllText(szTable));
+		}, () =>
 		{
 			using (Harness h = new Harness())
 			{
@@ -136,12 +129,7 @@ public class LevelTests
 				Assert.StartsWith("zombie_1", level.AI.m_dicSpawnAI[0].name);
 				Assert.True(Engine.RunUntil(() => level.AI.m_dicSpawnAI.ContainsKey(1), 90));
 			}
-		}
-		finally
-		{
-			Engine.RootPath = szRoot;
-			Directory.Delete(szCopy, true);
-		}
+		});
 	}
 
 	[Fact]

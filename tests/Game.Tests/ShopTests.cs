@@ -232,18 +232,7 @@ public class ShopTests
 	public void SkillShopWithoutRowsStillDrawsAndGoesBack()
 	{
 		// The game's data with an empty skill shop table.
-		string szRoot = Engine.RootPath;
-		string szCopy = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-		foreach (string szFile in new[] { "StreamingAssets", "Resources" }
-			.SelectMany(d => Directory.GetFiles(Path.Combine(szRoot, d), "*", SearchOption.AllDirectories)))
-		{
-			string szTo = Path.Combine(szCopy, Path.GetRelativePath(szRoot, szFile));
-			Directory.CreateDirectory(Path.GetDirectoryName(szTo));
-			File.Copy(szFile, szTo);
-		}
-		File.WriteAllText(Path.Combine(szCopy, "StreamingAssets", "skillData", "skillShopData.txt"), string.Empty);
-		Engine.RootPath = szCopy;
-		try
+		Harness.WithDataCopy(szCopy => File.WriteAllText(Path.Combine(szCopy, "StreamingAssets", "skillData", "skillShopData.txt"), string.Empty), () =>
 		{
 			using (Harness h = new Harness())
 			{
@@ -260,11 +249,7 @@ public class ShopTests
 				Assert.True(Engine.RunUntil(() => GUIManager.GetGUI("GUIMenu") is GUIBase menu && menu.m_bIsAcceptInput, 100));
 				Assert.DoesNotContain(h.Log, l => l.StartsWith("Exception"));
 			}
-		}
-		finally
-		{
-			Engine.RootPath = szRoot;
-		}
+		});
 	}
 
 	[Fact]
