@@ -110,8 +110,8 @@ public class BikeCalibrate : GUIBase
 			if(m_lText != null)
 				m_lText.Draw();
 
-			// GetButton is read on every OnGUI event, so one press can be seen more than once
-			// within a frame.
+			// GetButton is read on every OnGUI event; the first read uses the press up, so one press
+			// moves on one step.
 			bool bNextFlag					= Main.g_bikeInput.GetButton(eBikeButton.R_RIGHT);
 			int iVal						= 0;
 
