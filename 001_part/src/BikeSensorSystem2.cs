@@ -49,6 +49,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		IntPtr pClass = AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI");
 		IntPtr pCheckService = AndroidJNI.GetStaticMethodID(pClass, "CheckService", "()Z");
 		bool bResult = AndroidJNI.CallStaticBooleanMethod(pClass, pCheckService, m_arkEmptyArg);
+		AndroidJNI.DeleteLocalRef(pClass);
 		if(bResult == false)
 		{
 			return false;
@@ -73,12 +74,14 @@ public class BikeSensorSystem2 : MonoBehaviour
     		return;
     	}
 		// The class is held as a global ref, as it outlives this frame's local refs; the one of an
-		// earlier lookup is released before it is replaced.
+		// earlier lookup is released before it is replaced, and the lookup's local ref after it.
 		if(!m_pClassID.Equals(IntPtr.Zero))
 		{
 			AndroidJNI.DeleteGlobalRef(m_pClassID);
 		}
-    	m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI"));
+		IntPtr pClass = AndroidJNI.FindClass("dorlatro/bike/unity/BikeAPI");
+    	m_pClassID = AndroidJNI.NewGlobalRef(pClass);
+		AndroidJNI.DeleteLocalRef(pClass);
 		m_pFuncConstructor = AndroidJNI.GetMethodID(m_pClassID, "<init>", "()V");
 		m_pFuncStart = AndroidJNI.GetMethodID(m_pClassID, "Start", "(Ljava/lang/String;)V");
 		m_pFuncStop = AndroidJNI.GetMethodID(m_pClassID, "Stop", "()V");

@@ -71,16 +71,22 @@ public class GUIData{
 		///////////// eTextAnchor ////////////////////////
 		if(7 <= arRawText.Length && null != arRawText[6] && 0 < arRawText[6].Length){
 			eTextAnchor					= GUIManager.parseTextAnchor(arRawText[6]);
+		} else {
+			eTextAnchor					= TextAnchor.MiddleCenter;
 		}
 		
 		///////////// szStyle ////////////////////////
 		if(8 <= arRawText.Length && null != arRawText[7] && 0 < arRawText[7].Length){
 			szStyle							= arRawText[7];
+		} else {
+			szStyle							= string.Empty;
 		}
 		
 		///////////// szImage ////////////////////////
 		if(9 <= arRawText.Length && null != arRawText[8] && 0 < arRawText[8].Length){
 			szImage							= arRawText[8];
+		} else {
+			szImage							= string.Empty;
 		}
 		
 		///////////// fFontRatio ////////////////////////

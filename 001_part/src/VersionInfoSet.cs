@@ -251,7 +251,8 @@ public class VersionInfoSet
     }
 
     /// <summary>
-    /// False when the text holds fewer lines than its header and count call for.
+    /// False when the text holds fewer lines than its header and count call for, or an entry line
+    /// is cut short.
     /// </summary>
     private bool LoadFromByteArray(byte[] arBytes)
     {
@@ -272,6 +273,11 @@ public class VersionInfoSet
             for (int i = 2; i <= iPartCount + 1 && i < szLines.Length; i++)
             {
                 string[] szParts = szLines[i].Split(delimiter);
+                // A line cut short, with no comma or no number after it, fails the load.
+                if (szParts.Length < 2 || 0 == szParts[1].Length)
+                {
+                    return false;
+                }
                 // Add throws on a repeated name, so the file must list each name only once.
                 m_pkVersionDictionary.Add(szParts[0], System.Convert.ToInt32(szParts[1], 10));
             }

@@ -27,8 +27,11 @@ public class dorlaTroLoginAPI {
 		// JNI calls need the current thread attached to the Java VM before any class or method
 		// lookup.
 		AndroidJNI.AttachCurrentThread ();
-		// A global ref, as the static handle outlives this frame's local refs.
-		m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI"));
+		// A global ref, as the static handle outlives this frame's local refs; the lookup's local
+		// ref is released.
+		IntPtr pClass = AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI");
+		m_pClassID = AndroidJNI.NewGlobalRef(pClass);
+		AndroidJNI.DeleteLocalRef(pClass);
 		Debug.LogError("CdorlaTroLoginAPI g");
 		
 		// The signature must match the Java constructor exactly (three objects and an int), or
@@ -118,7 +121,9 @@ public class dorlaTroLoginAPI {
 	{
 		AndroidJNI.AttachCurrentThread ();
 		if (m_pClassID.Equals (IntPtr.Zero)) {
-			m_pClassID = AndroidJNI.NewGlobalRef(AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI"));
+			IntPtr pClass = AndroidJNI.FindClass ("dorlatro/login/unity/LoginAPI");
+			m_pClassID = AndroidJNI.NewGlobalRef(pClass);
+			AndroidJNI.DeleteLocalRef(pClass);
 		} 
 
 		if (m_pFuncStartLobby.Equals (IntPtr.Zero)) {
