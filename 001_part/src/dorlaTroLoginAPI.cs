@@ -63,8 +63,10 @@ public class dorlaTroLoginAPI {
 		if(!pAccountModule.Equals(IntPtr.Zero))
 		{
 			// NewObject returns a local reference that is only valid for the current native frame;
-			// the global ref keeps the module usable from later frames until Dispose.
+			// the global ref keeps the module usable from later frames until Dispose, and the
+			// local one is released.
 			m_pILoginModule = AndroidJNI.NewGlobalRef(pAccountModule);	
+			AndroidJNI.DeleteLocalRef(pAccountModule);
 			Debug.LogError("CdorlaTroLoginAPI j");
 		}
 		else
@@ -178,6 +180,7 @@ public class dorlaTroLoginAPI {
 
 	    IntPtr pAccount = AndroidJNI.CallObjectMethod(m_pILoginModule,m_pFuncGetAccout, m_arkEmptyArg);
 		m_pIAccount = AndroidJNI.NewGlobalRef(pAccount);
+		AndroidJNI.DeleteLocalRef(pAccount);
 		return m_pIAccount;
 	}
 		
