@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using AndroidStubs;
 using UnityEngine;
@@ -170,10 +168,7 @@ public class ResultTests
 	public void ResultUploadWithTheServerDownLogsTheError()
 	{
 		string szOldHost = Environment.GetEnvironmentVariable("WWW_HOST");
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-		listener.Stop();
+		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + VersionServer.FreePort());
 		try
 		{
 			using (Harness h = new Harness())
@@ -249,10 +244,7 @@ public class ResultTests
 
 		public GameServerRun()
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int iPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
+			int iPort = VersionServer.FreePort();
 
 			ProcessStartInfo info = new ProcessStartInfo("dotnet") { WorkingDirectory = Engine.RootPath, RedirectStandardOutput = true, RedirectStandardError = true };
 			foreach (string szArg in new string[] { "run", "--project", "stubs/GameServer", "--", "--port", iPort.ToString(), "--data", m_szData })

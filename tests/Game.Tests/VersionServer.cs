@@ -54,7 +54,8 @@ public sealed class VersionServer : IDisposable
 		}
 	}
 
-	private static int FreePort()
+	/// <summary>A loopback port that nothing listens on now.</summary>
+	public static int FreePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
