@@ -30,6 +30,11 @@ public class EnemyTests
 		return level.AI.m_dicSpawnAI.OrderBy(kv => kv.Key).Last().Value;
 	}
 
+	private static bool ThrownShotFlies()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(MobSimpleBullet)).Any(o => ((Component)o).gameObject.activeInHierarchy);
+	}
+
 	private static float Behind(LevelBuilder level, NewAI ai)
 	{
 		return level.Player.transform.position.z - ai.transform.position.z;
@@ -161,7 +166,7 @@ public class EnemyTests
 			Engine.Run(1);
 			Assert.Equal(7f, ai.transform.position.x, 1);
 			Assert.InRange(Behind(level, ai), 8f, 10f);
-			Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MobSimpleBullet)).Any(o => ((Component)o).gameObject.activeInHierarchy), 30));
+			Assert.True(Engine.RunUntil(ThrownShotFlies, 30));
 			Assert.True(Engine.RunUntil(() => ai.m_states[1].enabled, 90));
 			// On the move it throws along the road at the player: the row's damage.
 			Assert.True(Engine.RunUntil(() => level.Player.HP < 100f, 150));
@@ -181,7 +186,7 @@ public class EnemyTests
 			Assert.True(ai.GetComponent<Animation>().IsPlaying("attack"));
 			ai.m_health.OnDamage(true, 1000f, Vector3.zero);
 			ai.m_states[0].SendMessage("OnDead");
-			Assert.False(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(MobSimpleBullet)).Any(o => ((Component)o).gameObject.activeInHierarchy), 30));
+			Assert.False(Engine.RunUntil(ThrownShotFlies, 30));
 			Assert.False(ai.m_states[1].enabled);
 		}
 	}
