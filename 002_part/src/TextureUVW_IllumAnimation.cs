@@ -37,7 +37,7 @@ public class TextureUVW_IllumAnimation : MonoBehaviour
 	{
 		// Tile counts must be nonzero; a zero gives an infinite scale. With the defaults the scale
 		// is 1/24 by 1, one tile wide.
-		Vector2 size = new Vector2(1f / (float)this.uvAnimationTileX, 1f / (float)this.uvAnimationTileY);
+		Vector2 size = new Vector2(1f / this.uvAnimationTileX, 1f / this.uvAnimationTileY);
 		// The offset grows with time, scrolling 0.1 UV per second on each axis, so 10 seconds
 		// gives an offset of 1.
 		float offsetX = Time.time * this.UVMapX;
