@@ -496,8 +496,8 @@ public class BikeInput : MonoBehaviour
 	/// <param name="iMaxLeftBreak"></param>
 	public void SetLBreakCalibrateValue(int iMinLeftBreak, int iMaxLeftBreak)
 	{
-		m_fMinLBreakValue = (float)iMinLeftBreak;
-		m_fMaxLBreakValue = (float)iMaxLeftBreak;
+		m_fMinLBreakValue = iMinLeftBreak;
+		m_fMaxLBreakValue = iMaxLeftBreak;
 
 		// Max is kept at least min + 1 so later division by the range is never by zero.
 		if (m_fMaxLBreakValue <= m_fMinLBreakValue)
@@ -532,9 +532,9 @@ public class BikeInput : MonoBehaviour
 	/// <param name="iCenterStemValue"></param>
 	public void SetStemCalibrateValue(int iMinStemValue, int iMaxStemValue, int iCenterStemValue)
 	{
-		m_fMinStemValue = (float)iMinStemValue;
-		m_fMaxStemValue = (float)iMaxStemValue;
-		m_fCenterStemValue = (float)iCenterStemValue;
+		m_fMinStemValue = iMinStemValue;
+		m_fMaxStemValue = iMaxStemValue;
+		m_fCenterStemValue = iCenterStemValue;
 		// Same rule as the brake: max at least min + 1. Center goes to min + 0.5 so both
 		// half-ranges are 0.5.
 		if (m_fMaxStemValue <= m_fMinStemValue)
@@ -564,7 +564,7 @@ public class BikeInput : MonoBehaviour
 	public float GetRoll()
 	{
 		// Scale 100, so raw 250 reads as 2.5.
-		return (float)m_iRoll / (float)m_iRollValueScale;
+		return (float)m_iRoll / m_iRollValueScale;
 	}
 
 	/// <summary>
@@ -872,7 +872,7 @@ public class BikeInput : MonoBehaviour
 		if (!bIsShowInfo)
 		{
 			// 900 counts per reading is full rate. 450 gives 0.5; more is capped at 1.
-			m_fLapRate = (float)iRawValue / m_cfMaxWheelCount;
+			m_fLapRate = iRawValue / m_cfMaxWheelCount;
 			
 			if (m_fLapRate > 1f)
 			{

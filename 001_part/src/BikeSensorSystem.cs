@@ -57,7 +57,7 @@ public class BikeSensorSystem : MonoBehaviour
 		m_pkBTJavaClassID = m_pkBTJavaClass.GetRawClass();
 		if(m_pkBTJavaClass != null)
 		{
-			m_activityObjectID = ((AndroidJavaObject)m_pkBTJavaClass).GetRawClass();
+			m_activityObjectID = m_pkBTJavaClass.GetRawClass();
 			// The method and field IDs are looked up once here so that per-frame polling
 			// (GetEvent, GetTurnValue, GetSpeedValue) skips the lookups. Each signature string
 			// must match the Java declaration exactly.
@@ -352,7 +352,7 @@ public class BikeSensorSystem : MonoBehaviour
 	public SensorEvent GetEvent(int iGroup)
 	{
 		m_args[0].i = iGroup;
-		IntPtr pkSensorEvent = AndroidJNI.CallStaticObjectMethod((System.IntPtr)m_pkBTJavaClassID, m_outputSensorMethodID, m_args);
+		IntPtr pkSensorEvent = AndroidJNI.CallStaticObjectMethod(m_pkBTJavaClassID, m_outputSensorMethodID, m_args);
 		m_pkSensorEvent.m_eEventID = AndroidJNI.GetIntField(pkSensorEvent, m_eEventIDFieldID);
 		m_pkSensorEvent.m_eSensorID = AndroidJNI.GetIntField(pkSensorEvent, m_eSensorIDFieldID);
 		m_pkSensorEvent.m_iValue = AndroidJNI.GetIntField(pkSensorEvent, m_iValueFieldID);
@@ -386,14 +386,14 @@ public class BikeSensorSystem : MonoBehaviour
   	public int GetTurnValue()
 	{
 		int iValue = 0;
-		iValue = AndroidJNI.CallStaticIntMethod((System.IntPtr)m_pkBTJavaClassID, m_getTurnValueMethodID, m_emptyArgs);
+		iValue = AndroidJNI.CallStaticIntMethod(m_pkBTJavaClassID, m_getTurnValueMethodID, m_emptyArgs);
 		return iValue;
 	}
   	
   	public int GetSpeedValue()
 	{
 		int iValue = 0;
-		iValue = AndroidJNI.CallStaticIntMethod((System.IntPtr)m_pkBTJavaClassID, m_getSpeedValueMethodID, m_emptyArgs);
+		iValue = AndroidJNI.CallStaticIntMethod(m_pkBTJavaClassID, m_getSpeedValueMethodID, m_emptyArgs);
 		return iValue;
 	}
 

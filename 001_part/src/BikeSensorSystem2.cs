@@ -131,7 +131,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		AndroidJNI.DeleteLocalRef(pBikeAPI);
 		Debug.LogError("BikeAPI Created");
 		IntPtr pString = AndroidJNI.NewStringUTF(szCompanyName);
-		m_arkOneArg[0].l = (IntPtr)pString;
+		m_arkOneArg[0].l = pString;
 		AndroidJNI.CallVoidMethod(m_pBikeAPI, m_pFuncStart, m_arkOneArg);
 		Debug.LogError("call BikeAPI::Start()");
 		// The string's local reference is released once Start has returned.
@@ -193,7 +193,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		if(!m_bHasService)
 		{
 			// BikeInput's default centre, so the stem lean reads 0.
-			return (int)300;
+			return 300;
 		}
 		iValue = AndroidJNI.CallIntMethod(m_pBikeAPI, m_pFuncGetTurnValue, m_arkEmptyArg);
 		return iValue;
@@ -204,7 +204,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		int iValue = 0;
 		if(!m_bHasService)
 		{
-			return (int)0;
+			return 0;
 		}
 		iValue = AndroidJNI.CallIntMethod(m_pBikeAPI, m_pFuncGetSpeedValue, m_arkEmptyArg);
 		return iValue;
@@ -215,7 +215,7 @@ public class BikeSensorSystem2 : MonoBehaviour
 		int iValue = 0;
 		if(!m_bHasService)
 		{
-			return (int)0;
+			return 0;
 		}
 		iValue = AndroidJNI.CallIntMethod(m_pBikeAPI, m_pFuncGetHWMagnetResistValue, m_arkEmptyArg);
 		return iValue;

@@ -288,7 +288,7 @@ public class GUICount : GUIUtil {
 		// rects.
 		int tempCount = m_iCount; ++m_iCount;//huge hack; to let the count be refreshed
 		int iLength = m_digitRects.Length;
-		m_fWidth = m_rect.width / (float)iLength;
+		m_fWidth = m_rect.width / iLength;
 		
 		// Overwrites the plain split just above with the overlap-aware width.
 		m_fWidth = m_rect.width / (iLength - m_fOverlayRatio *(iLength - 1));

@@ -228,7 +228,7 @@ public class GUIFloatCount : GUIUtil {
 			}
 		}
 		else{
-			m_fWidth = m_rect.width / ((float)m_iDigit - (1 - m_fOverlayRatio) *((float)m_iDigit - 1));
+			m_fWidth = m_rect.width / (m_iDigit - (1 - m_fOverlayRatio) *(m_iDigit - 1));
 			Rect newRect = new Rect(m_rect.x, m_rect.y, m_fWidth, m_rect.height);
 			for (int i = 0; i < m_iDigit;++i ) 
 			{

@@ -187,7 +187,7 @@ public class GUIGameHud : GUIBase
 		//Blood
 		m_bIsShowBlood			= m_bIsShowBiteMark	= m_bIsShowClawMark	= false;
 		
-		m_rBlood				= new Rect( 0f , 0f , (float)Screen.width , (float)Screen.height );
+		m_rBlood				= new Rect( 0f , 0f , Screen.width , Screen.height );
 		m_loader.CoroutineGetTexture( eResourceType.GUI_TEXTURE , dData["blood"].szImage , new TextureLoader.SetIndexedTexture(SetBloodTexture) , 0 );
 		
 		//BiteMark
@@ -1016,7 +1016,7 @@ public class GUIGameHud : GUIBase
 			m_lWarning.Draw();
 		}
 		
-		if ( m_bIsShowHelpUI && ( bool )m_texHelp )
+		if ( m_bIsShowHelpUI && m_texHelp )
 		{
 			GUI.DrawTexture( m_rHelp , m_texHelp );
 		}

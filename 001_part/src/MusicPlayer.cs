@@ -195,7 +195,7 @@ public class MusicPlayer : MonoBehaviour
 				
 				else
 				{
-					m_fProgress = (float)m_pkCurrentLoadingJob.getProgress();
+					m_fProgress = m_pkCurrentLoadingJob.getProgress();
 				}
 			}
 		}

@@ -181,7 +181,7 @@ public class NewAIState_Boss_Move : NewAIState
 			{
 				// Spreads NearDamage over the hits, e.g. 50 over 3 hits gives 17 per hit, rounded
 				// to 51 total.
-				health.OnDamage(true, Mathf.RoundToInt((float)ai.NearDamage / (float)iAttackCount), -m_vMove);
+				health.OnDamage(true, Mathf.RoundToInt((float)ai.NearDamage / iAttackCount), -m_vMove);
 			}
 			
 			if(m_iLeftAttackCount == 0)

@@ -209,7 +209,7 @@ public class NewAIState_Boss_TeleportMove : NewAIState
             {
                 // Each hit deals a share of NearDamage, e.g. 30 over 4 hits gives 7.5, rounded to
                 // 8 per hit.
-                health.OnDamage(true, Mathf.RoundToInt((float)ai.NearDamage / (float)iAttackCount), -m_vMove);
+                health.OnDamage(true, Mathf.RoundToInt((float)ai.NearDamage / iAttackCount), -m_vMove);
             }
 
             if (0 == m_iLeftAttackCount)

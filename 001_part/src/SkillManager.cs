@@ -121,13 +121,13 @@ public class SkillManager : MonoBehaviour
 				{
 					// Only the first field of each line is checked for a byte order mark
 					// character, so a mark elsewhere makes the number fail to parse.
-					if( 65279 == (int)szSplit[ 0 ][ 0 ] )
+					if( 65279 == szSplit[ 0 ][ 0 ] )
 					{
                         Debug.Log("utf8 with bom big-endian");
 						szSplit[ 0 ] = szSplit[ 0 ].Remove( 0, 1 ) ; 
 					}
 					
-					if( 65534 == (int)szSplit[ 0 ][ 0 ] )
+					if( 65534 == szSplit[ 0 ][ 0 ] )
 					{
                         Debug.Log("utf8 with bom little-endian");
 						szSplit[ 0 ] = szSplit[ 0 ].Remove( 0, 1 ) ; 

@@ -58,8 +58,8 @@ public class VersionChecker : MonoBehaviour
 	public void OnGUI() 
 	{
 		Vector3 rescaledRatio;
-		rescaledRatio.x = ((float)UnityEngine.Screen.width / (float)m_iDefaultWidth);
-		rescaledRatio.y = ((float)UnityEngine.Screen.height / (float)m_iDefaultHeight);
+		rescaledRatio.x = ((float)UnityEngine.Screen.width / m_iDefaultWidth);
+		rescaledRatio.y = ((float)UnityEngine.Screen.height / m_iDefaultHeight);
 		rescaledRatio.z = 1;
 		
 		Debug.Log(rescaledRatio.x);
