@@ -49,8 +49,7 @@ public class AvatarManager : MonoBehaviour
 			
 			if( instance )
 			{
-				AvatarAssembler ass = instance.AddComponent<AvatarAssembler>();
-				return ass;
+				return instance.AddComponent<AvatarAssembler>();
 			}
 		}
 		

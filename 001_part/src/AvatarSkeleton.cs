@@ -39,10 +39,9 @@ public class AvatarSkeleton : MonoBehaviour
 			GameObject go = Instantiate( m_skeletonGO ) as GameObject;
 			go.name = m_szSkeletonName;
 			
-			AvatarAnimator aniMtr = go.GetComponent<AvatarAnimator>( );
 			// Copies must not reload animations; the clips already live on the Animation component
 			// cloned with it.
-			Destroy( aniMtr );
+			Destroy( go.GetComponent<AvatarAnimator>( ) );
 			
 			return go;
 		}

@@ -116,9 +116,7 @@ public class BikeCalibratePersist
 	{
 		// No separator is inserted, so the file sits beside the data folder name, e.g.
 		// ".../filescali42.dat".
-		string szRealPath					= Application.persistentDataPath + "cali" + szBikeID + ".dat";
-		
-		return szRealPath;
+		return Application.persistentDataPath + "cali" + szBikeID + ".dat";
 	}
 
 }

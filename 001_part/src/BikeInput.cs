@@ -753,7 +753,6 @@ public class BikeInput : MonoBehaviour
 	void checkInputKey(KeyCode eKey, eBikeButton eBtn)
 	{		
 		int iBtn = (int)eBtn;
-		int iIndex = iBtn - 5;
 
 		if (Input.GetKeyDown(eKey))
 		{

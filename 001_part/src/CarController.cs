@@ -33,8 +33,7 @@ public class CarController : MonoBehaviour
 		m_transGun = transform;
 		m_vGunLocalEuler = m_transGun.localEulerAngles;
 		
-			Transform temp = transform.Find("100%");
-			if (null != temp)
+			if (null != transform.Find("100%"))
 			{
 				m_gos[0] = (transform.Find("100%")).gameObject;
 				m_gos[1] = (transform.Find("75%")).gameObject;

@@ -1180,9 +1180,7 @@ public class GUIGameHud : GUIBase
 					// popup fully opaque through the middle half.
 					float	fScale	= Mathf.Sin( ( m_fTime-Time.time ) / m_fInterval * Mathf.PI );
 					
-					float	fTmp	= m_fStartY - fScale * m_rect.height;
-					
-					m_rect.y		= fTmp;
+					m_rect.y		= m_fStartY - fScale * m_rect.height;
 					
 					fScale *= 2f;
 					

@@ -156,9 +156,7 @@ public abstract class GUIUtil {
 			// The font material is created once and then only recoloured.
 			if (m_sysFontMaterial == null)
 			{
-				Shader shader = Shader.Find("SysFont/Unlit Transparent");
-		
-				m_sysFontMaterial = new Material(shader);
+				m_sysFontMaterial = new Material(Shader.Find("SysFont/Unlit Transparent"));
 			}
 			
 			m_sysFontMaterial.color = m_textColor;

@@ -43,8 +43,7 @@ public class Language : MonoBehaviour
 	public static IEnumerator LoadLanguage()
 	{
 		m_dText = new Dictionary<int, string>();
-		string szGUI = m_eType.ToString();
-		string szWWWPath = WWWManager.getWWWLoadingPath(eResourceType.LANGUAGE,szGUI,eAssetType.TEXT);
+		string szWWWPath = WWWManager.getWWWLoadingPath(eResourceType.LANGUAGE,m_eType.ToString(),eAssetType.TEXT);
 		
 		WWW www = new WWW(szWWWPath);
 		if(www == null) 

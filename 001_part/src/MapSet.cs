@@ -168,8 +168,7 @@ public class MapSet : MonoBehaviour
         int iFirstBlock = m_currentMapGO.Length - 1;
 
         // start
-        Transform transTemp = m_currentMapGO[iFirstBlock].transform;
-        Transform transOldEnd = transTemp.Find("e");
+        Transform transOldEnd = m_currentMapGO[iFirstBlock].transform.Find("e");
 
         Transform transNewStart = transNew.Find("s");
 
@@ -390,8 +389,7 @@ public class MapSet : MonoBehaviour
         {
             m_transNextEnd = m_currentMapGO[1].transform.Find("e");
 
-            Transform transNextTemp = m_currentMapGO[1].transform;
-            Transform transNextStart = transNextTemp.Find("s");
+            Transform transNextStart = m_currentMapGO[1].transform.Find("s");
 
             m_fCurrentBlockLength = (m_transNextEnd.position - transNextStart.position).magnitude;
         }
@@ -419,8 +417,7 @@ public class MapSet : MonoBehaviour
             m_currentMapGO[iLast] = m_mapInstance[iNext].GetBlock();
             if (null != m_currentMapGO[iLast - 1])
             {
-                Transform transTemp = m_currentMapGO[iLast - 1].transform;
-                Transform transOldEnd = transTemp.Find("e");
+                Transform transOldEnd = m_currentMapGO[iLast - 1].transform.Find("e");
 
                 Transform transNextTemp = m_currentMapGO[iLast].transform;
                 Transform transNextStart = transNextTemp.Find("s");

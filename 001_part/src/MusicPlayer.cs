@@ -221,8 +221,6 @@ public class MusicPlayer : MonoBehaviour
 	
 	bool PrepareNewMusic(string szNewClipName)
 	{
-		bool bRet = false;
-		
 		m_szNewMusicName = szNewClipName;
 		return true;
 	}

@@ -232,8 +232,7 @@ public class NetProtocol
         {
             // A value with no matching eErrCode member prints as its raw number rather than
             // failing.
-            eErrCode eErr = (eErrCode)sErrorId;
-            Debug.LogWarning("[ERROR_MSG]  " + eErr.ToString() );
+            Debug.LogWarning("[ERROR_MSG]  " + ((eErrCode)sErrorId).ToString() );
         }
     }
     public class Res_Success : MsgBase
@@ -273,8 +272,7 @@ public class NetProtocol
         public override void Log()
         {
             // The state codes are listed on btState above and are logged through eLoginState.
-            eLoginState eLs = (eLoginState)btState;
-            Debug.LogWarning("[ResAccState]  " + eLs.ToString());
+            Debug.LogWarning("[ResAccState]  " + ((eLoginState)btState).ToString());
         }
     }
 

@@ -58,7 +58,6 @@ public class NewAIState_Boss_CallMinion : NewAIState {
 	{
 		ai.PlaySound(NewAI.eSound.HURT);
 		Health h = ai.m_health;
-		float fTmp = h.synchronizedPoint;
 		h.synchronizedPoint = 0.0f;
 	}
 	

@@ -87,8 +87,7 @@ public class NewAIState_Boss_Evade : NewAIState
 	{
         ai.PlaySound(NewAI.eSound.HURT);
         Health health   = ai.m_health;
-		float health2	= health.synchronizedPoint;
-		// Clears the pending sync amount each hit; the read value is not used.
+		// Clears the pending sync amount each hit.
 		health.synchronizedPoint = 0;
 	}
 	
@@ -217,7 +216,6 @@ public class NewAIState_Boss_Evade : NewAIState
 			}
 			
 			m_fDistance = m_vMove.magnitude;
-			float f = Vector3.Dot(m_vMove, ai.m_target.forward);
 			// More than 90 units away counts as lost, and the boss is removed with no death
 			// effects.
 			if(m_fDistance > c_fHideDistance)

@@ -58,7 +58,6 @@ public class NewAIState_Boss_Idle : NewAIState
 	public void OnDamage()
 	{
         Health health   = ai.m_health;
-		float health2	= health.synchronizedPoint;
 		health.synchronizedPoint = 0;
 	}
 	

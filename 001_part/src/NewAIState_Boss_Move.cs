@@ -96,7 +96,6 @@ public class NewAIState_Boss_Move : NewAIState
 		m_motor.SetSpeedRatio(m_fHitSlowTimes);
 		
         Health health   = ai.m_health;
-		float health2	= health.synchronizedPoint;
 		health.synchronizedPoint = 0;
 	}
 	
@@ -269,7 +268,6 @@ public class NewAIState_Boss_Move : NewAIState
 			}
 			
 			m_fDistance = m_vMove.magnitude;
-			float f = Vector3.Dot(m_vMove, ai.m_target.forward);
 			if(m_fDistance > c_fHideDistance )
 			{							
 				OnHide();

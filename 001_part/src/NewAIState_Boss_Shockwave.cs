@@ -65,7 +65,6 @@ public class NewAIState_Boss_Shockwave : NewAIState
 	{
         ai.PlaySound(NewAI.eSound.HURT);
         Health health   = ai.m_health;
-		float health2	= health.synchronizedPoint;
 		health.synchronizedPoint = 0;
 	}
 	

@@ -119,7 +119,6 @@ public class NewAIState_Boss_TeleportMove : NewAIState
         m_motor.SetSpeedRatio(m_fHitSlowTimes);
 
         Health health = ai.m_health;
-        float fPoint = health.synchronizedPoint;
         health.synchronizedPoint = 0.0f;
     }
 

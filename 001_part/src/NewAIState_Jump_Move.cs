@@ -72,7 +72,6 @@ public class NewAIState_Jump_Move : NewAIState
         }
         m_motor.SetSpeedRatio(0.9f);
         Health health = ai.m_health;
-        float fPoint = health.synchronizedPoint;
         health.synchronizedPoint = 0.0f;
     }
 

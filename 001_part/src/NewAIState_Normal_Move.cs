@@ -57,7 +57,6 @@ public class NewAIState_Normal_Move : NewAIState
         }
         m_motor.SetSpeedRatio(m_fHitSlowTimes);
         Health health = ai.m_health;
-        float fPoint = health.synchronizedPoint;
         health.synchronizedPoint = 0.0f;
     }
 
@@ -191,7 +190,6 @@ public class NewAIState_Normal_Move : NewAIState
             }
             
             m_fDistance = m_vMove.magnitude;
-            float fDot = Vector3.Dot(m_vMove, ai.m_target.forward);
             if (m_fDistance > c_fHideDistance)
             {
                 OnHide();

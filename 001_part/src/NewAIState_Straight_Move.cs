@@ -69,9 +69,7 @@ public class NewAIState_Straight_Move : NewAIState
 		m_motor.SetSpeedRatio(m_fHitSlowTimes);
 		
 		Health h = ai.m_health;
-		float fSyncPoint = h.synchronizedPoint;
-		// The synchronized point is cleared on every hit; the value read just before it is not
-		// used.
+		// The synchronized point is cleared on every hit.
 		h.synchronizedPoint = 0;
 	}
 	
@@ -176,7 +174,6 @@ public class NewAIState_Straight_Move : NewAIState
 			
 			
 			m_fDistance = m_vMove.magnitude;
-			float fDot = Vector3.Dot(m_vMove, ai.m_target.right);
 			if (m_fDistance > c_fHideDistance)
 			{
 				OnHide();

@@ -84,7 +84,6 @@ public class NewAIState_Throw_Appear : NewAIState
 		m_motor.SetSpeedRatio(m_fHitSlowTimes);
 		
 		Health h = ai.m_health;
-		float fSyncPoint = h.synchronizedPoint;
 		h.synchronizedPoint = 0;
 	}
 	

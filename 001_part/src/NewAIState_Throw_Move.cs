@@ -76,7 +76,6 @@ public class NewAIState_Throw_Move : NewAIState
 		m_motor.SetSpeedRatio(m_fHitSlowTimes);
 		
 		Health h = ai.m_health;
-		float fSyncPoint = h.synchronizedPoint;
 		h.synchronizedPoint = 0;
 		}
 	}

@@ -201,8 +201,7 @@ public class Player : MonoBehaviour {
 		Debug.Log("[Player] UseSkillByIndex index:" + iIndex);
 		if(m_skills[iIndex].Use()){
 			Debug.Log("[Player] UseSkillByIndex try use skill succ, id " + m_skills[iIndex].iSkillID);
-			SkillData data = m_skills[iIndex].skillData;
-			UseSkill(data);
+			UseSkill(m_skills[iIndex].skillData);
 		}
 		else
 			Debug.LogError("m_skills[" + iIndex + "] use fail");
@@ -324,7 +323,6 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	public void CheckState(){
 		bool anychange = false;
-		bool removed = false;
 		for(int i=m_listState.Count-1; i>=0; i--){ //要倒過來, 因為會remove
 			SkillMaterial mat = m_listState[i].mat;
 			if(m_listState[i].m_fEndTime <= Time.time){

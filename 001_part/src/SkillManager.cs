@@ -402,8 +402,7 @@ public class SkillManager : MonoBehaviour
 			return ;
 		}
 		
-		DestroyAfterSeconds scrDestory = effect.AddComponent<DestroyAfterSeconds>();
-		scrDestory.Init(skill.iParticleInterval);
+		effect.AddComponent<DestroyAfterSeconds>().Init(skill.iParticleInterval);
 		
 		// Parent first, then set local values, so the effect sits on the player's origin with no
 		// rotation.

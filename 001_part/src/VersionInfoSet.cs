@@ -256,8 +256,7 @@ public class VersionInfoSet
     /// </summary>
     private bool LoadFromByteArray(byte[] arBytes)
     {
-        UTF8Encoding encoding = new UTF8Encoding();
-        String szContext = encoding.GetString(arBytes);
+        String szContext = new UTF8Encoding().GetString(arBytes);
 
         char[] newLine = { '\n' };
         string[] szLines = szContext.Split(newLine, StringSplitOptions.RemoveEmptyEntries);

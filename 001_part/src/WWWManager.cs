@@ -272,9 +272,7 @@ public class WWWManager
             {
                 m_jobDictionary.Remove(job.AssetName);
 
-                Type type = job.GetType();
-
-                var method = type.GetMethod("clear", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                var method = job.GetType().GetMethod("clear", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
                 method.Invoke(job, null);
             }

@@ -170,7 +170,7 @@ public class dorlaTroLoginAPI {
 	{
 		if(m_pILoginModule.Equals(IntPtr.Zero))
 		{	
-			return IntPtr.Zero;;		
+			return IntPtr.Zero;		
 		}
 
 		if(!m_pIAccount.Equals(IntPtr.Zero))
