@@ -381,11 +381,11 @@ public class BikeInput : MonoBehaviour
 	}
 
 
-	bool LoadCalibratePersist(string szData)
+	bool LoadCalibratePersist(string szBikeID)
 	{
 		BikeCalibratePersist kData = new BikeCalibratePersist();
 		Debug.Log("Begin Calibrate");
-		if (kData.Load(szData))
+		if (kData.Load(szBikeID))
 		{
 			Debug.Log("Begin Calibrate");
 			// A mid value below min is taken as bad data. The midpoint is rebuilt and saved, e.g.

@@ -66,29 +66,29 @@ public class BikeServiceChecker : MonoBehaviour
 		int iWindowHeight = 250;
 		
 		// The label's y position is (250-60)/2-30 = 65 inside the 550x250 window.
-		int iLeft = (iWindowHeight-iButtonHeight) / 2 - 30;
+		int iTop = (iWindowHeight-iButtonHeight) / 2 - 30;
 		
 		GUIStyle kLabelStyle = GUI.skin.GetStyle("Label");
 		kLabelStyle.alignment = TextAnchor.MiddleCenter;
 		kLabelStyle.fontSize = 22;
 		
-		GUI.Label(new Rect(0,iLeft,iWindowWidth,iButtonHeight), "需要安裝moLo Sport磁控版大廳App 才可用健身車進行遊戲", kLabelStyle);
+		GUI.Label(new Rect(0,iTop,iWindowWidth,iButtonHeight), "需要安裝moLo Sport磁控版大廳App 才可用健身車進行遊戲", kLabelStyle);
 		
 		// The two buttons sit at x = (550-120)/2 ∓ 80, which is 135 and 295. Both use y =
 		// 250-60-20 = 170.
-		int iTop = (iWindowWidth-iButtonWidth) / 2 - 80;
-		iLeft = iWindowHeight - iButtonHeight - 20;
+		int iLeft = (iWindowWidth-iButtonWidth) / 2 - 80;
+		iTop = iWindowHeight - iButtonHeight - 20;
 		
 		GUIStyle kButtonStyle = GUI.skin.GetStyle("Button");
 		kButtonStyle.alignment = TextAnchor.MiddleCenter;
 		kButtonStyle.fontSize = 22;
 
-		if(GUI.Button(new Rect(iTop, iLeft, iButtonWidth, iButtonHeight), "安裝", kButtonStyle))
+		if(GUI.Button(new Rect(iLeft, iTop, iButtonWidth, iButtonHeight), "安裝", kButtonStyle))
 		{
 			SwitchToOfficialWebsite();
 		}
-		iTop = (iWindowWidth-iButtonWidth) / 2 + 80;
-		if(GUI.Button(new Rect(iTop, iLeft, iButtonWidth, iButtonHeight), "忽略", kButtonStyle))
+		iLeft = (iWindowWidth-iButtonWidth) / 2 + 80;
+		if(GUI.Button(new Rect(iLeft, iTop, iButtonWidth, iButtonHeight), "忽略", kButtonStyle))
 		{
 			SwitchToMainScript();
 		}

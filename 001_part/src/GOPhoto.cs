@@ -62,8 +62,8 @@ public class GOPhoto : MonoBehaviour {
 		return m_texture;
 	}
 	public static void initRenderLayer(GameObject go, int iLayer) {
-		Shader shader1 = Shader.Find("Diffuse");
-		Shader shader3 = Shader.Find("Bike/AlphaMaskDiffuse");
+		Shader shaderDiffuse = Shader.Find("Diffuse");
+		Shader shaderAlphaMaskDiffuse = Shader.Find("Bike/AlphaMaskDiffuse");
 
 		Renderer[] arrRenderer = go.GetComponentsInChildren<Renderer>();
 		if (null == arrRenderer) {
@@ -72,16 +72,16 @@ public class GOPhoto : MonoBehaviour {
 		foreach (Renderer renderer in arrRenderer) {
             renderer.gameObject.layer = iLayer;
             // Shaders are swapped by exact name; any other shader is left as it is.
-            if (shader1 && renderer.material.shader.name == "Transparent/Cutout/Diffuse")
+            if (shaderDiffuse && renderer.material.shader.name == "Transparent/Cutout/Diffuse")
             {
-                renderer.material.shader = shader1;
+                renderer.material.shader = shaderDiffuse;
             }
-            else if (shader1 && renderer.material.shader.name == "Bike/AlphaMask Cutout Diffuse")
+            else if (shaderDiffuse && renderer.material.shader.name == "Bike/AlphaMask Cutout Diffuse")
             {
                 renderer.material.shader = Shader.Find("Bike/AlphaMask Cutout Diffuse for UI");
             }
-			else if(shader3 && renderer.material.shader.name == "Self-Illumin/Diffuse") {
-				renderer.material.shader = shader3;
+			else if(shaderAlphaMaskDiffuse && renderer.material.shader.name == "Self-Illumin/Diffuse") {
+				renderer.material.shader = shaderAlphaMaskDiffuse;
 			}
 			else {
 			}

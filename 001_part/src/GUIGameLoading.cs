@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class GUIGameLoading : MonoBehaviour {
 	
-	Rect rect;
+	Rect rectBg;
 	
-	Rect rect2;
+	Rect rectDog;
 	
 	Texture2D[] bg;
 	Texture2D[] tex;
 	
-	int iIndex;
-	int iIndex2;
+	int iBgIndex;
+	int iDogIndex;
 	
 	public GUIGameLoading(){
 	}
@@ -19,7 +19,7 @@ public class GUIGameLoading : MonoBehaviour {
 		bg			= new Texture2D[2];
 		
 		bg[0]		= Resources.Load("bg_loading01") as Texture2D;
-		rect		= new Rect(0, 0, Screen.width, Screen.height);
+		rectBg		= new Rect(0, 0, Screen.width, Screen.height);
 		
 		bg[1]		= Resources.Load("bg_loading02") as Texture2D;
 		
@@ -33,26 +33,26 @@ public class GUIGameLoading : MonoBehaviour {
 		
 		// Height is 23% of the screen, width is scaled to keep the texture's aspect ratio, and the
 		// image is centred horizontally.
-		rect2					= new Rect(0, Screen.height*0.73f, tex[0].width, Screen.height*0.23f);
-		rect2.width				*= rect2.height / tex[0].height;
-		rect2.x					= (Screen.width - rect2.width)*0.5f;
+		rectDog					= new Rect(0, Screen.height*0.73f, tex[0].width, Screen.height*0.23f);
+		rectDog.width			*= rectDog.height / tex[0].height;
+		rectDog.x				= (Screen.width - rectDog.width)*0.5f;
 	}
 	
 	public void Update(){
 		// Repeat(t,4)*0.25 lies in [0,1), so rounding gives 0 for the first two seconds and 1 for
 		// the next two, flipping the background.
-		iIndex					= Mathf.RoundToInt(Mathf.Repeat(Time.time, 4f)*0.25f);
+		iBgIndex				= Mathf.RoundToInt(Mathf.Repeat(Time.time, 4f)*0.25f);
 		// A 0.3 s cycle times 13.33 gives 0 to 3.99, so each of the four frames lasts 0.075 s.
-		iIndex2					= (int)Mathf.Floor(Mathf.Repeat(Time.time, 0.3f)*13.33f);
+		iDogIndex				= (int)Mathf.Floor(Mathf.Repeat(Time.time, 0.3f)*13.33f);
 	}
 	
 	public void OnGUI(){
 		GUI.depth			= 0;
-		if(null != bg[iIndex]){
-			GUI.DrawTexture(rect, bg[iIndex]);
+		if(null != bg[iBgIndex]){
+			GUI.DrawTexture(rectBg, bg[iBgIndex]);
 		}
-		if(null != tex[iIndex2]){
-			GUI.DrawTexture(rect2, tex[iIndex2]);
+		if(null != tex[iDogIndex]){
+			GUI.DrawTexture(rectDog, tex[iDogIndex]);
 		}
 	}
 }

@@ -4,13 +4,13 @@ public class GUILoading : MonoBehaviour {
 	
 	Color m_color;
 		
-	Rect rect;
-	Rect rect2;
-	Rect rect3;
+	Rect rectCaption;
+	Rect rectBg;
+	Rect rectSpinner;
 	
-	Texture2D tex;
-	Texture2D tex2;
-	Texture2D tex3;
+	Texture2D texCaption;
+	Texture2D texBg;
+	Texture2D texSpinner;
 	
 	Vector2 pivotPoint;
 	
@@ -20,35 +20,35 @@ public class GUILoading : MonoBehaviour {
 	}
 	
 	private void Start(){
-		tex								= Resources.Load("ui_nowload") as Texture2D;
-		if(null != tex){
+		texCaption						= Resources.Load("ui_nowload") as Texture2D;
+		if(null != texCaption){
 			float fHeight				= Screen.height * 0.08f;
-			float fRatio				= fHeight / tex.height;
-			rect.width					= fRatio * tex.width;
-			rect.height					= fHeight;
-			rect.x						= (Screen.width - rect.width)*0.5f;
-			rect.y						= (Screen.height - rect.height)*0.5f;
+			float fRatio				= fHeight / texCaption.height;
+			rectCaption.width			= fRatio * texCaption.width;
+			rectCaption.height			= fHeight;
+			rectCaption.x				= (Screen.width - rectCaption.width)*0.5f;
+			rectCaption.y				= (Screen.height - rectCaption.height)*0.5f;
 		}
 		
-		tex2							= Resources.Load("bg") as Texture2D;
-		if(null != tex2){
-			rect2.width					= Screen.width;
-			rect2.height				= Screen.height;
-			rect2.x						= 0;
-			rect2.y						= 0;
+		texBg							= Resources.Load("bg") as Texture2D;
+		if(null != texBg){
+			rectBg.width				= Screen.width;
+			rectBg.height				= Screen.height;
+			rectBg.x					= 0;
+			rectBg.y					= 0;
 		}
 		
-		tex3							= Resources.Load("loadingSpinner") as Texture2D;
-		if(null != tex3){
+		texSpinner						= Resources.Load("loadingSpinner") as Texture2D;
+		if(null != texSpinner){
 			float fHeight				= Screen.height * 0.12f;
-			float fRatio				= fHeight / tex3.height;
-			rect3.width					= fRatio * tex3.width;
-			rect3.height				= fHeight;
-			rect3.x						= (Screen.width - rect3.width)*0.5f;
-			// The spinner is placed just below the caption, so it depends on rect already being
-			// set; if the caption texture is missing, rect stays zero.
-			rect3.y						= rect.y + rect.height * 1.5f;
-			pivotPoint					= new Vector2(rect3.x + 0.5f * rect3.width, rect3.y + 0.5f * rect3.height);
+			float fRatio				= fHeight / texSpinner.height;
+			rectSpinner.width			= fRatio * texSpinner.width;
+			rectSpinner.height			= fHeight;
+			rectSpinner.x				= (Screen.width - rectSpinner.width)*0.5f;
+			// The spinner is placed just below the caption, so it depends on rectCaption already being
+			// set; if the caption texture is missing, rectCaption stays zero.
+			rectSpinner.y				= rectCaption.y + rectCaption.height * 1.5f;
+			pivotPoint					= new Vector2(rectSpinner.x + 0.5f * rectSpinner.width, rectSpinner.y + 0.5f * rectSpinner.height);
 		}
 		
 		m_color							= Color.white;
@@ -63,20 +63,20 @@ public class GUILoading : MonoBehaviour {
 		GUI.depth			= 0;
 		
 		GUI.color			= m_color;
-		if(null != tex2){
-			GUI.DrawTexture(rect2, tex2);
+		if(null != texBg){
+			GUI.DrawTexture(rectBg, texBg);
 		}
 		
 		GUI.color			= Color.white;
-		if(null != tex){
-			GUI.DrawTexture(rect, tex);
+		if(null != texCaption){
+			GUI.DrawTexture(rectCaption, texCaption);
 		}
 		
-		if(null != tex3){
+		if(null != texSpinner){
 			// RotateAroundPivot changes the GUI matrix for everything drawn after it in this call,
 			// so the spinner must be drawn last.
 			GUIUtility.RotateAroundPivot(fAngle, pivotPoint);
-			GUI.DrawTexture(rect3, tex3);
+			GUI.DrawTexture(rectSpinner, texSpinner);
 		}
 	}
 }

@@ -329,9 +329,9 @@ public class Health : MonoBehaviour
         {
             scorchMark.SetActive(true);
             scorchMark.transform.position = dieEffectTransform.position;
-            Vector3 p = scorchMark.transform.eulerAngles;
-            p.y = Random.Range(0f, 90f);
-            scorchMark.transform.eulerAngles = p;
+            Vector3 vEuler = scorchMark.transform.eulerAngles;
+            vEuler.y = Random.Range(0f, 90f);
+            scorchMark.transform.eulerAngles = vEuler;
         }
     }
     

@@ -374,24 +374,24 @@ public class Main : MonoBehaviour
         Debug.Log("HideMainMenu");
         // The flag makes hiding and showing happen once each. Both are skipped until
         // WaitDorlaTrosSystemReady has created the Java class.
-        if( m_instance.m_dorlaTrosJavaClass==null || !m_instance.mm_bShowMenu ) {
+        if( m_instance.m_dorlaTrosJavaClass==null || !m_instance.m_bShowMenu ) {
             return;
         }
         m_instance.m_dorlaTrosJavaClass.CallStatic("HideMainMenu");
-        m_instance.mm_bShowMenu = false;
+        m_instance.m_bShowMenu = false;
     }
 
     public static void ShowMainMenu()
     {
         Debug.Log("ShowMainMenu");
-        if( m_instance.m_dorlaTrosJavaClass==null || m_instance.mm_bShowMenu ) {
+        if( m_instance.m_dorlaTrosJavaClass==null || m_instance.m_bShowMenu ) {
             return;
         }
          m_instance.m_dorlaTrosJavaClass.CallStatic("DisplayMainMenu");
-         m_instance.mm_bShowMenu = true;
+         m_instance.m_bShowMenu = true;
     }
 
-    private bool mm_bShowMenu = false;
+    private bool m_bShowMenu = false;
     private Language m_language;
     private AndroidJavaClass m_dorlaTrosJavaClass;
     public  ThirdPersonController m_thirdPersonController;

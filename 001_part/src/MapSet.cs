@@ -165,10 +165,10 @@ public class MapSet : MonoBehaviour
     /// </summary>
     public void SetOriPosi(Transform transNew)
     {
-        int iFirstBlock = m_currentMapGO.Length - 1;
+        int iLastBlock = m_currentMapGO.Length - 1;
 
         // start
-        Transform transOldEnd = m_currentMapGO[iFirstBlock].transform.Find("e");
+        Transform transOldEnd = m_currentMapGO[iLastBlock].transform.Find("e");
 
         Transform transNewStart = transNew.Find("s");
 
@@ -293,24 +293,24 @@ public class MapSet : MonoBehaviour
         }
 
         {
-            int iID = 2;
+            int iLast = 2;
             int iIndex = m_iOrder[0];
             // Next order entry is 1, after the start block.
             m_iMax = 1;
 
             Debug.Log(iIndex);
 
-            m_currentMapGO[iID] = m_mapInstance[iIndex].GetBlock();
-            if (null != m_currentMapGO[iID])
+            m_currentMapGO[iLast] = m_mapInstance[iIndex].GetBlock();
+            if (null != m_currentMapGO[iLast])
             {
-                m_currentMapGO[iID].SetActive(true);
-                Transform transTemp = m_currentMapGO[iID].transform;
+                m_currentMapGO[iLast].SetActive(true);
+                Transform transTemp = m_currentMapGO[iLast].transform;
                 transTemp.forward = Vector3.forward;
                 transTemp.position = Vector3.zero;
             }
             else
             {
-                Debug.Log(m_currentMapGO[iID]);
+                Debug.Log(m_currentMapGO[iLast]);
             }
         }
 
@@ -334,11 +334,11 @@ public class MapSet : MonoBehaviour
             return;
 
         Vector3 vMove = m_targetTrans.position - m_transNextEnd.position;
-        // Cosine between the direction to the player and the block's forward, not a distance:
+        // Cosine between the direction to the player and the block's forward:
         // above 0.2 means the player lies ahead of the end point.
-        float fDistance = Vector3.Dot(vMove.normalized, m_transNextEnd.forward);
+        float fCos = Vector3.Dot(vMove.normalized, m_transNextEnd.forward);
 
-        if (fDistance > 0.2f && vMove.magnitude > 70)
+        if (fCos > 0.2f && vMove.magnitude > 70)
         {
             m_transNextEnd.parent.BroadcastMessage("OnPlayerPass", null, SendMessageOptions.DontRequireReceiver);
             GetNewBlock();

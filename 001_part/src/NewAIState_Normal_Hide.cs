@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class NewAIState_Normal_Hide : NewAIState
 {
-    private const string m_szMoveAnime = "hide";
+    private const string m_szHideAnime = "hide";
     private const string m_szAppearAnime = "appear";
 
     public NewAI ai;
@@ -41,9 +41,9 @@ public class NewAIState_Normal_Hide : NewAIState
         enabled = true;
         // With a hide clip the timer is effectively infinite until Update sees the clip end.
         // Without the clip the enemy is invincible at once and the interval starts now.
-        if (null != m_anime[m_szMoveAnime])
+        if (null != m_anime[m_szHideAnime])
         {
-            m_anime.CrossFade(m_szMoveAnime, 0.2f);
+            m_anime.CrossFade(m_szHideAnime, 0.2f);
             m_fHideTime = Time.time + 9999.0f;
         }
         else

@@ -193,7 +193,7 @@ public class WWWManager
 
     static Dictionary<string, ReferenceJob> m_jobDictionary = new Dictionary<string, ReferenceJob>();
 
-	public static WWWLoadingJob getWWWLoadingJob(eResourceType assetType, eAssetType eType, string szName)
+	public static WWWLoadingJob getWWWLoadingJob(eResourceType resourceType, eAssetType eType, string szName)
 	{
         if( null != szName && 0 < szName.Length )
 		{
@@ -203,11 +203,11 @@ public class WWWManager
 
             if (m_jobDictionary.ContainsKey(szName))
             {
-                // A cached job is returned whatever assetType was asked for this time.
+                // A cached job is returned whatever resourceType was asked for this time.
                 return m_jobDictionary[szName].addRef();
             }
 
-			string szWWWPath = WWWManager.getWWWLoadingPath( assetType, szName, eAssetType.NUM) ;
+			string szWWWPath = WWWManager.getWWWLoadingPath( resourceType, szName, eAssetType.NUM) ;
             Debug.Log("[getWWWLoadingJob] " + szWWWPath + " " + szName);
             
             WWWLoadingJob job = new WWWLoadingJob(szWWWPath, szName);
@@ -217,7 +217,7 @@ public class WWWManager
             return job;
 		}
 
-        Debug.LogWarning("[!] error loading " + assetType + " - " + eType + " - " + szName);
+        Debug.LogWarning("[!] error loading " + resourceType + " - " + eType + " - " + szName);
 
 		return null;
 	}

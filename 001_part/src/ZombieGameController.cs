@@ -326,10 +326,10 @@ public class ZombieGameController : MonoBehaviour
 		m_aiController.StopSpawn();
 		transform.parent = null;
 		
-		GUIResult.CData c = new GUIResult.CData();
-		c.iGold = m_score.Score;
-		c.iCal = Mathf.RoundToInt(m_fCalories);
-		GUIManager.EnableGUI(eGUIName.RESULT, c);
+		GUIResult.CData initData = new GUIResult.CData();
+		initData.iGold = m_score.Score;
+		initData.iCal = Mathf.RoundToInt(m_fCalories);
+		GUIManager.EnableGUI(eGUIName.RESULT, initData);
 		
 		m_mainController.m_bIsAcceptAcc = false;
 		this.enabled = false;
@@ -355,10 +355,10 @@ public class ZombieGameController : MonoBehaviour
 		m_mainPlayer.Health.invincible = true;
 		m_aiController.StopSpawn();
 		
-		GUIResult.CData c = new GUIResult.CData();
-		c.iGold = m_score.Score;
-		c.iCal = Mathf.RoundToInt(m_fCalories);
-		GUIManager.EnableGUI(eGUIName.LEVEL_CLEAR, c);
+		GUIResult.CData initData = new GUIResult.CData();
+		initData.iGold = m_score.Score;
+		initData.iCal = Mathf.RoundToInt(m_fCalories);
+		GUIManager.EnableGUI(eGUIName.LEVEL_CLEAR, initData);
 		
 		m_fTotalTime = Time.time - m_fTotalTime;
 		m_eState = eState.END;
