@@ -295,7 +295,7 @@ public class AIController : MonoBehaviour {
 		float fOffset = (info.fPosi-0.5f)*2.0f * 7.0f;
 		vPos += fOffset*m_spawnTrans[0].right;
 		RaycastHit hit;
-		int iLayerMask = (1 << 0) | (1 << 8) | (1 << 13);
+		int iLayerMask = (1 << 0) | (1 << Main.g_iGroundLayer) | (1 << Main.g_iBarrierLayer);
 		if(Physics.Raycast(vPos + Vector3.up*5.0f, -Vector3.up, out hit, 100.0f, iLayerMask))
 		{
 			vPos.y = hit.point.y + 2.3f;

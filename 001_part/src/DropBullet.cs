@@ -30,7 +30,7 @@ public class DropBullet : Bullet
 		tr = transform;
 	}
 	
-	private int iLayer = (1<<8);
+	private int iLayer = (1<<Main.g_iGroundLayer);
 	
 	void Update () 
 	{

@@ -15,7 +15,7 @@ public class ExplodeOnBulletEnter : MonoBehaviour
     public float m_fForce;
 
     public float fExplodeRadius = 5.0f;
-    protected int iMobEatMask = (1 << 14) | (1 << 9);
+    protected int iMobEatMask = (1 << Main.g_iEatLayer) | (1 << Main.g_iMobLayer);
 
     void Start()
     {
@@ -30,7 +30,7 @@ public class ExplodeOnBulletEnter : MonoBehaviour
 
     void OnTriggerEnter(Collider coll)
     {
-        if (coll.gameObject.layer == 17)
+        if (coll.gameObject.layer == Main.g_iBulletLayer)
         {
             ExplosionDamage(tr.position, fExplodeRadius);
             Spawner.Destroy(this.gameObject);

@@ -26,7 +26,7 @@ public class GOPhoto : MonoBehaviour {
 		transform.position = new Vector3(0, 300, 0);
 
 		if (Camera.main) {
-			Camera.main.cullingMask = 227073;
+			Camera.main.cullingMask = Main.g_iAllVisibleLayer;
 		}
 		// Camera and light are built once; later calls keep the first call's pose, FOV and light.
 		if (null == m_camera) {

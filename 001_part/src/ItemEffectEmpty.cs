@@ -13,7 +13,7 @@ public class ItemEffectEmpty : ItemEffectFly
 			// above or below.
 			transform.position = from.position + from.forward * 50 ;
 	        RaycastHit hit;
-	        int layerMask = 1 << 8;
+	        int layerMask = 1 << Main.g_iGroundLayer;
 			if (Physics.Raycast(transform.position + new Vector3(0, 100, 0), -Vector3.up, out hit, 200, layerMask))
 			{
 				transform.position = hit.point;

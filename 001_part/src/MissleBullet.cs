@@ -8,11 +8,11 @@ public class MissleBullet : Bullet
 	protected GameObject damageEffect;
 	private Transform tr;
 	public float fExplodeRadius = 5;
-	private int iGroundMask = (1<<8);
+	private int iGroundMask = (1<<Main.g_iGroundLayer);
 	/// <summary>
 	/// The explosion reaches only layers 9 and 14.
 	/// </summary>
-	protected int iMobEatMask = (1<<9) | (1<<14);
+	protected int iMobEatMask = (1<<Main.g_iMobLayer) | (1<<Main.g_iEatLayer);
 	
 	void Awake()
 	{

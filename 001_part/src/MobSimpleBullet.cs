@@ -52,7 +52,7 @@ public class MobSimpleBullet : Bullet
 		var go = coll.gameObject;
 		// Layer 12 always reports and destroys. Other layers destroy only when m_bIsDestroyAtHit
 		// is set.
-		if ( 12 == go.layer )
+		if ( Main.g_iPlayerLayer == go.layer )
 		{
 			if ( m_attackSucc != null )
 			{

@@ -27,7 +27,7 @@ public class MoveEffect : MonoBehaviour {
 
 			for (int i=0; i<aCol.Length; i++)
 			{
-				aCol[i].gameObject.layer = 9;
+				aCol[i].gameObject.layer = Main.g_iMobLayer;
 				aCol[i].isTrigger = true;
 
 				colliderTrans.Add(aCol[i].transform);

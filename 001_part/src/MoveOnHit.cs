@@ -45,7 +45,7 @@ public class MoveOnHit : MonoBehaviour
         targetRotate = trans.localRotation;
         targetRotate.eulerAngles += new Vector3(Random.Range(-100, 100), Random.Range(-100, 100), Random.Range(-100, 100));
         // The ray now hits only layer 10, replacing the field's starting value.
-        this.iLayer = 1 << 10;
+        this.iLayer = 1 << Main.g_iRouteLayer;
         return fVolume;
     }
 

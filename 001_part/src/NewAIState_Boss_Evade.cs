@@ -233,7 +233,7 @@ public class NewAIState_Boss_Evade : NewAIState
 	public override void OnTriggerEnter(Collider coll)
 	{
 		// Only colliders on layer 12 can start a claw.
-		if(coll.gameObject.layer != 12 )
+		if(coll.gameObject.layer != Main.g_iPlayerLayer )
 			return;
 		
 		// Ignores further contacts until the current claw lands.

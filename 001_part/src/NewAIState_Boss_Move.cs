@@ -285,7 +285,7 @@ public class NewAIState_Boss_Move : NewAIState
 	
 	public override void OnTriggerEnter(Collider coll)
 	{
-		if(coll.gameObject.layer != 12 )
+		if(coll.gameObject.layer != Main.g_iPlayerLayer )
 			return;
 		
 		if(m_bIsReadyToAttack == true)

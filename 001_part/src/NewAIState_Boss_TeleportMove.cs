@@ -283,7 +283,7 @@ public class NewAIState_Boss_TeleportMove : NewAIState
     {
         // Contact with layer 12 starts an attack; it is ignored during an attack so one contact
         // cannot restart it.
-        if (coll.gameObject.layer == 12 && m_eState != eState.ATTACKING)
+        if (coll.gameObject.layer == Main.g_iPlayerLayer && m_eState != eState.ATTACKING)
         {
             m_attackTarget = coll.transform;
             // The boss must be visible and vulnerable while it attacks, even if contact happened
@@ -324,13 +324,13 @@ public class NewAIState_Boss_TeleportMove : NewAIState
         // Hidden means invincible, model off and layer 11; BecomeVisible restores layer 9.
         ai.m_health.invincible = true;
         m_mobGO.SetActive(false);
-        ai.gameObject.layer = 11;
+        ai.gameObject.layer = Main.g_iInvisibleMobLayer;
     }
 
     private void BecomeVisible()
     {
         ai.m_health.invincible = false;
         m_mobGO.SetActive(true);
-        ai.gameObject.layer = 9;
+        ai.gameObject.layer = Main.g_iMobLayer;
     }
 }

@@ -38,7 +38,7 @@ public class NewAIState_Jump_Move : NewAIState
     /// <summary>
     /// Ground test layers: default (0), 8, 9 and 13.
     /// </summary>
-    private int iLayerMask = 1 << 13 | 1 << 9 | 1 << 8 | 1;
+    private int iLayerMask = 1 << Main.g_iBarrierLayer | 1 << Main.g_iMobLayer | 1 << Main.g_iGroundLayer | 1;
     private RaycastHit hitInfo;
 
     void Awake()
@@ -234,7 +234,7 @@ public class NewAIState_Jump_Move : NewAIState
     public override void OnTriggerEnter(Collider coll)
     {
         // Contact only arms the attack; OnGround fires it once the enemy is near the ground.
-        if (coll.gameObject.layer == 12 && eAttackState.NORMAL == m_eIsAttacking)
+        if (coll.gameObject.layer == Main.g_iPlayerLayer && eAttackState.NORMAL == m_eIsAttacking)
         {
             m_eIsAttacking = eAttackState.WAIT_ATTACK;
             m_attackTarget = coll.transform;

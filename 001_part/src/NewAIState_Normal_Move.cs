@@ -206,7 +206,7 @@ public class NewAIState_Normal_Move : NewAIState
     public override void OnTriggerEnter(Collider coll)
     {
         // Ignored while attacking, so overlapping contacts do not stack invokes.
-        if (coll.gameObject.layer == 12 && !m_bIsAttacking) 
+        if (coll.gameObject.layer == Main.g_iPlayerLayer && !m_bIsAttacking) 
         {
             m_attackTarget = coll.transform;
             Attack();

@@ -14,7 +14,7 @@ public class PerFrameRaycast : MonoBehaviour
         tr = transform;
         // Layers 0, 8, 9, 13 and 14. With a max distance of 0.05 or less, the stored hit is never
         // refreshed.
-        iLayerMask = (1 << 14) + (1 << 13) + (1 << 9) + (1 << 8) + (1 << 0);
+        iLayerMask = (1 << Main.g_iEatLayer) + (1 << Main.g_iBarrierLayer) + (1 << Main.g_iMobLayer) + (1 << Main.g_iGroundLayer) + (1 << 0);
     }
 
     void Update()
