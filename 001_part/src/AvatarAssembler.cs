@@ -52,7 +52,7 @@ public class AvatarAssembler : MonoBehaviour
 	public int getAccessoryIndex( eAvatarPart ePart )
 	{
 		// Assumes A_BACK, A_HAND, A_HEAD are the enum values 4 to 6, mapping them to 0 to 2.
-		return (int)ePart - 4;
+		return (int)ePart - (int)eAvatarPart.A_BACK;
 	}
 	
 	public Transform getSkeleton( string szName )
@@ -177,7 +177,7 @@ public class AvatarAssembler : MonoBehaviour
 		m_renderer.enabled = false;
 		
 		// Indexed by eAvatarPart value, covering the four skinned and three accessory parts.
-		m_avatarPartInfos	= new AvatarPartInfo[7]; // 4 skinned parts and 3 accessory parts
+		m_avatarPartInfos	= new AvatarPartInfo[(int)eAvatarPart.NUM]; // 4 skinned parts and 3 accessory parts
 		m_skinnedLoaders	= new SkinnedLoader[m_eSkinnedPart.Length];
 		m_accessories		= new AvatarAccessory[m_eAccessoryPart.Length];
 		m_boneDictionary = new Dictionary<string, Transform>();

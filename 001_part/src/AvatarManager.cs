@@ -25,7 +25,7 @@ public class AvatarManager : MonoBehaviour
 	public IEnumerator init()
 	{
 		// One skeleton per gender, indexed by ePlayerGender value.
-		m_skeletons = new AvatarSkeleton[2];
+		m_skeletons = new AvatarSkeleton[(int)ePlayerGender.NUM];
 		
 		for( int i = 0; i < m_skeletons.Length; i++ )
 		{

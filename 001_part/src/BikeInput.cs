@@ -180,7 +180,7 @@ public class BikeInput : MonoBehaviour
 
 	float m_fLapRate = 0f;
 
-	public int[] m_iButtonState = new int[13];
+	public int[] m_iButtonState = new int[(int)eBikeButton.NUM];
 
 	public bool m_bIsShowConnecting;
 
@@ -221,7 +221,7 @@ public class BikeInput : MonoBehaviour
 			m_bButtonsDown[ i ] = false;
 		}
 
-		// Eight on-screen slots. drawButton and setButtonStyle map a button to slot (enum value - 5).
+		// Eight on-screen slots. drawButton and setButtonStyle map a button to slot (enum value - L_LEFT).
 		m_eCurrentBtnStyles = new eBtnStyle[8];
 		resetBtnStyleEnum();
 
@@ -684,9 +684,9 @@ public class BikeInput : MonoBehaviour
 	void drawButton(eBikeButton eBtn)
 	{
 		int iBtn = (int)eBtn;
-		// Slot = enum value - 5. The rect lookup runs before the range check below, so a value
-		// under 5 fails there first.
-		int iIndex = iBtn - 5;
+		// Slot = enum value - L_LEFT. The rect lookup runs before the range check below, so a value
+		// under L_LEFT fails there first.
+		int iIndex = iBtn - (int)eBikeButton.L_LEFT;
 
 		if (GUI.Button(m_rBtns[iIndex], string.Empty))
 		{
@@ -720,7 +720,7 @@ public class BikeInput : MonoBehaviour
 	void drawStatusButton(eBikeButton eBtn)
 	{		
 		int iBtn = (int)eBtn;
-		int iIndex = iBtn - 5;
+		int iIndex = iBtn - (int)eBikeButton.L_LEFT;
 
 		if (GUI.Button(m_rBtns[iIndex], string.Empty))
 		{
@@ -804,8 +804,8 @@ public class BikeInput : MonoBehaviour
 	
 	public void setButtonStyle(eBikeButton eBtn, eBtnStyle eStyle)
 	{
-		// Offset 5, as drawButton uses. Negative results are not rejected.
-		int iBtn = (int)eBtn - 5;
+		// Offset L_LEFT, as drawButton uses. Negative results are not rejected.
+		int iBtn = (int)eBtn - (int)eBikeButton.L_LEFT;
 		if (iBtn < m_eCurrentBtnStyles.Length)
 		{
 			Debug.Log("~~~ set style " + eBtn + " " + eStyle);

@@ -123,8 +123,8 @@ public class GUIGarage : GUIBase
 	    {
 	        string szMsg = string.Format(Language.GetString(61), m_iUnlockPrice,
 	                                    m_lName.Text);
-	        GUIManager.ShowMsg(szMsg, Language.GetString(12),
-	                             Language.GetString(11),
+	        GUIManager.ShowMsg(szMsg, Language.GetString(LANGUAGE_TYPE.YES),
+	                             Language.GetString(LANGUAGE_TYPE.NO),
 	                             onConfirm, 100);
 	    }
 	}
@@ -183,12 +183,12 @@ public class GUIGarage : GUIBase
         m_lockText = new GUIUtilLabel(dData["lockText"], m_loader);
         
         m_hint = new GUIPartButtonHint(m_loader);
-        m_hint.SetUpDown(m_loader, Language.GetString(45),
+        m_hint.SetUpDown(m_loader, Language.GetString(LANGUAGE_TYPE.SELECT),
                                   OnUpPushed,
                                   OnDownPushed);
-        m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(14), //back
+        m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(LANGUAGE_TYPE.BACK),
                              OnCancelPushed);
-        m_hint.SetKey(eBikeButton.R_UP, m_loader, Language.GetString(59),
+        m_hint.SetKey(eBikeButton.R_UP, m_loader, Language.GetString(LANGUAGE_TYPE.HELP),
                              OnRUpPushed);
 
         m_hint.Init();
@@ -304,7 +304,7 @@ public class GUIGarage : GUIBase
         {
             if(!m_carsToView[m_iIndex].Buy())
             {
-                GUIManager.ShowError(Language.GetString(401), 1);
+                GUIManager.ShowError(Language.GetString(LANGUAGE_TYPE.NOT_ENOUSH), 1);
             }
         }
         SetCar(m_iIndex);

@@ -137,7 +137,7 @@ public class GUILogin : GUIBase
                 case eNetProtocolType.L2C_SecKey:
                     NetProtocol.kL2C_SecKey = msg as NetProtocol.L2C_SecKey;
                     
-                    NetProtocol.kC2L_ReqAcc.sGameId = 1;
+                    NetProtocol.kC2L_ReqAcc.sGameId = Main.g_ciGameID;
                     NetProtocol.kC2L_ReqAcc.szMacID = string.Empty;
                     // The session string is the number from the key reply followed by a fixed
                     // suffix. The same session is sent again to the game server after L2C_Login.
@@ -196,7 +196,7 @@ public class GUILogin : GUIBase
                         // other and then sends its login, so the request goes out on the new
                         // service.
                         NetBase.LeaveService(15815);
-                        NetBase.AddService(15826);
+                        NetBase.AddService(Main.g_ciServiceID);
                         NetProtocol.kC2S_Login.zSession = NetProtocol.kC2L_ReqAcc.szSession;
                         NetProtocol.kC2S_Login.Log();
                         NetBase.SendNCMessage(NetProtocol.kC2S_Login);
@@ -215,7 +215,7 @@ public class GUILogin : GUIBase
 		// A one-second pause comes before the service is added again and the login is resent, this
 		// time with the auth key from NetBase.
 		yield return new WaitForSeconds(1.0f);
-		NetBase.AddService(15826);
+		NetBase.AddService(Main.g_ciServiceID);
 		NetProtocol.kC2S_Login.zSession = NetBase.GetAuthKey();
 		NetBase.SendNCMessage(NetProtocol.kC2S_Login);
 	}

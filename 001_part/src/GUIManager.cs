@@ -415,9 +415,9 @@ public class GUIManager : MonoBehaviour
 		m_transparentStyle = GetStyle("transparent");
 		Debug.Log(m_transparentStyle);
 
-		// 17 must match the number of eGUIName values that have layout files. GetData indexes into
+		// Every eGUIName value before NUM has a layout file. GetData indexes into
 		// this array by enum value.
-		int iLength = 17;
+		int iLength = (int)eGUIName.NUM;
 		m_arDData = new Dictionary<string, GUIData>[iLength];
 		
 		for (int i = 0; i < iLength; ++i)
@@ -656,8 +656,8 @@ public class GUIManager : MonoBehaviour
 	public static void ResetData()
 	{
 		// Clears the per-screen help-seen flags, keyed "helpUI" plus the screen enum name, for the
-		// same 17 screens that LoadUI loads.
-		for (int i = 0; i < 17; i++)
+		// same screens that LoadUI loads.
+		for (int i = 0; i < (int)eGUIName.NUM; i++)
 		{
 			string szKey = "helpUI" + (eGUIName)i;
 			

@@ -92,12 +92,12 @@ public class GUIMenu : GUIBase
 												Main.g_playerDatabase.HighScore);
 
         m_hint = new GUIPartButtonHint(m_loader);
-        m_hint.SetUpDown(m_loader, Language.GetString(45),
+        m_hint.SetUpDown(m_loader, Language.GetString(LANGUAGE_TYPE.SELECT),
                                   OnUpPushed,
                                   OnDownPushed);
         m_hint.SetKey(eBikeButton.R_RIGHT, m_loader, Language.GetString(13),
                              OnMiddlePushed);
-        m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(14), //back
+        m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(LANGUAGE_TYPE.BACK),
                              OnCancelPushed);
         m_hint.SetKey(eBikeButton.R_LEFT, m_loader, Language.GetString(27),
                              OnRLeftPushed);

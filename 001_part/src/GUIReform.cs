@@ -84,7 +84,7 @@ public class GUIReform : GUIBase
 		public void ShowBuyConfirm(GUIConfirmMsg.OnConfirm onConfirm)
 		{
 			string szMsg = string.Format(Language.GetString(62), m_iUpgradePrice, m_lNameInBtn.Text);
-			GUIManager.ShowMsg(szMsg, Language.GetString(12), Language.GetString(11), onConfirm);
+			GUIManager.ShowMsg(szMsg, Language.GetString(LANGUAGE_TYPE.YES), Language.GetString(LANGUAGE_TYPE.NO), onConfirm);
 		}
 		
 		/// <summary>
@@ -216,10 +216,10 @@ public class GUIReform : GUIBase
 		
 		m_hint = new GUIPartButtonHint(m_loader);
 		
-		m_hint.SetUpDown(m_loader, Language.GetString(45), OnUpPushed, OnDownPushed);
+		m_hint.SetUpDown(m_loader, Language.GetString(LANGUAGE_TYPE.SELECT), OnUpPushed, OnDownPushed);
 		m_hint.SetKey(eBikeButton.R_RIGHT, m_loader, Language.GetString(4), OnMiddlePushed);
-		m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(14), OnCancelPushed);
-		m_hint.SetKey(eBikeButton.R_UP, m_loader, Language.GetString(59), OnRUpPushed);
+		m_hint.SetKey(eBikeButton.R_DOWN, m_loader, Language.GetString(LANGUAGE_TYPE.BACK), OnCancelPushed);
+		m_hint.SetKey(eBikeButton.R_UP, m_loader, Language.GetString(LANGUAGE_TYPE.HELP), OnRUpPushed);
 		m_hint.Init();
 		
 		m_lBg = new GUIUtilLabel(dData["bg"], m_loader);
@@ -328,7 +328,7 @@ public class GUIReform : GUIBase
 			}
 			else
 			{
-				GUIManager.ShowError(Language.GetString(401));
+				GUIManager.ShowError(Language.GetString(LANGUAGE_TYPE.NOT_ENOUSH));
 			}
 		}
 		

@@ -1,6 +1,5 @@
 /// <summary>
-/// String ids of the language file for the words of the skill shop, passed to
-/// Language.GetString; the words other screens also show keep the ids those screens use.
+/// String ids of the language file for the words the screens share, passed to Language.GetString.
 /// </summary>
 public static class LANGUAGE_TYPE
 {

@@ -142,21 +142,21 @@ public class MapSet : MonoBehaviour
         {
             for (int i = 0; i < m_mapGO.Length; i++)
             {
-                m_mapInstance[i] = new MapInstance(m_mapGO[i], 3, transform);
+                m_mapInstance[i] = new MapInstance(m_mapGO[i], MapSetManager.m_ciMaxBlockInView, transform);
             }
         }
         else
         {
             for (int i = 0; i < m_mapGO.Length; i++)
             {
-                m_mapInstance[i] = new MapInstance(m_mapGO[i], 3, transform);
+                m_mapInstance[i] = new MapInstance(m_mapGO[i], MapSetManager.m_ciMaxBlockInView, transform);
                 // When waiting, the pools are built two seconds apart to spread instantiation over
                 // several frames.
                 yield return new WaitForSeconds(2.0f);
             }
         }
-        m_mapInstance[m_mapGO.Length] = new MapInstance(m_startMapGO, 3, transform);
-        m_mapInstance[m_mapGO.Length + 1] = new MapInstance(m_bossMapGO, 3, transform);
+        m_mapInstance[m_mapGO.Length] = new MapInstance(m_startMapGO, MapSetManager.m_ciMaxBlockInView, transform);
+        m_mapInstance[m_mapGO.Length + 1] = new MapInstance(m_bossMapGO, MapSetManager.m_ciMaxBlockInView, transform);
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public class ShopManager : MonoBehaviour
 		// frame.
 		yield return true;
 		
-		m_shopDatas = new List<ShopData>[14];
+		m_shopDatas = new List<ShopData>[(int)eShopType.NUM];
 		for(int a=0;a<m_shopDatas.Length;a++)
 			m_shopDatas[a] = new List<ShopData>();
 		

@@ -386,7 +386,7 @@ public class ZombieGameController : MonoBehaviour
 		string mac = string.Empty;
 		AndroidJavaClass dorlaTrosJavaClass = new AndroidJavaClass("dorlatros.api.DorlaTrosAPI");
 		mac = dorlaTrosJavaClass.CallStatic<string>("GetUniqueID");
-		int gid = 15856;
+		int gid = Main.GAME_SERVICE_NO;
 		int mid = Main.MapID;
 		int num = m_iBlockPassed + 1;
 		int uitime = Mathf.RoundToInt(m_fTotalTime);
@@ -521,7 +521,7 @@ public class ZombieGameController : MonoBehaviour
 	
 	public void OnConfirmLeaveGame()
 	{
-		GUIManager.ShowMsg( Language.GetString(60), Language.GetString(12), Language.GetString(11), new GUIConfirmMsg.OnConfirm(OnLeaveGame), 4f);
+		GUIManager.ShowMsg( Language.GetString(60), Language.GetString(LANGUAGE_TYPE.YES), Language.GetString(LANGUAGE_TYPE.NO), new GUIConfirmMsg.OnConfirm(OnLeaveGame), 4f);
 		
 		OnPauseGame( true);
 	}

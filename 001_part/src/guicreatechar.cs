@@ -30,8 +30,8 @@ public class GUICreateChar : GUIBase
 		RegisterUtil( m_textFieldName, eEventType.CLICK, null, eSoundID.CLICK );
 		
 		m_hint					= new GUIPartButtonHint( m_loader );
-		m_hint.SetUpDown( m_loader, Language.GetString( 45 ),	OnUpPushed, OnDownPushed );
-		m_hint.SetKey( eBikeButton.R_RIGHT,		m_loader,	Language.GetString( 12 ), OnMiddlePushed );
+		m_hint.SetUpDown( m_loader, Language.GetString( LANGUAGE_TYPE.SELECT ),	OnUpPushed, OnDownPushed );
+		m_hint.SetKey( eBikeButton.R_RIGHT,		m_loader,	Language.GetString( LANGUAGE_TYPE.YES ), OnMiddlePushed );
 		m_hint.SetKey( eBikeButton.R_DOWN,		m_loader,	Language.GetString( 8 ), OnCancelPushed );
 		m_hint.Init();
 		
@@ -87,7 +87,7 @@ public class GUICreateChar : GUIBase
 		else
 		{
 			// With no callbacks passed, the warning simply closes after four seconds.
-			GUIManager.ShowMsg( Language.GetString( 38 ), Language.GetString( 12 ), null, null, 4.0f );// message + OK;  // No name!!!!
+			GUIManager.ShowMsg( Language.GetString( 38 ), Language.GetString( LANGUAGE_TYPE.YES ), null, null, 4.0f );// message + OK;  // No name!!!!
 		}
 	}
 	public void OnNameChange( GUIUtilTextField field )
