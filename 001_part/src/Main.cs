@@ -298,9 +298,7 @@ public class Main : MonoBehaviour
         m_guiManager = gameObject.AddComponent<GUIManager>();
         yield return StartCoroutine(m_guiManager.Init());
 
-        // The loading rate reuses the value 30 of this constant as a progress mark between 0 and
-        // 50.
-        m_iLoadRate = Main.g_iStandardTilt;
+        m_iLoadRate = 30;
         
         m_skillManager = gameObject.AddComponent<SkillManager>();
         yield return StartCoroutine(m_skillManager.Init());

@@ -103,7 +103,7 @@ public class NewAIState_Boss_Evade : NewAIState
 		m_motor.SetConstraints(RigidbodyConstraints.None);
 		// Flings the body up and back from the target with a random spin; x spin is 50 to 90, the
 		// other axes -10 to 10.
-		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50f, c_fHideDistance), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
+		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50f, 90f), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
 		
 		// Two seconds lets the flung body be seen before the spawner removes it.
 		Invoke("Destroy", 2.0f);
@@ -116,7 +116,7 @@ public class NewAIState_Boss_Evade : NewAIState
 		
 		m_motor.enabled	= false;
 		m_motor.SetConstraints(RigidbodyConstraints.None);
-		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50f, c_fHideDistance), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
+		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50f, 90f), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
 		
 		Health health = m_motor.target.GetComponent<Health>();
 		if(health)

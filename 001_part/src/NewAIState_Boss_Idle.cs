@@ -71,7 +71,7 @@ public class NewAIState_Boss_Idle : NewAIState
 		
 		m_motor.enabled	= false;
 		m_motor.SetConstraints(RigidbodyConstraints.None);
-		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50, c_fHideDistance), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
+		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, new Vector3(Random.Range(50, 90f), Random.Range(-10f, 10f), Random.Range(-10f, 10f)));
 		
 		Invoke("Destroy", 2.0f);
 	}

@@ -87,7 +87,7 @@ public class NewAIState_Straight_Move : NewAIState
 		// Physics is released and a strong push upward and away from the target's facing is
 		// applied, so the body is flung off before Destroy runs two seconds later.
 		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, 
-			new Vector3(Random.Range(50f,c_fHideDistance),
+			new Vector3(Random.Range(50f,90f),
 			Random.Range(-10f,10f),Random.Range(-10f,10f)));
 		Invoke("Destroy", 2);
 	}
@@ -99,7 +99,7 @@ public class NewAIState_Straight_Move : NewAIState
 		m_motor.enabled = false;
 		m_motor.SetConstraints(RigidbodyConstraints.None);
 		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, 
-			new Vector3(Random.Range(50f,c_fHideDistance),
+			new Vector3(Random.Range(50f,90f),
 			Random.Range(-10f,10f),Random.Range(-10f,10f)));
 		
 		Health h = m_motor.target.GetComponent<Health>();

@@ -94,7 +94,7 @@ public class NewAIState_Throw_Move : NewAIState
 			m_motor.enabled = false;
 			m_motor.SetConstraints(RigidbodyConstraints.None);
 			m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, 
-				new Vector3(Random.Range(50f,c_fHideDistance),
+				new Vector3(Random.Range(50f,90f),
 				Random.Range(-10f,10f),Random.Range(-10f,10f)));
 			Invoke("Destroy", 2);
 		}
@@ -107,7 +107,7 @@ public class NewAIState_Throw_Move : NewAIState
 		m_motor.enabled = false;
 		m_motor.SetConstraints(RigidbodyConstraints.None);
 		m_motor.SetForce(Vector3.up * 400 - m_motor.target.forward * 1000, 
-			new Vector3(Random.Range(50f,c_fHideDistance),
+			new Vector3(Random.Range(50f,90f),
 			Random.Range(-10f,10f),Random.Range(-10f,10f)));
 		
 		Health h = m_motor.target.GetComponent<Health>();
