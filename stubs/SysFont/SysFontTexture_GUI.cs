@@ -24,13 +24,13 @@ public class SysFontTexture_GUI
 				iLineWidth = 0;
 				continue;
 			}
-			int iChar = c < 0x2E80 ? iFontSize / 2 : iFontSize;
-			if (bIsMultiLine && iMaxWidth > 0 && iLineWidth > 0 && iLineWidth + iChar > iMaxWidth)
+			int iCharWidth = c < 0x2E80 ? iFontSize / 2 : iFontSize;
+			if (bIsMultiLine && iMaxWidth > 0 && iLineWidth > 0 && iLineWidth + iCharWidth > iMaxWidth)
 			{
 				++iLines;
 				iLineWidth = 0;
 			}
-			iLineWidth += iChar;
+			iLineWidth += iCharWidth;
 			iWidest = System.Math.Max(iWidest, iLineWidth);
 		}
 		m_iTextWidth = iWidest;

@@ -111,7 +111,7 @@ namespace UnityEngine
 						continue;
 					}
 					object value = field.GetValue(target);
-					object mapped = MapValue(value, field.FieldType, dMap, 0);
+					object mapped = MapValue(value, dMap, 0);
 					if (!ReferenceEquals(mapped, value))
 					{
 						field.SetValue(target, mapped);
@@ -120,14 +120,13 @@ namespace UnityEngine
 			}
 		}
 
-		private static object MapValue(object value, Type fieldType, Dictionary<Object, Object> dMap, int iDepth)
+		private static object MapValue(object value, Dictionary<Object, Object> dMap, int iDepth)
 		{
 			if (value == null || iDepth > 8)
 			{
 				return value;
 			}
-			Object obj = value as Object;
-			if (obj != null || value is Object)
+			if (value is Object)
 			{
 				Object mapped;
 				return dMap.TryGetValue((Object)value, out mapped) ? mapped : value;
@@ -144,7 +143,7 @@ namespace UnityEngine
 				Array copy = Array.CreateInstance(elem, ar.Length);
 				for (int i = 0; i < ar.Length; i++)
 				{
-					copy.SetValue(MapValue(ar.GetValue(i), elem, dMap, iDepth + 1), i);
+					copy.SetValue(MapValue(ar.GetValue(i), dMap, iDepth + 1), i);
 				}
 				return copy;
 			}
@@ -158,7 +157,7 @@ namespace UnityEngine
 				IList copy = (IList)Activator.CreateInstance(type);
 				foreach (object item in (IList)value)
 				{
-					copy.Add(MapValue(item, elem, dMap, iDepth + 1));
+					copy.Add(MapValue(item, dMap, iDepth + 1));
 				}
 				return copy;
 			}
@@ -167,7 +166,7 @@ namespace UnityEngine
 				object copy = ShallowCopy(value);
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					field.SetValue(copy, MapValue(field.GetValue(copy), field.FieldType, dMap, iDepth + 1));
+					field.SetValue(copy, MapValue(field.GetValue(copy), dMap, iDepth + 1));
 				}
 				return copy;
 			}

@@ -221,7 +221,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message on one behaviour; true when it has the method.</summary>
-		internal static bool Call(MonoBehaviour mb, string szMethod, object arg = null, bool bPassArg = false)
+		internal static bool Call(MonoBehaviour mb, string szMethod, object arg = null)
 		{
 			MethodInfo method = FindMethod(mb.GetType(), szMethod);
 			if (method == null)
@@ -269,7 +269,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.m_bDestroyed && mb.m_bAwoken)
 				{
-					bAny |= Call(mb, szMethod, arg, true);
+					bAny |= Call(mb, szMethod, arg);
 				}
 			}
 			return bAny;
@@ -282,7 +282,7 @@ namespace UnityEngine
 			{
 				if (mb.m_bAwoken && !mb.m_bDestroyed && mb.gameObject.activeInHierarchy)
 				{
-					Call(mb, szMethod, arg, true);
+					Call(mb, szMethod, arg);
 				}
 			}
 		}

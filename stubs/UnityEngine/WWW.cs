@@ -48,7 +48,6 @@ namespace UnityEngine
 		private byte[] m_arBytes;
 		private string m_szError;
 		private bool m_bDone;
-		private Task m_task;
 		private AssetBundle m_bundle;
 		private readonly int m_iFrame = Time.frameCount;
 		private int m_iLooks;
@@ -67,7 +66,7 @@ namespace UnityEngine
 
 		private void Begin(WWWForm form)
 		{
-			if (szUrlIsHttp())
+			if (IsHttpUrl())
 			{
 				Uri uri;
 				if (!Uri.TryCreate(m_szUrl, UriKind.Absolute, out uri))
@@ -85,7 +84,7 @@ namespace UnityEngine
 				}
 				builder.Host = szHost;
 				Uri target = builder.Uri;
-				m_task = Task.Run(async () =>
+				Task task = Task.Run(async () =>
 				{
 					try
 					{
@@ -104,7 +103,7 @@ namespace UnityEngine
 					}
 					m_bDone = true;
 				});
-				m_task.Wait();
+				task.Wait();
 				return;
 			}
 			string szPath = m_szUrl.StartsWith("file://") ? m_szUrl.Substring(7) : m_szUrl;
@@ -119,7 +118,7 @@ namespace UnityEngine
 			m_bDone = true;
 		}
 
-		private bool szUrlIsHttp()
+		private bool IsHttpUrl()
 		{
 			return m_szUrl.StartsWith("http://") || m_szUrl.StartsWith("https://");
 		}
