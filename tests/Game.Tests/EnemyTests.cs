@@ -265,13 +265,13 @@ public class EnemyTests
 			goOther.AddComponent<BoxCollider>().isTrigger = true;
 			goOther.transform.position = boss.transform.position;
 			Engine.Run(1);
-			Assert.Equal(9, boss.gameObject.layer);
+			Assert.Equal(Main.g_iMobLayer, boss.gameObject.layer);
 			Assert.True(boss.GetComponent<Animation>().IsPlaying("attack"));
 			UnityEngine.Object.Destroy(goOther);
-			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == 11, 40));
+			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == Main.g_iInvisibleMobLayer, 40));
 			Assert.True(boss.m_health.invincible);
 			Assert.False(goModel.activeSelf);
-			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == 9, 40));
+			Assert.True(Engine.RunUntil(() => boss.gameObject.layer == Main.g_iMobLayer, 40));
 			Assert.True(goModel.activeSelf);
 			Assert.False(boss.m_health.invincible);
 			// Its weak spot's death makes it flinch.

@@ -10,8 +10,8 @@ using Xunit;
 
 public sealed class LevelBuilder
 {
-	public const int iPlayerLayer = 12;
-	public const int iBulletLayer = 17;
+	public const int iPlayerLayer = Main.g_iPlayerLayer;
+	public const int iBulletLayer = Main.g_iBulletLayer;
 	public const float fBlockLength = 80f;
 
 	public ZombieGameController Controller;

@@ -222,7 +222,7 @@ public class LevelTests
 			// A thing flung ahead by a hit lands on a step 2 high (layer 10, where it looks for
 			// ground) and stays on top of it.
 			GameObject goStep = new GameObject("step");
-			goStep.layer = 10;
+			goStep.layer = Main.g_iRouteLayer;
 			goStep.transform.position = new Vector3(0f, 1f, 40f);
 			goStep.AddComponent<BoxCollider>().size = new Vector3(20f, 2f, 40f);
 			GameObject goThing = new GameObject("crate");
@@ -368,12 +368,11 @@ public class LevelTests
 		{
 			LevelBuilder level = new LevelBuilder();
 			StartAndRide(h, level, iFullSpeed);
-			float fL = LevelBuilder.fBlockLength;
 			// The warning 3 s before the boss row; riding on until boss blocks are under the rider.
 			Assert.True(Ride(level, iFullSpeed, 10f, () => h.Logged("StepToLastMap")));
 			Engine.Run(2);
 			Assert.Contains("hud_warning", h.Screen);
-			Assert.True(Ride(level, iFullSpeed, 20f, () => level.Rider.transform.position.z > 3 * fL + 71f));
+			Assert.True(Ride(level, iFullSpeed, 20f, () => level.Rider.transform.position.z > 3 * LevelBuilder.fBlockLength + 71f));
 
 			// Slow enough for the boss to catch up, still shooting: its kill loads the next table
 			// and joins the next road at the end of this one.

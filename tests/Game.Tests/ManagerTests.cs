@@ -48,10 +48,10 @@ public class ManagerTests
 			show.usM_hair = 12;
 			show.btC_hair = 1;
 			show.btC_skin = 2;
-			AvatarAssembler ass = AvatarManager.getAvatarAssembler(show);
-			Assert.True(Engine.RunUntil(() => ass.IsDone, 30));
+			AvatarAssembler assembler = AvatarManager.getAvatarAssembler(show);
+			Assert.True(Engine.RunUntil(() => assembler.IsDone, 30));
 
-			SkinnedMeshRenderer smr = ass.GetComponent<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer smr = assembler.GetComponent<SkinnedMeshRenderer>();
 			Assert.True(smr.enabled);
 			Assert.Equal(4, smr.sharedMesh.subMeshCount);
 			Material[] arMats = smr.sharedMaterials;
@@ -62,10 +62,10 @@ public class ManagerTests
 			Assert.All(arMats.Skip(1), m => Assert.Equal(new Color(198 / 255f, 140 / 255f, 100 / 255f, 1f), m.color));
 
 			// Accessories: one prefab without bone and material lines, one whose bundle is not shipped.
-			ass.setAvatarPart(eAvatarPart.A_BACK, "FEMALE_A_BACK_1", string.Empty);
-			ass.setAvatarPart(eAvatarPart.A_HEAD, "FEMALE_A_HEAD_1", string.Empty);
-			AvatarAccessory[] arAccessories = ass.GetComponents<AvatarAccessory>();
-			Assert.True(Engine.RunUntil(() => ass.IsDone && arAccessories.All(a => a.isDone()), 30), string.Join(" | ", h.Log.TakeLast(4)));
+			assembler.setAvatarPart(eAvatarPart.A_BACK, "FEMALE_A_BACK_1", string.Empty);
+			assembler.setAvatarPart(eAvatarPart.A_HEAD, "FEMALE_A_HEAD_1", string.Empty);
+			AvatarAccessory[] arAccessories = assembler.GetComponents<AvatarAccessory>();
+			Assert.True(Engine.RunUntil(() => assembler.IsDone && arAccessories.All(a => a.isDone()), 30), string.Join(" | ", h.Log.TakeLast(4)));
 			Assert.NotNull(GameObject.Find("FEMALE_A_BACK_1"));
 			Assert.Null(GameObject.Find("FEMALE_A_HEAD_1"));
 			Assert.DoesNotContain(h.Log, l => l.StartsWith("Exception"));
