@@ -24,6 +24,15 @@ public class EnemyTests
 		return level;
 	}
 
+	/// <summary>Rides 30 units on, off the start block, and stops there.</summary>
+	private static void RideOffTheStartBlock(LevelBuilder level)
+	{
+		BikeDevice.Speed = 900;
+		Assert.True(Engine.RunUntil(() => level.Rider.transform.position.z > 30f, 300));
+		BikeDevice.Speed = 0;
+		Assert.True(Engine.RunUntil(() => level.Rider.runSpeed < 0.01f, 300));
+	}
+
 	private static NewAI Spawn(LevelBuilder level, string szRow)
 	{
 		Assert.True(level.AI.GenerateAI(new AIController.SpawnInfo(szRow.Replace(' ', '\t'))));
@@ -144,10 +153,7 @@ public class EnemyTests
 		{
 			LevelBuilder level = StartAndStand(h);
 			// Off the start block first, so that it runs on the road (at its height) behind.
-			BikeDevice.Speed = 900;
-			Assert.True(Engine.RunUntil(() => level.Rider.transform.position.z > 30f, 300));
-			BikeDevice.Speed = 0;
-			Assert.True(Engine.RunUntil(() => level.Rider.runSpeed < 0.01f, 300));
+			RideOffTheStartBlock(level);
 			NewAI ai = Spawn(level, "0 5 0.2 0 25 30 45 10 5 0");
 			Assert.True(Engine.RunUntil(() => !ai.gameObject.activeSelf, 400));
 			Assert.True(Behind(level, ai) < 0f);
@@ -198,10 +204,7 @@ public class EnemyTests
 		{
 			LevelBuilder level = StartAndStand(h);
 			// Off the start block first, so that it is spawned on the road behind (2.3 above it).
-			BikeDevice.Speed = 900;
-			Assert.True(Engine.RunUntil(() => level.Rider.transform.position.z > 30f, 300));
-			BikeDevice.Speed = 0;
-			Assert.True(Engine.RunUntil(() => level.Rider.runSpeed < 0.01f, 300));
+			RideOffTheStartBlock(level);
 			NewAI ai = Spawn(level, "0 7 0.5 0 20 30 45 12 5 0");
 			// Where gravity (which the engine stand-in leaves out) sets it down, its box on the
 			// road, it jumps off.
