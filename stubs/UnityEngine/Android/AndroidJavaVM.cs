@@ -64,7 +64,8 @@ namespace UnityEngine
 		/// </summary>
 		public static void Remove(IntPtr pHandle)
 		{
-			if(Get(pHandle) is MethodRef || Get(pHandle) is FieldRef)
+			object o = Get(pHandle);
+			if(o is MethodRef || o is FieldRef)
 			{
 				Debug.LogWarning("JNI WARNING: DeleteRef(" + pHandle + ") failed to find entry");
 				return;
