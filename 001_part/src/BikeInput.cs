@@ -221,7 +221,8 @@ public class BikeInput : MonoBehaviour
 			m_bButtonsDown[ i ] = false;
 		}
 
-		// Eight on-screen slots. drawButton and setButtonStyle map a button to slot (enum value - L_LEFT).
+		// Eight on-screen slots. drawButton and setButtonStyle map a button to slot
+		// (enum value - L_LEFT).
 		m_eCurrentBtnStyles = new eBtnStyle[8];
 		resetBtnStyleEnum();
 

@@ -45,8 +45,8 @@ public class GUILoading : MonoBehaviour {
 			rectSpinner.width			= fRatio * texSpinner.width;
 			rectSpinner.height			= fHeight;
 			rectSpinner.x				= (Screen.width - rectSpinner.width)*0.5f;
-			// The spinner is placed just below the caption, so it depends on rectCaption already being
-			// set; if the caption texture is missing, rectCaption stays zero.
+			// The spinner is placed just below the caption, so it depends on rectCaption already
+			// being set; if the caption texture is missing, rectCaption stays zero.
 			rectSpinner.y				= rectCaption.y + rectCaption.height * 1.5f;
 			pivotPoint					= new Vector2(rectSpinner.x + 0.5f * rectSpinner.width, rectSpinner.y + 0.5f * rectSpinner.height);
 		}

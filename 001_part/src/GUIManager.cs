@@ -415,8 +415,8 @@ public class GUIManager : MonoBehaviour
 		m_transparentStyle = GetStyle("transparent");
 		Debug.Log(m_transparentStyle);
 
-		// Every eGUIName value before NUM has a layout file. GetData indexes into
-		// this array by enum value.
+		// Every eGUIName value before NUM has a layout file. GetData indexes into this array by
+		// enum value.
 		int iLength = (int)eGUIName.NUM;
 		m_arDData = new Dictionary<string, GUIData>[iLength];
 		

@@ -334,8 +334,8 @@ public class MapSet : MonoBehaviour
             return;
 
         Vector3 vMove = m_targetTrans.position - m_transNextEnd.position;
-        // Cosine between the direction to the player and the block's forward:
-        // above 0.2 means the player lies ahead of the end point.
+        // Cosine between the direction to the player and the block's forward: above 0.2 means the
+        // player lies ahead of the end point.
         float fCos = Vector3.Dot(vMove.normalized, m_transNextEnd.forward);
 
         if (fCos > 0.2f && vMove.magnitude > 70)
